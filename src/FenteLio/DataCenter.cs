@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace FenteLio
+{  
+	/// <summary>
+	/// This singleton has no members of its own.
+	/// </summary>
+	public class DataCenter : SingleMonoBehaviour<DataCenter> {
+
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace FenteLio
+{
+	/// <summary>
+	/// Has no behaviour beyond BaseDialog.
+	/// </summary>
+	public class FpgetDialog : BaseDialog
+	{
+	}
+}

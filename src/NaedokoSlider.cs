@@ -1,0 +1,19 @@
+using UnityEngine;
+using FenteLio;
+using Message;
+using GameEnum;
+using MyPage.Common;
+using DG.Tweening;
+
+/// <summary>
+/// Toggles the number display object on and off.
+/// </summary>
+public class NaedokoSlider : MonoBehaviour {
+    public GameObject sliderObj;
+    public void ShowNumberGo() {
+        sliderObj.SetActive(true);
+    }
+    public void HideNumberGo() {
+        sliderObj.SetActive(false);
+    }
+}

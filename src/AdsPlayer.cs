@@ -2,7 +2,6 @@ using UnityEngine;
 using FenteLio;
 using UnityEngine.Events;
 using Third;
-using AOT;
 using Third.Ads;
 
 /// <summary>

@@ -39,9 +39,3 @@ public enum AssetBundleName
     role_image,
     game_skill
 }
-
-public enum DownloadingFileTypeEnum
-{
-    CSV,
-    Assets
-}

@@ -18,7 +18,7 @@ public class CSVManager : SingleMonoBehaviour<CSVManager>
 	public List<ConventionCSVStructure> conventionList;
 	public Dictionary<int, ConventionCSVStructure> conventionDic;
 	public List<VersionCSVStructure> versionList;
-	public List<HelpJson.HelpData> helpList;
+	public List<HelpJson.HelpData> helpList = new List<HelpJson.HelpData>();
 
 	protected override void Awake()
 	{

@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Logger;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using AssetBundles;
 using UnityEngine.UI;
 
 

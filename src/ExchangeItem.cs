@@ -1,4 +1,3 @@
-using Common;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,4 +1,3 @@
-using BelvoNia.Core;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;

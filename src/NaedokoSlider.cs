@@ -1,8 +1,5 @@
 using UnityEngine;
 using FenteLio;
-using Message;
-using GameEnum;
-using MyPage.Common;
 using DG.Tweening;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using GameEnum;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Common;
-using GameEnum;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

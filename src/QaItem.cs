@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameEnum;
 using FenteLio;
 
 public class QaItem : MonoBehaviour {

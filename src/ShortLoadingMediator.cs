@@ -1,5 +1,3 @@
-using Spine.Unity;
-using TransitionSceneMenager;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

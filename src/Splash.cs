@@ -57,6 +57,7 @@ public class Splash : MonoBehaviour
     private void OnTweenDone2()
     {
         tween2.gameObject.SetActive(false);
+        mStep = 3; // past the last logo, so a further tap loads nothing more
         // The loading screen is not shown, so the last logo hands straight over to Main.
         SingleMonoBehaviour<SceneCombineManager>.GetInstance().LoadScene(SceneEnum.Main, false);
     }

@@ -33,7 +33,7 @@ public class WormContainer : MonoBehaviour
     private void WormShowOrHide(GameObject go, bool isShow)
     {
         PlanterInfo planterInfo = Model.GetInstance.UPDATE_INFO.planter_list[Model.GetInstance.UPDATE_INFO.player_info.CurrentPlantID];
-        if (planterInfo.target_type == 0 || planterInfo.status != Status.NORMAL) {
+        if (planterInfo.target_type == 0 || planterInfo.status != (int)Status.NORMAL) {
             go.SetActive(false);
             return;
         }

@@ -8,9 +8,6 @@ namespace FenteLio
 	using UnityEngine.UI;
 	using UnityEngine.Events;
 	using DG.Tweening;
-	using CommonMypage;
-	using CommonCommunication;
-	using CommonUI;
 
 	/// <summary>
 	/// Plays a character's frame sequences from the current asset bundle. Each step in the ordered
@@ -231,7 +228,7 @@ namespace FenteLio
 			return mAnimId == 4 && mSubAnimId == 5;
 		}
 
-		public void PlayCommunicationHeart1( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayCommunicationHeart1( int target_type, int target_id, Transform parent, UnityAction complete = null, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
 			Play( target_type, target_id, 5, 1, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
 		}
@@ -337,12 +334,12 @@ namespace FenteLio
 
 		}
 
-		public void PlayCommunicationHeart2( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayCommunicationHeart2( int target_type, int target_id, Transform parent, UnityAction complete = null, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
 			Play( target_type, target_id, 6, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 
-		public void PlayCommunicationHeart3( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayCommunicationHeart3( int target_type, int target_id, Transform parent, UnityAction complete = null, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
 			Play( target_type, target_id, 7, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}

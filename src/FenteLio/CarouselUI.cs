@@ -2,7 +2,6 @@ using UnityEngine;
 using FenteLio;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using common.api;
 
 
 namespace FenteLio

@@ -1,7 +1,7 @@
 namespace FenteLio
 {
     /// <summary>
-    /// Values are explicit and sparse (1, 6-19, 110-135, 501); no member is 0, so the default value
+    /// Values are explicit and sparse (1, 6-19, 110-135, 201-341, 501); no member is 0, so the default value
     /// names no action.
     /// </summary>
     public enum CharacterAcitonType
@@ -62,6 +62,36 @@ namespace FenteLio
         /// Stands apart at 501, well above the communication block.
         /// </summary>
         Communication_Party = 501,  //贈り物を送る
+        /// <summary>
+        /// Illustration-only actions that MyPage lists in illustrationActions. Numbered by group:
+        /// 201-203, 211-215, then 300 + 10 * (planter - 1) + story for the planter stories.
+        /// </summary>
+        FirstHomeAchievementFirst1 = 201,
+        FirstHomeAchievementFirst2 = 202,
+        FirstHomeAchievementFirst3 = 203,
+        FriendPlanetFirst1 = 211,
+        FriendPlanetFirst2 = 212,
+        FriendPlanetFirst3 = 213,
+        FriendPlanetFirst4 = 214,
+        FriendPlanetFirst5 = 215,
+        Planter1Story1 = 301,
+        Planter1Story2 = 302,
+        Planter1Story3 = 303,
+        Planter1Story4 = 304,
+        Planter1Story5 = 305,
+        Planter2Story1 = 311,
+        Planter2Story2 = 312,
+        Planter2Story3 = 313,
+        Planter2Story4 = 314,
+        Planter3Story1 = 321,
+        Planter3Story2 = 322,
+        Planter3Story3 = 323,
+        Planter3Story4 = 324,
+        Planter4Story1 = 331,
+        Planter4Story2 = 332,
+        Planter4Story3 = 333,
+        Planter4Story4 = 334,
+        Planter5Story1 = 341,
     }
 
     /// <summary>

@@ -1,4 +1,3 @@
-using Logger;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -22,7 +22,7 @@ namespace FenteLio
 			btn_back = gameObject.AddComponent<Button> ();
 			btn_back.onClick.AddListener (() => {
 				this.gameObject.SetActive (false);
-				SingleMonoBehaviour<MyPage>.GetInstance ().GetPage<FenteLio.common.mypage.mypage.MyPage>().noticeEnable = true;
+				SingleMonoBehaviour<MyPage>.GetInstance ().GetPage<common.mypage.mypage.MyPage>().noticeEnable = true;
               if (SingleMonoBehaviour<MyPage>.GetInstance() != null)
                 {
                     SingleMonoBehaviour<MyPage>.GetInstance().PlaySEVoice(soundYes.ToString());
@@ -51,7 +51,7 @@ namespace FenteLio
 		{
 			var id = voices [0];
 			voices.RemoveAt (0);
-			FenteLio.VoiceJson.VoiceData voiceData;
+			VoiceJson.VoiceData voiceData;
 			if (SingleMonoBehaviour<JsonManager>.GetInstance ().voiceDic.TryGetValue (id, out voiceData)) {
 				float delay = SingleMonoBehaviour<MyPage>.GetInstance ().PlayVoice (voiceData,true);
 				yield return new WaitForSeconds (delay);

@@ -1,4 +1,3 @@
-using SkyKingdom.JsonDictionary.Json;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using SkyKingdom.JsonDictionary.Json;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine;
@@ -8,6 +7,7 @@ namespace FenteLio
 {
     public class ItemUseDialog : BaseConfirmDialog
     {
+        public enum ItemType { TimeUp = 8 } // item ids; 8 is the heart-share time item (ShowCommunicationItem)
         public Image img_item;
 
         public Text txt_item_num;

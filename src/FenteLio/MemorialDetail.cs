@@ -944,7 +944,7 @@ namespace FenteLio
                             SingleMonoBehaviour<LocalDataCacheManager>.GetInstance().AddLocalMemorial(5, mCurrentAnimationData.id);
                         }
 
-                        SingleMonoBehaviour<GameInitialization>.GetInstance().whiteInOut.Play(ShowAnimation);
+                        SingleMonoBehaviour<GameInitialization>.GetInstance().whiteInOut.Play(ShowAnimation, null);
                     }
 
                 }

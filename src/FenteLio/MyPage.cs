@@ -215,7 +215,7 @@ namespace FenteLio
 			// home page.
 			if(!SingleMonoBehaviour<LocalDataCacheManager>.GetInstance().TutorialNaedoko(false))
 			{
-				ShowPage<naedoko.Naedoko>();
+				ShowPage<Naedoko>();
 			}
 			else
 			{
@@ -240,77 +240,77 @@ namespace FenteLio
 
 		private void InitPage(Type t)
 		{
-			if(t == typeof(common.mypage.memorial.Memorial))
+			if(t == typeof(Memorial))
 			{
-				InitPage<common.mypage.memorial.Memorial>("sprite_memorial", "prefab_memorial", "Memorial", m_uiLayers[UILayerType.Common], false, true);
+				InitPage<Memorial>("sprite_memorial", "prefab_memorial", "Memorial", m_uiLayers[UILayerType.Common], false, true);
 			}
-			else if(t == typeof(common.memorial.detail.MemorialDetail))
+			else if(t == typeof(MemorialDetail))
 			{
-				InitPage<common.memorial.detail.MemorialDetail>("sprite_memorial", "prefab_memorial", "MemorialDetail", m_uiLayers[UILayerType.Common], false, true);
+				InitPage<MemorialDetail>("sprite_memorial", "prefab_memorial", "MemorialDetail", m_uiLayers[UILayerType.Common], false, true);
 			}
-			else if(t == typeof(common.depot.DepotTop))
+			else if(t == typeof(DepotTop))
 			{
-				InitPage<common.depot.DepotTop>("sprite_depot", "prefab_depot", "DepotTop", m_uiLayers[UILayerType.Common], false, true);
+				InitPage<DepotTop>("sprite_depot", "prefab_depot", "DepotTop", m_uiLayers[UILayerType.Common], false, true);
 			}
-			else if(t == typeof(common.depot.DepotKohaiResult))
+			else if(t == typeof(DepotKohaiResult))
 			{
-				InitPage<common.depot.DepotKohaiResult>("sprite_depot", "prefab_depot", "DepotKohaiResult", m_uiLayers[UILayerType.Common], false, false);
+				InitPage<DepotKohaiResult>("sprite_depot", "prefab_depot", "DepotKohaiResult", m_uiLayers[UILayerType.Common], false, false);
 			}
-			else if(t == typeof(naedoko.Naedoko))
+			else if(t == typeof(Naedoko))
 			{
-				InitPage<naedoko.Naedoko>("sprite_naedoko", "prefab_naedoko", "Naedoko", m_uiLayers[UILayerType.Common], false, true);
+				InitPage<Naedoko>("sprite_naedoko", "prefab_naedoko", "Naedoko", m_uiLayers[UILayerType.Common], false, true);
 			}
-			else if(t == typeof(communication.Communication))
+			else if(t == typeof(Communication))
 			{
-				InitPage<communication.Communication>("sprite_communication", "prefab_communication", "Communication", m_uiLayers[UILayerType.Common], false, true);
+				InitPage<Communication>("sprite_communication", "prefab_communication", "Communication", m_uiLayers[UILayerType.Common], false, true);
 			}
-			else if(t == typeof(coconet.Coconet))
+			else if(t == typeof(Coconet))
 			{
-				InitPage<coconet.Coconet>("sprite_coconet", "prefab_coconet", "Coconet", m_uiLayers[UILayerType.Common], false, true);
+				InitPage<Coconet>("sprite_coconet", "prefab_coconet", "Coconet", m_uiLayers[UILayerType.Common], false, true);
 			}
-			else if(t == typeof(common.shop.Shop))
+			else if(t == typeof(Shop))
 			{
-				InitPage<common.shop.Shop>("sprite_shop", "prefab_shop", "Shop", m_uiLayers[UILayerType.Common], false, true);
+				InitPage<Shop>("sprite_shop", "prefab_shop", "Shop", m_uiLayers[UILayerType.Common], false, true);
 			}
-			else if(t == typeof(common.mypage.notice.Notice))
+			else if(t == typeof(Notice))
 			{
-				InitPage<common.mypage.notice.Notice>("sprite_mypage", "prefab_notice", "Notice", m_uiLayers[UILayerType.Common], false, true);
+				InitPage<Notice>("sprite_mypage", "prefab_notice", "Notice", m_uiLayers[UILayerType.Common], false, true);
             }
-            else if (t == typeof(common.mypage.rule.Rule))
+            else if (t == typeof(Rule))
             {
-                InitPage<common.mypage.rule.Rule>("sprite_mypage", "prefab_rule", "Rule", m_uiLayers[UILayerType.Common], false, true);
+                InitPage<Rule>("sprite_mypage", "prefab_rule", "Rule", m_uiLayers[UILayerType.Common], false, true);
             }
-            else if (t == typeof(common.mypage.sct.Sct))
+            else if (t == typeof(Sct))
             {
-                InitPage<common.mypage.sct.Sct>("sprite_mypage", "prefab_sct", "Sct", m_uiLayers[UILayerType.Common], false, true);
+                InitPage<Sct>("sprite_mypage", "prefab_sct", "Sct", m_uiLayers[UILayerType.Common], false, true);
             }
-            else if (t == typeof(common.mypage.privacypolicy.Privacypolicy))
+            else if (t == typeof(Privacypolicy))
             {
-                InitPage<common.mypage.privacypolicy.Privacypolicy>("sprite_mypage", "prefab_privacypolicy", "Privacypolicy", m_uiLayers[UILayerType.Common], false, true);
+                InitPage<Privacypolicy>("sprite_mypage", "prefab_privacypolicy", "Privacypolicy", m_uiLayers[UILayerType.Common], false, true);
             }
-            else if (t == typeof(common.mypage.settlement.Settlement))
+            else if (t == typeof(Settlement))
             {
-                InitPage<common.mypage.settlement.Settlement>("sprite_mypage", "prefab_settlement", "Settlement", m_uiLayers[UILayerType.Common], false, true);
+                InitPage<Settlement>("sprite_mypage", "prefab_settlement", "Settlement", m_uiLayers[UILayerType.Common], false, true);
             }
-            else if (t == typeof(common.mypage.credit.Credit))
+            else if (t == typeof(Credit))
             {
-                InitPage<common.mypage.credit.Credit>("sprite_mypage", "prefab_credit", "Credit", m_uiLayers[UILayerType.Common], false, true);
+                InitPage<Credit>("sprite_mypage", "prefab_credit", "Credit", m_uiLayers[UILayerType.Common], false, true);
             }
-            else if (t == typeof(common.mypage.qa.Qa))
+            else if (t == typeof(Qa))
 			{
-				InitPage<common.mypage.qa.Qa>("sprite_mypage", "prefab_qa", "Qa", m_uiLayers[UILayerType.Common], false, true);
+				InitPage<Qa>("sprite_mypage", "prefab_qa", "Qa", m_uiLayers[UILayerType.Common], false, true);
 			}
-			else if(t == typeof(common.mypage.carousel.CarouselUI))
+			else if(t == typeof(CarouselUI))
 			{
-				InitPage<common.mypage.carousel.CarouselUI>("sprite_mypage", "prefab_carousel", "Carousel", m_uiLayers[UILayerType.Common], false, false);
+				InitPage<CarouselUI>("sprite_mypage", "prefab_carousel", "Carousel", m_uiLayers[UILayerType.Common], false, false);
 			}
-			else if(t == typeof(common.mypage.profile.Profile))
+			else if(t == typeof(Profile))
 			{
-				InitPage<common.mypage.profile.Profile>("sprite_profile", "prefab_profile", "Profile", m_uiLayers[UILayerType.Common], false, true);
+				InitPage<Profile>("sprite_profile", "prefab_profile", "Profile", m_uiLayers[UILayerType.Common], false, true);
 			}
-			else if(t == typeof(common.mypage.achievement.Achievement))
+			else if(t == typeof(Achievement))
 			{
-				InitPage<common.mypage.achievement.Achievement>("sprite_mypage", "prefab_achievement", "Achievement", m_uiLayers[UILayerType.Common], false, true);
+				InitPage<Achievement>("sprite_mypage", "prefab_achievement", "Achievement", m_uiLayers[UILayerType.Common], false, true);
 			}
 		}
 

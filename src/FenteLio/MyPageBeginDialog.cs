@@ -1,6 +1,5 @@
 using common.mypage.mypage;
 using DG.Tweening.Core.Easing;
-using ProtoModel.LogicModel;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Stores;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using DG.Tweening;

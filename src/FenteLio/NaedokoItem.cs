@@ -1,10 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using GameEnum;
-using Naedoko;
-using Message;
-using Common;
 using DG.Tweening;
 
 namespace FenteLio

@@ -1,6 +1,5 @@
 using UnityEngine;
 using FenteLio;
-using GameEnum;
 
 namespace FenteLio
 {

@@ -1,12 +1,8 @@
 using System.Collections.Generic;
-using GameEnum;
-using MyPage.Common;
 using UnityEngine;
 
 using FenteLio;
-using Common;
 using DG.Tweening;
-using Message;
 namespace FenteLio
 {
     /// <summary>

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using FenteLio;
-using Common;
 using DG.Tweening;
-using Message;
 
 namespace FenteLio
 {

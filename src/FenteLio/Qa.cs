@@ -1,7 +1,5 @@
 using UnityEngine;
 using FenteLio;
-using GameEnum;
-using MyPage.Common;
 
 namespace FenteLio
 {

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Tween;
-using SerifJson;
+using static SerifJson;
 using UnityEngine.Events;
 using UnityEngine.UI;
 

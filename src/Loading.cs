@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the loading overlays.
+/// </summary>
+public class Loading : MonoBehaviour
+{
+}

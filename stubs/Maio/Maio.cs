@@ -1,0 +1,63 @@
+// Stand-in for the maio video-ad library (Maio): no ad network; it records what was asked and reports each ad as played.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Maio
+{
+	public enum FailReason
+	{
+		AdStockOut,
+		DownloadCancelled
+	}
+
+	public static event Action OnInitialized;
+	public static event Action<string, FailReason> OnFailed;
+	public static event Action<string, int, bool, string> OnFinishedAd;
+
+	/// <summary>What CanShow answers for every zone.</summary>
+	public static bool AdsReady = true;
+
+	/// <summary>The media id of the last Start, null before.</summary>
+	public static string StartedMediaId;
+
+	/// <summary>Every zone Show was called with, in order.</summary>
+	public static readonly List<string> ShownZones = new List<string>();
+
+	static Maio()
+	{
+		StandIn.Resetting += () =>
+		{
+			OnInitialized = null;
+			OnFailed = null;
+			OnFinishedAd = null;
+			AdsReady = true;
+			StartedMediaId = null;
+			ShownZones.Clear();
+		};
+	}
+
+	public static void Start(string mediaId)
+	{
+		StartedMediaId = mediaId;
+		if (OnInitialized != null)
+		{
+			OnInitialized();
+		}
+	}
+
+	public static bool CanShow(string zoneId)
+	{
+		return AdsReady;
+	}
+
+	/// <summary>The ad plays at once: 30 seconds, not skipped, no reward parameter.</summary>
+	public static void Show(string zoneId)
+	{
+		ShownZones.Add(zoneId);
+		if (OnFinishedAd != null)
+		{
+			OnFinishedAd(zoneId, 30, false, "");
+		}
+	}
+}

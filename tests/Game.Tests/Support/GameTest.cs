@@ -58,10 +58,14 @@ namespace Game.Tests
 
         private static string FindData()
         {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "data", "server", "player.json")))
-                dir = dir.Parent;
-            return Path.Combine(dir.FullName, "data");
+            foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+            {
+                var dir = new DirectoryInfo(start);
+                while (dir != null && !File.Exists(Path.Combine(dir.FullName, "data", "server", "player.json")))
+                    dir = dir.Parent;
+                if (dir != null) return Path.Combine(dir.FullName, "data");
+            }
+            throw new DirectoryNotFoundException("data/server/player.json");
         }
     }
 }

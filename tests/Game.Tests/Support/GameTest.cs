@@ -15,7 +15,7 @@ namespace Game.Tests
     public abstract class GameTest : IDisposable
     {
         private static readonly int port = FreePort();
-        protected static readonly string DataDir = FindData();
+        internal static readonly string DataDir = FindData();
         protected readonly GameServer.Server Server;
         protected readonly string Persistent;
 
@@ -56,9 +56,9 @@ namespace Game.Tests
             return p;
         }
 
-        private static string FindData()
+        private static string FindData([System.Runtime.CompilerServices.CallerFilePath] string source = "")
         {
-            foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+            foreach (var start in new[] { AppContext.BaseDirectory, Path.GetDirectoryName(source) })
             {
                 var dir = new DirectoryInfo(start);
                 while (dir != null && !File.Exists(Path.Combine(dir.FullName, "data", "server", "player.json")))

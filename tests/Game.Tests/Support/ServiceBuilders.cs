@@ -13,7 +13,7 @@ namespace Game.Tests
         /// <summary>Places the files in the current persistent folder and starts CSVManager, then JsonManager.</summary>
         public static JsonManager Load()
         {
-            string data = FindData();
+            string data = GameTest.DataDir;
             Directory.CreateDirectory(PathConstant.CLIENT_JSON_PATH);
             foreach (string file in Directory.GetFiles(data, "m_*.json"))
                 File.Copy(file, PathConstant.CLIENT_JSON_PATH + "/" + Path.GetFileName(file), true);
@@ -22,14 +22,6 @@ namespace Game.Tests
             csv.Unload(true);
             SingleMonoBehaviour<CSVManager>.GetInstance();
             return SingleMonoBehaviour<JsonManager>.GetInstance();
-        }
-
-        private static string FindData()
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "data", "server", "player.json")))
-                dir = dir.Parent;
-            return Path.Combine(dir.FullName, "data");
         }
     }
 }

@@ -13,7 +13,7 @@ public class APIManager : MonoBehaviour
     public ShortLoadingMediator shortLoadingMediator;
 
     // The server address is a setting; it ends with '/'.
-    private static readonly string SERVER_URL = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8080/";
+    internal static readonly string SERVER_URL = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8080/";
 
     // Calls still out; the short loading stays shown until all have come back.
     private int mPending;

@@ -29,11 +29,11 @@ public class DownloadingManager : SingleMonoBehaviour<DownloadingManager>
 
 	private IEnumerator _Download(UnityAction onComplete)
 	{
-		string url = Environment.GetEnvironmentVariable("ASSET_SERVER_URL")
-			?? (Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8080/") + "assets/";
+		string url = Environment.GetEnvironmentVariable("ASSET_SERVER_URL") ?? APIManager.SERVER_URL + "assets/";
 		DownloadingFileData[] lists = { DownloadingFileDataQueueCreator.CreateForDownloadingCSV(), DownloadingFileDataQueueCreator.CreateForDownloadingResourceCSV() };
 		string[] serverPaths = { PathConstant.CLIENT_SERVER_VERSION_CSV, PathConstant.CLIENT_SERVER_RESOURCE_VERSION_CSV };
 		string[] clientPaths = { PathConstant.CLIENT_CLIENT_VERSION_CSV, PathConstant.CLIENT_CLIENT_RESOURCE_VERSION_CSV };
+		string[] texts = new string[lists.Length];
 		List<VersionCSVStructure> versions = new List<VersionCSVStructure>();
 		for (int i = 0; i < lists.Length; i++)
 		{
@@ -44,7 +44,8 @@ public class DownloadingManager : SingleMonoBehaviour<DownloadingManager>
 				Debug.LogError(lists[i].fileName + ": " + www.error);
 				yield break;
 			}
-			FileManager.WriteString(serverPaths[i], www.text);
+			texts[i] = www.text;
+			FileManager.WriteString(serverPaths[i], texts[i]);
 			versions.AddRange(new CsvContext().Read<VersionCSVStructure>(serverPaths[i]));
 		}
 
@@ -92,7 +93,7 @@ public class DownloadingManager : SingleMonoBehaviour<DownloadingManager>
 		}
 		for (int i = 0; i < lists.Length; i++)
 		{
-			FileManager.WriteString(clientPaths[i], FileManager.ReadString(serverPaths[i]));
+			FileManager.WriteString(clientPaths[i], texts[i]);
 		}
 
 		// JsonManager.Awake reads CSVManager's help rows, so CSVManager comes first.

@@ -22,10 +22,10 @@ namespace UnityEngine
             get
             {
                 Vector3 p = m_LocalPosition;
-                for (Transform t = m_Parent; t != null; t = t.m_Parent) p = Add(p, t.m_LocalPosition);
+                for (Transform t = m_Parent; t != null; t = t.m_Parent) p = p + t.m_LocalPosition;
                 return p;
             }
-            set { m_LocalPosition = m_Parent == null ? value : Sub(value, m_Parent.position); }
+            set { m_LocalPosition = m_Parent == null ? value : value - m_Parent.position; }
         }
 
         public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
@@ -37,22 +37,18 @@ namespace UnityEngine
             get
             {
                 Vector3 e = m_LocalEulerAngles;
-                for (Transform t = m_Parent; t != null; t = t.m_Parent) e = Add(e, t.m_LocalEulerAngles);
+                for (Transform t = m_Parent; t != null; t = t.m_Parent) e = e + t.m_LocalEulerAngles;
                 return e;
             }
-            set { m_LocalEulerAngles = m_Parent == null ? value : Sub(value, m_Parent.eulerAngles); }
+            set { m_LocalEulerAngles = m_Parent == null ? value : value - m_Parent.eulerAngles; }
         }
 
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
         public void Rotate(Vector3 axis, float angle)
         {
-            m_LocalEulerAngles = Add(m_LocalEulerAngles, new Vector3(axis.x * angle, axis.y * angle, axis.z * angle));
+            m_LocalEulerAngles = m_LocalEulerAngles + axis * angle;
         }
-
-        static Vector3 Add(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-
-        static Vector3 Sub(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
 

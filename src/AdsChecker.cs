@@ -11,7 +11,7 @@ public class AdsChecker : MonoBehaviour {
     //type: 1, 体力回復。 type:2, ベット
     public void Check(int id, UnityAction callback) {
         
-        // Volumes are saved before the ad; the fail callback set below does nothing with them.
+        // Volumes are saved before the ad; the sound is stopped, not muted, so they stay as they are.
         mPreBGMVolume = VolumeManager.GetInstance().GetValue(VolumeType.BGM);
         mPreSEVolume = VolumeManager.GetInstance().GetValue(VolumeType.SE);
         mPreVOICEVolume = VolumeManager.GetInstance().GetValue(VolumeType.VOICE);
@@ -22,13 +22,12 @@ public class AdsChecker : MonoBehaviour {
                     MyPage.GetInstance().ShowDialog<AdvertDialog>().ShowMypageTopAdvert(() => {
                         // Callbacks are set inside the dialog's confirm action, so a dismissed
                         // dialog leaves the last ones in place.
-                        adsPlayer.playComplete = callback;
+                        adsPlayer.playComplete = () => { ResetSound(); if (callback != null) callback(); };
                         adsPlayer.playFail = ResetSound;
-                        
-                        adsPlayer.Play(1);
 
-                        // Sound is stopped after Play starts, inside the same confirm action.
+                        // Sound stops before Play, whose failure can come back at once and restore it.
                         SetSound();
+                        adsPlayer.Play(1);
                     });
                 } else {
                     // The dialog shows minutes left until the gap for kind 1 has passed.
@@ -42,12 +41,11 @@ public class AdsChecker : MonoBehaviour {
             if (Model.GetInstance.UPDATE_INFO.ad_bonus_num.seedbed > 0) {
                 if (TimeUtil.CheckAdInterval(2)) {
                     MyPage.GetInstance().ShowDialog<AdvertDialog>().ShowNaedokoAdvert(() => {
-                        adsPlayer.playComplete = callback;
+                        adsPlayer.playComplete = () => { ResetSound(); if (callback != null) callback(); };
                         adsPlayer.playFail = ResetSound;
-                        
-                        adsPlayer.Play(2);
 
                         SetSound();
+                        adsPlayer.Play(2);
                     });
                 } else {
                     GameInitialization.GetInstance().commonDialog.ShowMessage("ココ湯シャワー", string.Format("ココ湯シャワーは現在使用できません。\n<color=#FF5E5E>次に使用できるのは{0}分後です。</color>", TimeUtil.GetAdLeftTime(2)), false, true);
@@ -64,5 +62,6 @@ public class AdsChecker : MonoBehaviour {
     }
 
     void ResetSound() {
+        SoundManager.GetInstance().ResumeAfterAD();
     }
 }

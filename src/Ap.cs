@@ -105,8 +105,10 @@ public class Ap : MonoBehaviour {
         currentRemainSeconds = recovery_per_time - timeallApUsed % recovery_per_time;
         if(currentRemainSeconds <= 0)
             currentRemainSeconds = recovery_per_time;
-        // A drop in points since the last rebuild plays the spend animation instead of repainting.
+        // A drop in points since the last rebuild plays the spend animation instead of repainting;
+        // without a drop the waiting callback runs at once.
         SetAp(currentRecovery, oldRecovery > currentRecovery);
+        if (oldRecovery <= currentRecovery) AnimCompleteHandler();
         oldRecovery = currentRecovery;
         SetRemainTime(currentRemainSeconds);
 

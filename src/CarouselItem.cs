@@ -190,9 +190,9 @@ public class CarouselItem : MonoBehaviour {
     {
         Debug.Log("OnOpenClick");
         
-        // A null planter means the slot is not opened yet, so the shop is shown; otherwise the bed
-        // screen.
-        if (planterInfo == null)//ショップへ
+        // A null planter or a negative target_type means the slot is not opened yet, so the shop is
+        // shown; otherwise the bed screen.
+        if (planterInfo == null || planterInfo.target_type < 0)//ショップへ
         {
             MyPage.GetInstance().ShowPage<Shop>(false).Goto(2);
         }

@@ -56,7 +56,7 @@ public class EventTime : LeftTime {
     }
 
     public override bool StartTime() {
-        remainTime = GetRemainTime();
+        int remainTime = GetRemainTime();
 
         if(remainTime <= 0) {
             StopTime();

@@ -99,6 +99,7 @@ public class Footer : MonoBehaviour {
     public void UpdateData() {
         planterInfo = Model.GetInstance.UPDATE_INFO.planter_list[Model.GetInstance.UPDATE_INFO.player_info.CurrentPlantID];
         temperatureTextScrollSlider.SetValue(planterInfo.temperature);
+        if (planterWater != null) waterTextScrollSlider.SetValue(planterWater.GetWater());
         // Input is blocked when target_type is 0, status is 1 or 2, or the heart has reached 100.
         canvasGroup.blocksRaycasts = bool.Parse((!(planterInfo.target_type == 0 || planterInfo.status == 1 || planterInfo.status == 2 || planterInfo.heart >= 100)).ToString());
         canvasGroup.interactable = bool.Parse((!(planterInfo.target_type == 0 || planterInfo.status == 1 || planterInfo.status == 2 || planterInfo.heart >= 100)).ToString());

@@ -62,12 +62,13 @@ public class Heart : MonoBehaviour {
         }
 
         // A full gauge (value 1 or more) shows the stars, plays the full voice for a living plant
-        // and closes the scroll button.
+        // and closes the scroll button. The voice is the current planter's, so the carousel panel,
+        // which shows another planter's heart, plays none.
         if(starts != null) {
             if(value >= 1) {
                 starts.gameObject.SetActive(true);
 
-                if (SingleMonoBehaviour<MyPage>.GetInstance().GetCurrentPlanter().status == 0) {
+                if (GetComponentsInParent<CarouselInformation>(true).Length == 0 && SingleMonoBehaviour<MyPage>.GetInstance().GetCurrentPlanter().status == 0) {
                     StartCoroutine(_PlayVoice());
                 }
 
@@ -179,7 +180,7 @@ public class Heart : MonoBehaviour {
 
             // The heart recovery item is offered only below 100, in status 0, and for a real
             // target.
-            if(currentPlanter.heart != 100 && currentPlanter.status == 0 && currentPlanter.target_type > 0) {
+            if(currentPlanter.heart < 100 && currentPlanter.status == 0 && currentPlanter.target_type > 0) {
                 var itemUseDialog = SingleMonoBehaviour<MyPage>.GetInstance().ShowDialog<ItemUseDialog>();
                 itemUseDialog.ShowPlanterRecoverHear(() => {
                     SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().UpdateData();
@@ -218,6 +219,7 @@ public class Heart : MonoBehaviour {
                                 SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.isUpgrade = true;
                                 SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().UpdateData();
 
+                                planterInfo = SingleMonoBehaviour<MyPage>.GetInstance().GetCurrentPlanter();
                                 target_type = planterInfo.target_type;
                                 target_id = planterInfo.target_id;
                                 var voiceData = SingleMonoBehaviour<MyPage>.GetInstance().GetVoiceByAction(target_type, target_id, CharacterAcitonType.Evolution);

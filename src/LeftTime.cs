@@ -53,17 +53,16 @@ public class LeftTime : MonoBehaviour {
     }
 
     /// <summary>
-    /// remainTime is static and shared across all timers; the last one counted overwrites it.
+    /// remainTime is static and read as the sleep time, so only SleepTime writes it.
     /// </summary>
     private void CountDown() {
-        remainTime = GetRemainTime();
+        int time = GetRemainTime();
 
-        SetText(remainTime);
+        SetText(time);
 
         // Completion fires on every tick at or below zero, but counting stops here so it normally
         // fires once.
-        if(remainTime <= 0) {
-            remainTime = 0;
+        if(time <= 0) {
             isCountDown = false;
 
             if(countDownComplete != null) {

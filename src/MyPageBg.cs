@@ -24,7 +24,7 @@ using DG.Tweening;
                 // tick.
                 if (currentRange != range)
                 {
-                    Change(range, hasSet);
+                    Change(range, hasSet && currentRange != -1);
                     currentRange = range;
                 }
             };
@@ -63,6 +63,7 @@ using DG.Tweening;
             else
             {
                 Hide(range);
+                img.gameObject.SetActive(true);
                 img.color = Color.white;
             }
             mCurrentImg = img;
@@ -77,6 +78,7 @@ using DG.Tweening;
                 {
                     continue;
                 }
+                bgList[i].gameObject.SetActive(false);
             }
         }
     }

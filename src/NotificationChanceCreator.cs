@@ -70,13 +70,11 @@ public class NotificationChanceCreator
         
         if (!isInGame)
         {
-            // The 9-23 hour check uses the template's Seconds, not this slot's time. AddToList
-            // then calls Init, which overwrites IsTrigger with the probability roll.
-            notificationData.IsTrigger = ValidateTime(notificationData);
             notificationData.Seconds = baseData.Seconds;
             // Slot i is scheduled at the (i+1)th upcoming hour, as given by
-            // TimeUtil.GetNextHoursSeconds.
+            // TimeUtil.GetNextHoursSeconds. A kept slot is pushed only if that hour is 9-23.
             AddToList(notificationData, TimeUtil.GetNextHoursSeconds(id + 1));
+            notificationData.IsTrigger = notificationData.IsTrigger && ValidateTime(notificationData);
         }
         else
         {

@@ -22,7 +22,7 @@ public class PlanterWater : MonoBehaviour
         return (TimeUtil.GetCurrentServerTimeStamp() - planterInfo.water_time) / SECONDS * POINT;
     }
 
-    int GetWater()
+    public int GetWater()
     {
         planterInfo = Model.GetInstance.UPDATE_INFO.planter_list[Model.GetInstance.UPDATE_INFO.player_info.CurrentPlantID];
         int water = planterInfo.water - GetReduceWater();

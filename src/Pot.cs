@@ -169,6 +169,7 @@ public class Pot : MonoBehaviour
     public GameObject PlayPower()
     {
         powerEffect.SetActive(true);
+        powerEffect.GetComponent<Animator>().enabled = true;
         powerEffect.GetComponent<Animator>().Play("Power");
         // The effect is hidden again after the length reported for the animator's current state on
         // layer 0.
@@ -1169,7 +1170,7 @@ public class Pot : MonoBehaviour
             // off.
             if (targetFade == 1) canvasGroup.interactable = true;
         });
-        var wormContainer = gameObject.GetComponentInChildren<WormContainer>();
+        var wormContainer = MyPage.GetInstance().GetPage<common.mypage.mypage.MyPage>().worm.GetComponentInChildren<WormContainer>();
         var wormCanvasGroup = wormContainer.GetComponent<CanvasGroup>();
         if (wormCanvasGroup == null) wormCanvasGroup = wormContainer.gameObject.AddComponent<CanvasGroup>();
         wormCanvasGroup.interactable = false;
@@ -1370,8 +1371,6 @@ public class Pot : MonoBehaviour
         // A flick starts only from plain Idle, not during long idle, menu-look or another flick.
         if (mStatus == CharacterStatus.Idle && planterInfo.target_type >= 1)
         {
-            // 画像をクリックすると音がなる
-            MyPage.GetInstance().PlaySEVoice(SESound.SE_001.ToString());
             Flick();
             if(eventTimeContainer != null)
             {

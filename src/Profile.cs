@@ -80,9 +80,9 @@ public class Profile : BasePage
         
         UpdateInformation update = Model.GetInstance.UPDATE_INFO;
         // Owned voices, illustrations and animations added together, e.g. 3 + 5 + 2 = 10, shown
-        // against the sum of the three table lengths.
+        // against the memorial rows of the three tables, the only rows that can be owned.
         var allLength = update.player_voice_list.Count + update.player_illust_list.Count + update.player_animation_list.Count;
-        var sizeLength =  instance.voiceJson.data.Length +  instance.illustrationJson.data.Length +  instance.animationJson.data.Length;
+        var sizeLength =  instance.voiceJson.data.Count(d => d.is_memorial == 1) +  instance.illustrationJson.data.Count(d => d.is_memorial == 1) +  instance.animationJson.data.Count(d => d.is_memorial == 1);
         type.text = string.Format("{0}/{1}種類", allLength, sizeLength);
 
         mMigrationLogic = this.GetComponent<MigrationLogic>();
@@ -98,10 +98,10 @@ public class Profile : BasePage
             mIssueMigrationLogic = this.gameObject.AddComponent<IssueMigrationLogic>();
         }
 
-        // Listeners are added on every enable without removing earlier ones, so each extra enable
-        // adds another handler per button.
+        // Listeners are replaced on every enable, so each button keeps one handler.
         if (btn_changename != null)
         {
+            btn_changename.onClick.RemoveAllListeners();
             btn_changename.onClick.AddListener(() =>
             {
                 SingleMonoBehaviour<MyPage>.GetInstance().ShowDialog<ChangeNameDialog>();
@@ -109,6 +109,7 @@ public class Profile : BasePage
         }
         if (btn_migration != null)
         {
+            btn_migration.onClick.RemoveAllListeners();
             btn_migration.onClick.AddListener(()=>
             {
                 // Whitespace-only input counts as empty and brings up a prompt instead of the API
@@ -142,13 +143,13 @@ public class Profile : BasePage
         //引継ぎID発行
         if (btn_issue_migration != null)
         {
-
+            btn_issue_migration.onClick.RemoveAllListeners();
             btn_issue_migration.onClick.AddListener(()=>
             {
-                // An unexpired code needs no new request: it must exist (code_end_at > 0) and be
-                // less than one day away by GetDays.
+                // An unexpired code needs no new request: it must exist (code_end_at > 0) and its
+                // end must not have passed.
                 if(Model.GetInstance.UPDATE_INFO.player.code_end_at > 0 &&
-                 TimeUtil.GetDays(TimeUtil.GetCurrentServerTimeStamp(), Model.GetInstance.UPDATE_INFO.player.code_end_at) < 1)
+                 TimeUtil.GetCurrentServerTimeStamp() < Model.GetInstance.UPDATE_INFO.player.code_end_at)
                         {   //有効期限内
                             var dialog = SingleMonoBehaviour<MyPage>.GetInstance().ShowDialog<IssueMigrationDialog>();
                         }else

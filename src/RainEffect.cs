@@ -83,7 +83,7 @@ public class RainEffect : MonoBehaviour
         while (t < duration)
         {
             cg.alpha = t / duration;
-            t += Time.deltaTime / duration;
+            t += Time.deltaTime;
             yield return null;
         }
     }

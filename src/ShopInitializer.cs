@@ -47,10 +47,9 @@ public class ShopInitializer : SingleMonoBehaviour<ShopInitializer>
 	{
 		if (isSuccess)
 		{
-			// A Shop must be present in the loaded scene, because FindObjectOfType returns null
-			// otherwise.
+			// The result can come while no Shop is open (a late or replayed purchase).
 			FenteLio.Shop shop = FindObjectOfType(typeof(FenteLio.Shop)) as FenteLio.Shop;
-			shop.solField.text = Model.GetInstance.UPDATE_INFO.player.sol.ToString();
+			if (shop != null) shop.solField.text = Model.GetInstance.UPDATE_INFO.player.sol.ToString();
 			SingleMonoBehaviour<FenteLio.MyPage>.GetInstance().ShowDialog<CommonDialog>().ShowMessage("購入成功", "購入成功しました。", false, true);
 		}
 		else

@@ -29,6 +29,7 @@ public class Sleep : MonoBehaviour
         else {
             Move(0);
         }
+        StartTimer();
     }
 
     private void Move(int isIn)
@@ -59,7 +60,7 @@ public class Sleep : MonoBehaviour
         }
     }
 
-    private void Start()
+    private void StartTimer()
     {
         sleepTime.countDownComplete = CompleteHandler;
         SetWakeUp(!sleepTime.StartTime());

@@ -23,6 +23,7 @@ public class SleepTime : LeftTime
         int currentTime = TimeUtil.GetCurrentServerTimeStamp();
         planterInfo = Model.GetInstance.UPDATE_INFO.planter_list[Model.GetInstance.UPDATE_INFO.player_info.CurrentPlantID];
         int count = planterInfo.sleep_time - currentTime;
+        remainTime = Mathf.Max(0, count);
         return count;
     }
 }

@@ -80,4 +80,12 @@ public class SoundManager : SingleMonoBehaviour<SoundManager>
 		mSESource.Stop();
 		mVoiceSource.Stop();
 	}
+
+	/// <summary>
+	/// Starts the BGM again after an ad.
+	/// </summary>
+	public void ResumeAfterAD()
+	{
+		mBGMSource.Play();
+	}
 }

@@ -17,8 +17,8 @@ public class TimeBase : MonoBehaviour
 
     public void Show(PlanterInfo planterInfo)
     {
-        timeTrans.eulerAngles = new Vector3(0, 0, SetAngle(planterInfo));
         bool isDay = (CurrentRear == -1) ? false : true;
+        timeTrans.eulerAngles = new Vector3(0, 0, SetAngle(planterInfo));
         int iconIndex = CurrentRear / 3;
         if (iconIndex >= 4) {
             iconIndex = 0;

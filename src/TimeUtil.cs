@@ -222,23 +222,20 @@ public static class TimeUtil
 	/// </summary>
 	public static bool IsNewHour()
 	{
-		// True only within the exact second, so callers must poll at least once a second.
+		// True on the first call after the hour (or minute) began, however far apart the calls are.
 		DateTime now = System.DateTime.Now;
+		DateTime last = mLastHourCheck;
+		mLastHourCheck = now;
 
-        if(isUseHour){
-            if (now.Minute == 0 && now.Second == 0)
-            {
-                return true;
-            }
-        }else{
-			if ( now.Second == 0)
-			{
-				return true;
-			}
+		DateTime start = now.Date.AddHours(now.Hour);
+        if(!isUseHour){
+			start = start.AddMinutes(now.Minute);
         }
 
-		return false;
+		return start > last;
 	}
+
+	static DateTime mLastHourCheck = DateTime.Now;
 
 	/// <summary>
 	/// 将分钟转换为[十:十]的形式

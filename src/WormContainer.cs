@@ -44,8 +44,8 @@ public class WormContainer : MonoBehaviour
     private void Start()
     {
         ParameterData parameterData = Model.GetInstance.UPDATE_INFO.parameters;
-        wormManager1.Init(parameterData.helpful1_showtime, parameterData.helpful1_time);
-        wormManager2.Init(parameterData.helpful2_showtime, parameterData.helpful2_time);
+        wormManager1.Init(parameterData.helpful1_time, parameterData.helpful1_showtime);
+        wormManager2.Init(parameterData.helpful2_time, parameterData.helpful2_showtime);
     }
 
     public void Worm1OnClickHandler()

@@ -36,6 +36,18 @@ namespace FenteLio
 						InitDaily ();
 				}
 
+				/// <summary>
+				/// Leaves the daily toggle on, as the next enable opens the daily tab; the callbacks
+				/// are unbound first so that no tab is rebuilt while hidden.
+				/// </summary>
+				private void OnDisable ()
+				{
+						foreach (var shopToggle in this.shopToggleList) {
+								shopToggle.unityAction = null;
+								shopToggle.toggle.isOn = shopToggle.gameObject.name == "0";
+						}
+				}
+
 				private void CreateToggle ()
 				{
 						var len = this.shopToggleList.Count;

@@ -457,7 +457,8 @@ namespace FenteLio
 		}
 
 		/// <summary>
-		/// Builds fresh data with only loop mode and steps set; loop_count keeps its default.
+		/// Builds fresh data with loop mode and steps set; a loop takes the loop_count of the plant's
+		/// animation with this id in the master data (0, endless, when there is none).
 		/// </summary>
 		private bool LoadData( int type, int id, int animId, int subAnimId, bool isLoop )
 		{
@@ -467,6 +468,14 @@ namespace FenteLio
 			if( isLoop )
 			{
 				data.loop_mode = 1;
+				foreach( AnimationJson.AnimationData animationData in SingleMonoBehaviour<JsonManager>.GetInstance().GetPlantData( type, id ).animationDic.Values )
+				{
+					if( animationData.animation_id == animId )
+					{
+						data.loop_count = animationData.loop_count;
+						break;
+					}
+				}
 			}
 			else
 			{
@@ -499,7 +508,7 @@ namespace FenteLio
 					{
 						mIsSubLoopBegin = true;
 						// A "0" marker with loop_count 0 was turned into 9999999 by
-						// GetOrderedDetails, so that inner loop effectively never runs out.
+						// MyPage.GetOrderedDetails, so that inner loop effectively never runs out.
 						mSubLoopCount = details[i].loop_count;
 						mMaxSubLoopCount = mSubLoopCount;
 						// Set one below the marker step because the play methods increment the
@@ -854,7 +863,6 @@ namespace FenteLio
 		{
 			var subAnimId = int.Parse( id.ToString() );
 			bool isLoop = false;
-			bool isHideStatus = false;
 			bool isHideName = false;
 			UnityAction callback = null;
 
@@ -885,10 +893,10 @@ namespace FenteLio
 				}
 			}
 
-			// Loads using mPreType/mPreId, which are set by the sprite-caching methods, not by
-			// Play.
-			LoadData( mPreType, mPreId, mAnimId, subAnimId, isLoop );
-			Play( this.transform.parent, callback, mAnchored, isHideName, isHideStatus );
+			// Loads the playing character's sub-animation; the body keeps whether it takes touches.
+			LoadData( mTargetType, mTargetId, mAnimId, subAnimId, isLoop );
+			mSubAnimId = subAnimId;
+			Play( this.transform.parent, callback, mAnchored, isHideName, img_body.raycastTarget );
 			// Runs after Play and stops every running voice chain, including the one that invoked
 			// this.
 			StopAllCoroutines();

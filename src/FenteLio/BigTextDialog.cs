@@ -33,6 +33,7 @@ namespace FenteLio
 			rt.sizeDelta = new Vector2(rt.sizeDelta.x, this.txtMsg.preferredHeight);
 			if (rt.sizeDelta.y < 1090)
 			{
+				rt.anchoredPosition = new Vector2(rt.anchoredPosition.x, 0);
 				// The layout is rebuilt before the ScrollRect is disabled, so it sizes to the new
 				// text.
 				scrollRect.CalculateLayoutInputHorizontal();

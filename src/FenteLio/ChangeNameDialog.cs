@@ -13,7 +13,7 @@ namespace FenteLio
 		public UnityEngine.Events.UnityAction<bool,string> unityAction;
 		const int MAX_NAME_LENGTH = 8;
 		//禁止词的正则表达式
-		const string errorInput = @"(?:(?:\x0023|[\x0030-x0039])\x20E3)|(?:\x1F1E8\x1F1F3|\x1F1E9\x1F1EA|\x1F1EA\x1F1F8|\x1F1EB\x1F1F7|\x1F1EC\x1F1E7|\x1F1EE\x1F1F9|\x1F1EF\x1F1F5|\x1F1F0\x1F1F7|\x1F1F7\x1F1FA|\x1F1FA\x1F1F8)|(?:\x00A9|\x00AE|\x2002|\x2003|\x2005|\x203C|\x2049|\x2122|\x2139|[\x2194-x2199]|\x21A9|\x21AA|\x231A|\x231B|\x23E9|\x23EA|\x23EB|\x23EC|\x23F0|\x23F3|\x24C2|\x25AA|\x25AB|\x25B6|\x25C0|\x25FB|\x25FC|\x25FD|\x25FE|\x2600|\x2601|\x260E|\x2611|\x2614|\x2615|\x261D|\x263A|\x2648|\x2649|\x264A|\x264B|\x264C|\x264D|\x264E|\x264F|\x2650|\x2651|\x2652|\x2653|\x2660|\x2663|\x2665|\x2666|\x2668|\x267B|\x267F|\x2693|\x26A0|\x26A1|\x26AA|\x26AB|\x26BD|\x26BE|\x26C4|\x26C5|\x26CE|\x26D4|\x26EA|\x26F2|\x26F3|\x26F5|\x26FA|\x26FD|\x2702|\x2705|\x2708|\x2709|\x270A|\x270B|\x270C|\x270F|\x2712|\x2714|\x2716|\x2728|\x2733|\x2734|\x2744|\x2747|\x274C|\x274E|\x2753|\x2754|\x2755|\x2757|\x2764|\x2795|\x2796|\x2797|\x27A1|\x27B0|\x2934|\x2935|\x2B05|\x2B06|\x2B07|\x2B1B|\x2B1C|\x2B50|\x2B55|\x3030|\x303D|\x3297|\x3299|\x1F004|\x1F0CF|\x1F170|\x1F171|\x1F17E|\x1F17F|\x1F18E|[\x1F191-x1F19A]|\x1F201|\x1F202|\x1F21A|\x1F22F|[\x1F232-x1F23A]|\x1F250|\x1F251|[\x1F300-x1F30C]|\x1F30F|\x1F311|\x1F313|\x1F314|\x1F315|\x1F319|\x1F31B|\x1F31F|\x1F320|\x1F330|\x1F331|\x1F334|\x1F335|[\x1F337-x1F34F]|[\x1F351-x1F37B|[\x1F380-x1F393]|[\x1F3A0-x1F3C4]|\x1F3C6|\x1F3C8|\x1F3CA|[\x1F3E0-x1F3E3]|[\x1F3E5-x1F3F0]|\x1F40C|\x1F40D|\x1F40E|\x1F411|\x1F412|\x1F414|\x1F417|\x1F418|\x1F419|[\x1F41A-x1F429]|[\x1F42B-x1F43E]|\x1F440|[\x1F442-x1F464]|[\x1F466-x1F46B]|[\x1F46E-x1F4AC]|[\x1F4AE-x1F4B5]|[\x1F4B8-x1F4EB]|[\x1F4EE|[\x1F4F0-x1F4F7]|[\x1F4F9-x1F4FC]|\x1F503|[\x1F50A-x1F514]|[[\x1F516-x1F52B]|[\x1F52E-x1F53D]|[\x1F550-x1F55B]|[\x1F5FB-x1F5FF]|[\x1F601-x1F606]|[\x1F609-x1F60D]|\x1F60F|\x1F612|\x1F613|\x1F614|\x1F616|\x1F618|\x1F61A|\x1F61C|\x1F61D|\x1F61E|[\x1F620-x1F625]|[\x1F628-x1F62B]|\x1F62D|[\x1F630-x1F633]|\x1F635|[\x1F637-x1F640]|[\x1F645-x1F680]|\x1F683|\x1F684|\x1F685|\x1F687|\x1F689|\x1F68C|\x1F68F|\x1F691|\x1F692|\x1F693|\x1F695|\x1F697|\x1F699|\x1F69A|\x1F6A2|\x1F6A4|\x1F6A5|[\x1F6A7-x1F6AD]|\x1F6B2|\x1F6B6|\x1F6B9|[\x1F6BA-x1F6BE]|\x1F6C0)";
+		internal const string errorInput = @"(?:(?:\u0023|[\u0030-\u0039])\u20E3)|(?:\uD83C\uDDE8\uD83C\uDDF3|\uD83C\uDDE9\uD83C\uDDEA|\uD83C\uDDEA\uD83C\uDDF8|\uD83C\uDDEB\uD83C\uDDF7|\uD83C\uDDEC\uD83C\uDDE7|\uD83C\uDDEE\uD83C\uDDF9|\uD83C\uDDEF\uD83C\uDDF5|\uD83C\uDDF0\uD83C\uDDF7|\uD83C\uDDF7\uD83C\uDDFA|\uD83C\uDDFA\uD83C\uDDF8)|(?:\u00A9|\u00AE|\u2002|\u2003|\u2005|\u203C|\u2049|\u2122|\u2139|[\u2194-\u2199]|\u21A9|\u21AA|\u231A|\u231B|\u23E9|\u23EA|\u23EB|\u23EC|\u23F0|\u23F3|\u24C2|\u25AA|\u25AB|\u25B6|\u25C0|\u25FB|\u25FC|\u25FD|\u25FE|\u2600|\u2601|\u260E|\u2611|\u2614|\u2615|\u261D|\u263A|\u2648|\u2649|\u264A|\u264B|\u264C|\u264D|\u264E|\u264F|\u2650|\u2651|\u2652|\u2653|\u2660|\u2663|\u2665|\u2666|\u2668|\u267B|\u267F|\u2693|\u26A0|\u26A1|\u26AA|\u26AB|\u26BD|\u26BE|\u26C4|\u26C5|\u26CE|\u26D4|\u26EA|\u26F2|\u26F3|\u26F5|\u26FA|\u26FD|\u2702|\u2705|\u2708|\u2709|\u270A|\u270B|\u270C|\u270F|\u2712|\u2714|\u2716|\u2728|\u2733|\u2734|\u2744|\u2747|\u274C|\u274E|\u2753|\u2754|\u2755|\u2757|\u2764|\u2795|\u2796|\u2797|\u27A1|\u27B0|\u2934|\u2935|\u2B05|\u2B06|\u2B07|\u2B1B|\u2B1C|\u2B50|\u2B55|\u3030|\u303D|\u3297|\u3299|\uD83C\uDC04|\uD83C\uDCCF|\uD83C\uDD70|\uD83C\uDD71|\uD83C\uDD7E|\uD83C\uDD7F|\uD83C\uDD8E|\uD83C[\uDD91-\uDD9A]|\uD83C\uDE01|\uD83C\uDE02|\uD83C\uDE1A|\uD83C\uDE2F|\uD83C[\uDE32-\uDE3A]|\uD83C\uDE50|\uD83C\uDE51|\uD83C[\uDF00-\uDF0C]|\uD83C\uDF0F|\uD83C\uDF11|\uD83C\uDF13|\uD83C\uDF14|\uD83C\uDF15|\uD83C\uDF19|\uD83C\uDF1B|\uD83C\uDF1F|\uD83C\uDF20|\uD83C\uDF30|\uD83C\uDF31|\uD83C\uDF34|\uD83C\uDF35|\uD83C[\uDF37-\uDF4F]|\uD83C[\uDF51-\uDF7B]|\uD83C[\uDF80-\uDF93]|\uD83C[\uDFA0-\uDFC4]|\uD83C\uDFC6|\uD83C\uDFC8|\uD83C\uDFCA|\uD83C[\uDFE0-\uDFE3]|\uD83C[\uDFE5-\uDFF0]|\uD83D\uDC0C|\uD83D\uDC0D|\uD83D\uDC0E|\uD83D\uDC11|\uD83D\uDC12|\uD83D\uDC14|\uD83D\uDC17|\uD83D\uDC18|\uD83D\uDC19|\uD83D[\uDC1A-\uDC29]|\uD83D[\uDC2B-\uDC3E]|\uD83D\uDC40|\uD83D[\uDC42-\uDC64]|\uD83D[\uDC66-\uDC6B]|\uD83D[\uDC6E-\uDCAC]|\uD83D[\uDCAE-\uDCB5]|\uD83D[\uDCB8-\uDCEB]|\uD83D\uDCEE|\uD83D[\uDCF0-\uDCF7]|\uD83D[\uDCF9-\uDCFC]|\uD83D\uDD03|\uD83D[\uDD0A-\uDD14]|\uD83D[\uDD16-\uDD2B]|\uD83D[\uDD2E-\uDD3D]|\uD83D[\uDD50-\uDD5B]|\uD83D[\uDDFB-\uDDFF]|\uD83D[\uDE01-\uDE06]|\uD83D[\uDE09-\uDE0D]|\uD83D\uDE0F|\uD83D\uDE12|\uD83D\uDE13|\uD83D\uDE14|\uD83D\uDE16|\uD83D\uDE18|\uD83D\uDE1A|\uD83D\uDE1C|\uD83D\uDE1D|\uD83D\uDE1E|\uD83D[\uDE20-\uDE25]|\uD83D[\uDE28-\uDE2B]|\uD83D\uDE2D|\uD83D[\uDE30-\uDE33]|\uD83D\uDE35|\uD83D[\uDE37-\uDE40]|\uD83D[\uDE45-\uDE80]|\uD83D\uDE83|\uD83D\uDE84|\uD83D\uDE85|\uD83D\uDE87|\uD83D\uDE89|\uD83D\uDE8C|\uD83D\uDE8F|\uD83D\uDE91|\uD83D\uDE92|\uD83D\uDE93|\uD83D\uDE95|\uD83D\uDE97|\uD83D\uDE99|\uD83D\uDE9A|\uD83D\uDEA2|\uD83D\uDEA4|\uD83D\uDEA5|\uD83D[\uDEA7-\uDEAD]|\uD83D\uDEB2|\uD83D\uDEB6|\uD83D\uDEB9|\uD83D[\uDEBA-\uDEBE]|\uD83D\uDEC0)";
 		protected override void OnButtonYesClick() 
 		{
 			// Trimming first means outer spaces neither count toward the limit nor stop an exact
@@ -64,7 +64,7 @@ namespace FenteLio
 			}
 			if (userName.Length > MAX_NAME_LENGTH) {
 				SingleMonoBehaviour<GameInitialization>.GetInstance().commonDialog.ShowMessage("制限文字数を超過しています", 
-					string.Format("制限文字数を超過してると入力内容を登録する\nことはできません。\n入力内容をご確認ください。",MAX_NAME_LENGTH), false, true);
+					string.Format("制限文字数を超過していると入力内容を登録する\nことはできません。\n入力内容をご確認ください。",MAX_NAME_LENGTH), false, true);
 				return false;
 			}
 
@@ -76,7 +76,7 @@ namespace FenteLio
 
 					//判断不通过的情况；
 					SingleMonoBehaviour<GameInitialization>.GetInstance().commonDialog.ShowMessage("禁止語句が含まれています",
-						"禁止話句が含まれていると入力内容の登録をする\nことはできません。\n入力内容をご確認ください。", false, true);
+						"禁止語句が含まれていると入力内容の登録をする\nことはできません。\n入力内容をご確認ください。", false, true);
 					return false;
 				}
 			}
@@ -87,7 +87,7 @@ namespace FenteLio
 			if (match.Success)
 			{	
 				SingleMonoBehaviour<GameInitialization>.GetInstance().commonDialog.ShowMessage("禁止語句が含まれています",
-					"禁止話句が含まれていると入力内容の登録をする\nことはできません。\n入力内容をご確認ください。", false, true);
+					"禁止語句が含まれていると入力内容の登録をする\nことはできません。\n入力内容をご確認ください。", false, true);
 				return false;			
 			}
 			return true;

@@ -125,7 +125,7 @@ namespace FenteLio
             // The planter is looked up from the player's current plant ID. Its target type and ID
             // drive every animation, voice and illustration in the run.
             mPlanterInfo = Model.GetInstance.UPDATE_INFO.planter_list[Model.GetInstance.UPDATE_INFO.player_info.CurrentPlantID];
-            currentPlanterId = mPlanterInfo.target_id;
+            currentPlanterId = mPlanterInfo.id;
             if (mPlanterInfo != null && mPlanterInfo.target_type > 0)
             {
                 SingleMonoBehaviour<MyPage>.GetInstance().LoadAnimations(InitMyPageCharacterDatas());
@@ -197,8 +197,8 @@ namespace FenteLio
 
         /// <summary>
         /// The illustration's is_effect value is a 1-based index into container_cutins and
-        /// img_cutins. A missing entry or a value of 0 shows the full-screen illustration dialog
-        /// after 0.5 seconds instead.
+        /// img_cutins. A value of 0 shows the full-screen illustration dialog after 0.5 seconds
+        /// instead; a missing entry shows nothing.
         /// </summary>
         private void PlayIllustration(CharacterAcitonType characterAcitonType, UnityAction action = null)
         {
@@ -215,7 +215,7 @@ namespace FenteLio
                 hideDelay.action = action;
                 SingleMonoBehaviour<MyPage>.GetInstance().PlayIllustrationVoice(illustrationData);
             }
-            else
+            else if (illustrationData != null)
             {
                 StartCoroutine(_DelayPlayIllustration(illustrationData));
             }
@@ -380,13 +380,13 @@ namespace FenteLio
                         {
                             SingleMonoBehaviour<MyPage>.GetInstance().PlaySEVoice(SESound.SE_017.ToString());
                         }
-                        // A smaller flower range scores more: 0 to 1 scores 5, 1 to 2 scores 2,
-                        // and anything larger scores 1.
-                        if (mActivedFlowers[j].range > 0 && mActivedFlowers[j].range <= 1)
+                        // A younger flower scores more: growTime 0 to 1 scores 5, 1 to 2 scores 2,
+                        // and anything older scores 1.
+                        if (mActivedFlowers[j].growTime > 0 && mActivedFlowers[j].growTime <= 1)
                         {
                             AddScore(5);
                         }
-                        else if (mActivedFlowers[j].range > 1 && mActivedFlowers[j].range <= 2)
+                        else if (mActivedFlowers[j].growTime > 1 && mActivedFlowers[j].growTime <= 2)
                         {
                             AddScore(2);
                         }

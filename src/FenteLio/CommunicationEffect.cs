@@ -63,7 +63,7 @@ namespace FenteLio
             }
             // Planter ids are used 1-based as sprite indexes. Ids outside this check fall back to
             // the first sprite.
-            if (sprites.Count > Communication.currentPlanterId)
+            if (Communication.currentPlanterId > 0 && sprites.Count >= Communication.currentPlanterId)
             {
                 currentSpirteRotate = sprites[Communication.currentPlanterId - 1]; ;
             }

@@ -170,7 +170,7 @@ namespace FenteLio
 		/// </summary>
 		void AddLocalMemorial (VoiceJson.VoiceData vv)
 		{
-			vv.get_at = (int)Time.time;
+			vv.get_at = TimeUtil.GetCurrentLocalTimeStamp ();
 			var ids= JsonManager.GetIds (vv.target_id, '|');
 			BaseSeedSeedingFlowerData s = null;
 			for (int i = 0; i < ids.Count; i++) {
@@ -194,13 +194,13 @@ namespace FenteLio
 				go.transform.FindChild ("Item/img_rare").GetComponent<Image> ().sprite = rareSprites [aa.rarity - 1];
 			}
 			go.SetActive (true);
-			aa.get_at = (int)Time.time;
+			aa.get_at = TimeUtil.GetCurrentLocalTimeStamp ();
 			AddLocalMemorial (aa);
 		}
 
 		void AddLocalMemorial (AnimationJson.AnimationData vv)
 		{
-			vv.get_at = (int)Time.time;
+			vv.get_at = TimeUtil.GetCurrentLocalTimeStamp ();
 			var ids=JsonManager.GetIds (vv.target_id, '|');
 
 			for (int i = 0; i < ids.Count; i++) {
@@ -222,13 +222,13 @@ namespace FenteLio
 				go.transform.FindChild ("Item/img_rare").GetComponent<Image> ().sprite = rareSprites [ii.rarity - 1];
 			}
 			go.SetActive (true);
-			ii.get_at = (int)Time.time;
+			ii.get_at = TimeUtil.GetCurrentLocalTimeStamp ();
 			AddLocalMemorial (ii);
 		}
 
 		void AddLocalMemorial (IllustrationJson.IllustrationData vv)
 		{
-			vv.get_at = (int)Time.time;
+			vv.get_at = TimeUtil.GetCurrentLocalTimeStamp ();
 			var ids=JsonManager.GetIds (vv.target_id, '|');
 			BaseSeedSeedingFlowerData s = null;
 			for (int i = 0; i < ids.Count; i++) {

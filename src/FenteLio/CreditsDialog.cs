@@ -15,6 +15,7 @@ namespace FenteLio
 
 		protected override void OnEnable ()
 		{
+			base.OnEnable ();
 			// Skipped when the CSV manager is not there yet, which leaves the previous text.
 			if (SingleMonoBehaviour<CSVManager>.GetInstance () == null) {
 				return;

@@ -35,24 +35,6 @@ namespace FenteLio
 		}
 		//===============================================================================
 		/// <summary>
-		/// 画面初期化時
-		/// </summary>
-		//===============================================================================
-		private bool mIsFirstLoad = false;
-		void OnEnable()
-		{
-			// The first enable only sets the flag and skips Init, because the page is enabled once
-			// before any combine result exists; Init runs on every later enable.
-			if( !mIsFirstLoad )
-			{
-				mIsFirstLoad = !mIsFirstLoad;
-				return;
-			}
-
-			Init();
-		}
-		//===============================================================================
-		/// <summary>
 		/// 初期化
 		/// </summary>
 		//===============================================================================
@@ -111,9 +93,10 @@ namespace FenteLio
 			// 型
 			int targetType = itemInfo.target_type;
 			// Rarity is shifted to a zero-based index and clamped into 0 to 2 to index the three
-			// rares sprites; rarity 1 gives 0, and 5 gives 2. This lookup uses voiceDic for every
-			// target type, not only type 1.
-			int _rare = Mathf.Clamp( SingleMonoBehaviour<JsonManager>.GetInstance().voiceDic[itemInfo.target_id].rarity - 1 , 0 , 2 );
+			// rares sprites; rarity 1 gives 0, and 5 gives 2. Each target type reads its own table.
+			JsonManager json = SingleMonoBehaviour<JsonManager>.GetInstance();
+			int rarity = targetType == 1 ? json.voiceDic[itemInfo.target_id].rarity : targetType == 2 ? json.illustrationDic[itemInfo.target_id].rarity : json.animationDic.ContainsKey(itemInfo.target_id) ? json.animationDic[itemInfo.target_id].rarity : 0;
+			int _rare = Mathf.Clamp( rarity - 1 , 0 , 2 );
 			switch( targetType )
 			{
 			case 1:

@@ -693,8 +693,7 @@ namespace FenteLio
 			yield return new WaitForSeconds( 1 );
 			SingleMonoBehaviour<MyPage>.GetInstance().EnableUIEvent();
 
-			// ShowPage with false, followed by an explicit Init. Together with the skipped first
-			// OnEnable in DepotKohaiResult, this sets what the result page shows.
+			// ShowPage with false, followed by an explicit Init that fills the page from the reply.
 			SingleMonoBehaviour<MyPage>.GetInstance().ShowPage<DepotKohaiResult>(false).Init();
 
 			SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().UpdateData();

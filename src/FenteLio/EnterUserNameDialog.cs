@@ -36,8 +36,8 @@ namespace FenteLio
 
 
 		/// <summary>
-		/// Rejects empty, too-long, and exact matches in the NG word list. Each failure shows a
-		/// message through the common dialog.
+		/// Rejects empty, too-long, exact matches in the NG word list and the symbols the name change
+		/// rejects. Each failure shows a message through the common dialog.
 		/// </summary>
 		bool Checkout (string userName)
 		{
@@ -47,7 +47,7 @@ namespace FenteLio
 			}
 			if (userName.Length > MAX_NAME_LENGTH) {
 				// The format string has no {0}, so MAX_NAME_LENGTH does not appear in the text.
-				SingleMonoBehaviour<GameInitialization>.GetInstance ().commonDialog.ShowMessage ("制限文字数を超過しています", string.Format ("制限文字数を超過してると入力内容を登録する\nことはできません。\n入力内容をご確認ください。", MAX_NAME_LENGTH));
+				SingleMonoBehaviour<GameInitialization>.GetInstance ().commonDialog.ShowMessage ("制限文字数を超過しています", string.Format ("制限文字数を超過していると入力内容を登録する\nことはできません。\n入力内容をご確認ください。", MAX_NAME_LENGTH));
 				return false;
 			}
 			NgJson ng = SingleMonoBehaviour<JsonManager>.GetInstance ().ngJson;
@@ -55,9 +55,13 @@ namespace FenteLio
 			// The match is on the whole name only; a name that merely contains an NG word passes.
 			for (int i = 0; i < ng.data.Length; i++) {
 				if (userName == ng.data [i].name) {
-					SingleMonoBehaviour<GameInitialization>.GetInstance ().commonDialog.ShowMessage ("禁止語句が含まれています", "禁止話句が含まれていると入力内容の登録をする\nことはできません。\n入力内容をご確認ください。");
+					SingleMonoBehaviour<GameInitialization>.GetInstance ().commonDialog.ShowMessage ("禁止語句が含まれています", "禁止語句が含まれていると入力内容の登録をする\nことはできません。\n入力内容をご確認ください。");
 					return false;
 				}
+			}
+			if (System.Text.RegularExpressions.Regex.IsMatch (userName, ChangeNameDialog.errorInput)) {
+				SingleMonoBehaviour<GameInitialization>.GetInstance ().commonDialog.ShowMessage ("禁止語句が含まれています", "禁止語句が含まれていると入力内容の登録をする\nことはできません。\n入力内容をご確認ください。");
+				return false;
 			}
 
 			return true;

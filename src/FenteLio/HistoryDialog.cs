@@ -118,13 +118,11 @@ namespace FenteLio
 			if (planterHistories.Count > 0) {
 				var data=planterHistories [0];
 				int index = 0;
-				// The upper clamp bound is Length, not Length-1, so a_type above Length still
-				// indexes past the end.
-				index = Mathf.Clamp (data.a_type - 1, 0, icons.Length);
+				index = Mathf.Clamp (data.a_type - 1, 0, icons.Length - 1);
 				Sprite sp = icons [index];
 				if (data.a_type == 3) {
-					index = Mathf.Clamp (data.a_value - 1, 0, icon_soils.Length);
-					sp = icon_soils [data.a_value-1];
+					index = Mathf.Clamp (data.a_value - 1, 0, icon_soils.Length - 1);
+					sp = icon_soils [index];
 				}
 				return sp;
 			}
@@ -158,13 +156,13 @@ namespace FenteLio
 				// match, the row keeps its previous content.
 				if (rearText.action_type == data.a_type && rearText.result_type == data.r_type) {
 					var img_icon = item.FindChild ("Item/img_icon").GetComponent<Image> ();
-					int index = Mathf.Clamp (data.a_type - 1, 0, icons.Length);
+					int index = Mathf.Clamp (data.a_type - 1, 0, icons.Length - 1);
 					img_icon.sprite = icons [index];
 
 					item.FindChild ("Item/txt_content").GetComponent<Text> ().text = rearText.text;
 					// Only action types 1-4 have a low/middle/high result icon.
 					if (data.a_type <= 4) {
-						int iconLevelIndex = Mathf.Clamp (data.r_type - 1, 0, icon_levels.Length);
+						int iconLevelIndex = Mathf.Clamp (data.r_type - 1, 0, icon_levels.Length - 1);
 						item.FindChild ("Item/img_rare").gameObject.SetActive (true);
 						item.FindChild ("Item/img_rare").GetComponent<Image> ().sprite = icon_levels [iconLevelIndex];
 					} else {
@@ -181,8 +179,8 @@ namespace FenteLio
 					case 3:
 						// soilDic is keyed by a_value, while the icon index uses a_value-1.
 						item.FindChild ("Item/txt_title").GetComponent<Text> ().text = SingleMonoBehaviour<JsonManager>.GetInstance ().soilDic [data.a_value].title;
-						index = Mathf.Clamp (data.a_value - 1, 0, icon_soils.Length);
-						img_icon.sprite = icon_soils [data.a_value - 1];
+						index = Mathf.Clamp (data.a_value - 1, 0, icon_soils.Length - 1);
+						img_icon.sprite = icon_soils [index];
 						break;
 					case 4:
 						item.FindChild ("Item/txt_title").GetComponent<Text> ().text = "スキンシップ";

@@ -35,10 +35,11 @@ namespace FenteLio
 			img_back.sprite = SingleMonoBehaviour<MyPage>.GetInstance ().GetIllustration (illustrationData.id);
 
 			if (isPlayVoice) {
-				// voice_id holds ids separated by '_'. They play one after another.
-				var voiceIds = JsonManager.GetIds(illustrationData.voice_id, '_');
-				if (voiceIds.Count > 0) {
-					StartCoroutine (_PlayVoice (voiceIds));
+				// voice_id holds '|' groups of ids separated by '_'. Groups play side by side, the ids of one group one after another.
+				foreach (var voiceIds in JsonManager.GetIllustrationVoiceIds(illustrationData.voice_id)) {
+					if (voiceIds.Count > 0) {
+						StartCoroutine (_PlayVoice (voiceIds));
+					}
 				}
 			}
 		}
@@ -53,7 +54,8 @@ namespace FenteLio
 			voices.RemoveAt (0);
 			VoiceJson.VoiceData voiceData;
 			if (SingleMonoBehaviour<JsonManager>.GetInstance ().voiceDic.TryGetValue (id, out voiceData)) {
-				float delay = SingleMonoBehaviour<MyPage>.GetInstance ().PlayVoice (voiceData,true);
+				// Illustration voices are not recorded as memorials, as in MyPage.PlayIllustrationVoice.
+				float delay = SingleMonoBehaviour<MyPage>.GetInstance ().PlayVoice (voiceData,false);
 				yield return new WaitForSeconds (delay);
 			}
 			yield return null;

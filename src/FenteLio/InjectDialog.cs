@@ -38,7 +38,7 @@ namespace FenteLio
             txtTitle.text = "注射";
             txtMsg.text = "注射を打つと回復時間が\n短縮されます。";
             txt_msg1.text = "注射を打ちますか？";
-            txt_msg2.text = "SOLが足リません";
+            txt_msg2.text = "SOLが足りません";
             txt_title_has.text = "所持数";
             txt_title_need.text = "必要数";
             btn_shop.onClick.AddListener(()=> {

@@ -25,6 +25,7 @@ namespace FenteLio
         /// </summary>
         protected override void OnEnable()
         {
+           base.OnEnable();
            input.text = Model.GetInstance.UPDATE_INFO.player.migration_code;
         }
 

@@ -70,7 +70,7 @@ namespace FenteLio
             txtMsg.text   = item.name;
             txt_msg1.text = item.description;
             txt_msg2.text = item.name + "購入しますか？";
-            txt_msg3.text = "SOLが足リません";
+            txt_msg3.text = "SOLが足りません";
             txt_item_num.transform.parent.gameObject.SetActive(true);
 			// Item ids below 6 are the basic waters, whose counts come from player_basicwater
 			// instead of player_items.

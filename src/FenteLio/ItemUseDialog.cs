@@ -174,6 +174,7 @@ namespace FenteLio
                         action.Invoke();
                     }
                 };
+                GetComponent<PlayerRecoverLogic>().mode = 1;
                 GetComponent<PlayerRecoverLogic>().SendAPI();
             };
             ShowItem(10);

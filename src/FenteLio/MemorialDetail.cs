@@ -732,7 +732,7 @@ namespace FenteLio
             img_illustration.GetComponent<RectTransform>().sizeDelta *= 2f;
             if (SingleMonoBehaviour<MyPage>.GetInstance().IsMyPageIllustration(mCurrentPlayIllustrationData))
             {
-                if (mTargetType == 3 && mTargetId == 5)
+                if (mTargetType == 3 && mData.id == 5)
                 {
                     img_illustration.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, img_illustration.GetComponent<RectTransform>().sizeDelta.y / 2f - 171);
                 }

@@ -199,8 +199,8 @@ namespace FenteLio
 			DebugTime ();
 			InitDialogs();
 			yield return null;
-			// mPages exists only from this point. GetPage, ShowPage and OnGUI will throw if they
-			// are used before _Load gets here.
+			// mPages exists only from this point. GetPage and ShowPage will throw if they are used
+			// before _Load gets here.
 			mPages = new Dictionary<Type, BasePage>();
 			DebugTime ();
 			SingleMonoBehaviour<LocalDataCacheManager>.GetInstance().InitLocalMemorails();
@@ -557,6 +557,9 @@ namespace FenteLio
 
 			foreach(AnimationDetailJson.AnimationDetailData des in details)
 			{
+				// A start marker with no count is a practically endless inner loop (AnimationController.SubLoopCheck).
+				if(des.loop == "0" && des.loop_count == 0)
+					des.loop_count = 9999999;
 				if(!dic.ContainsKey(des.order_id))
 					dic.Add(des.order_id,new List<AnimationDetailJson.AnimationDetailData>());
 				
@@ -1998,7 +2001,7 @@ namespace FenteLio
 
 		private Dictionary<Type,BaseDialog>mDialogs;
 
-		public bool showDialogDebug = true;
+		public bool showDialogDebug = false;
 
 		private void InitDialogs()
 		{
@@ -2116,8 +2119,8 @@ namespace FenteLio
 			bool has = false;
 			foreach(PlanterInfo info in Model.GetInstance.UPDATE_INFO.planter_list)
 			{
-				// A target_type of zero or below marks an empty planter.
-				if(info.target_type <= 0)
+				// A target_type of zero marks an empty planter; below zero it is not opened yet.
+				if(info.target_type == 0)
 				{
 					has = true;
 					break;

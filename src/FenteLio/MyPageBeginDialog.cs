@@ -69,7 +69,7 @@ namespace FenteLio
         void OnDisable()
         {
             myPage = SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>();
-            myPage.switchButton.GetComponent<Image>().color = new Color(200f / 255f, 200f / 255f, 200f / 255f);
+            myPage.switchButton.GetComponent<Image>().color = Color.white;
             myPage.switchButton.GetComponent<Button>().enabled = true;
         }
 

@@ -19,6 +19,8 @@ namespace FenteLio
 
         public static void NotificationMessage(string message, int seconds, bool isRepeatDay)
         {
+            // The push plugin exists only on Android.
+            if (Application.platform != RuntimePlatform.Android) return;
             using (AndroidJavaClass unity_player = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             using (AndroidJavaObject currentActivity = unity_player.GetStatic<AndroidJavaObject>("currentActivity"))
             {
@@ -44,6 +46,7 @@ namespace FenteLio
         }
         private void CleanNotification()
         {
+            if (Application.platform != RuntimePlatform.Android) return;
             using (AndroidJavaClass unity_player = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             using (AndroidJavaObject currentActivity = unity_player.GetStatic<AndroidJavaObject>("currentActivity"))
             {

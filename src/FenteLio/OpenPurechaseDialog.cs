@@ -63,7 +63,7 @@ namespace FenteLio
             txtMsg.text = openData.popup_title;
             txt_msg1.text = openData.popup_description;
             txt_msg2.text = openData.popup_confirm;
-            txt_msg3.text = "SOLが足リません";
+            txt_msg3.text = "SOLが足りません";
             // A negative result means not enough SOL. Example: 300 owned and 500 needed gives
             // -200, so the not-enough panel is shown.
             var result = Model.GetInstance.UPDATE_INFO.player.sol - openData.need_sol_num;

@@ -14,12 +14,12 @@ namespace FenteLio
         {
             base.Awake();
             txtTitle.text = "保管庫";
-            txtMsg.text = "オナハを保管庫に移します。\n<color=#FF5E5E>メンタル評価、ハート値はリセットされます。</color>\nよろしいですか？";
+            txtMsg.text = "オハナを保管庫に移します。\n<color=#FF5E5E>メンタル評価、ハート値はリセットされます。</color>\nよろしいですか？";
         }
         public void ToDepot(int target_type, int target_id, UnityAction confirmAction)
         {
             txtTitle.text = "保管庫";
-            txtMsg.text = "オナハを保管庫に移します。\n<color=#FF5E5E>メンタル評価、ハート値はリセットされます。</color>\nよろしいですか？";
+            txtMsg.text = "オハナを保管庫に移します。\n<color=#FF5E5E>メンタル評価、ハート値はリセットされます。</color>\nよろしいですか？";
 
             SetImage(target_type, target_id, confirmAction);
 

@@ -31,7 +31,7 @@ namespace FenteLio
 
 		private static int currentAgeRange;
 
-		public static string DONT_SHOW_AGE_POP;
+		public static string DONT_SHOW_AGE_POP = "DONT_SHOW_AGE_POP";
 
 		bool isFromOut;
 
@@ -169,6 +169,7 @@ namespace FenteLio
 		{
 			var item = Instantiate (productItem);
 			item.purchase = PurchaseHandler;
+			item.refreshProduct = SwitchToggles;
 			item.transform.SetParent (container);
 			item.transform.localPosition = Vector3.zero;
 			item.transform.localScale = Vector3.one;

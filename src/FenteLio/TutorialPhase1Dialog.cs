@@ -120,15 +120,14 @@ namespace FenteLio
                 onTutorialClose = null;
             }
 
-            // Assumes OnEnable loaded ab. If it did not, ab.name throws here.
-            MyPage.GetInstance().ReleaseAB(ab.name, true);
+            // Released under the name OnEnable cached it by.
+            MyPage.GetInstance().ReleaseAB("sprite_tutorial_phase1", true);
         }
 
         void CheckButtons()
         {
-            // Hides Next on the last page. With an empty list, Next is hidden and OnMove has
-            // already closed the dialog.
-            if (mIndex >= sprite_names.Count - 1)
+            // Next stays on the last page, where it closes the dialog (OnMove).
+            if (mIndex >= sprite_names.Count)
             {
 
                 btn_next.gameObject.SetActive(false);

@@ -39,6 +39,9 @@ namespace GameServer
         // The player's state, sent as update_info and saved to statePath.
         public JObject State { get; private set; }
 
+        // The badge counts sent as system_info.mark (mission, mypage_change).
+        public JObject Mark { get; } = new JObject { ["mission"] = 0, ["mypage_change"] = 0 };
+
         // port 0 takes a free loopback port.
         public Server(int port, string dataDir, string statePath)
         {
@@ -96,7 +99,14 @@ namespace GameServer
                 {
                     return; // stopped
                 }
-                lock (gate) Handle(context);
+                try
+                {
+                    lock (gate) Handle(context);
+                }
+                catch (Exception) when (!listener.IsListening)
+                {
+                    return; // stopped while answering
+                }
             }
         }
 
@@ -145,7 +155,7 @@ namespace GameServer
                     ["system_info"] = new JObject
                     {
                         ["current_time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
-                        ["mark"] = new JObject { ["mission"] = 0, ["mypage_change"] = 0 }
+                        ["mark"] = Mark.DeepClone()
                     }
                 };
                 if (path == "signup" || path == "signin") envelope["device_id"] = player["device_id"];

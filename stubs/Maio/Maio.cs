@@ -24,6 +24,12 @@ public static class Maio
 	/// <summary>Every zone Show was called with, in order.</summary>
 	public static readonly List<string> ShownZones = new List<string>();
 
+	/// <summary>When false, an ad stays on screen after Show until Finish.</summary>
+	public static bool FinishAtOnce = true;
+
+	/// <summary>Whether the ads that finish report skipped.</summary>
+	public static bool Skipped;
+
 	static Maio()
 	{
 		StandIn.Resetting += () =>
@@ -34,6 +40,8 @@ public static class Maio
 			AdsReady = true;
 			StartedMediaId = null;
 			ShownZones.Clear();
+			FinishAtOnce = true;
+			Skipped = false;
 		};
 	}
 
@@ -51,13 +59,22 @@ public static class Maio
 		return AdsReady;
 	}
 
-	/// <summary>The ad plays at once: 30 seconds, not skipped, no reward parameter.</summary>
+	/// <summary>The ad plays at once unless FinishAtOnce is false.</summary>
 	public static void Show(string zoneId)
 	{
 		ShownZones.Add(zoneId);
+		if (FinishAtOnce)
+		{
+			Finish();
+		}
+	}
+
+	/// <summary>The last shown ad ends: 30 seconds, Skipped as set, no reward parameter.</summary>
+	public static void Finish()
+	{
 		if (OnFinishedAd != null)
 		{
-			OnFinishedAd(zoneId, 30, false, "");
+			OnFinishedAd(ShownZones[ShownZones.Count - 1], 30, Skipped, "");
 		}
 	}
 }

@@ -33,6 +33,8 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
 
+        public T[] GetComponentsInParent<T>(bool includeInactive) { return m_GameObject.GetComponentsInParent<T>(includeInactive); }
+
         public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 
         public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, null, options); }

@@ -121,6 +121,18 @@ namespace UnityEngine
                 if (includeInactive || child.m_GameObject.m_ActiveSelf) Collect(child.m_GameObject, includeInactive, list);
         }
 
+        public T[] GetComponentsInParent<T>(bool includeInactive)
+        {
+            List<T> list = new List<T>();
+            for (Transform t = transform; t != null; t = t.m_Parent)
+            {
+                if (!includeInactive && !t.m_GameObject.activeInHierarchy) continue;
+                foreach (Component c in t.m_GameObject.components)
+                    if (c is T found && !c.destroyed) list.Add(found);
+            }
+            return list.ToArray();
+        }
+
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.m_Parent)

@@ -125,13 +125,15 @@ namespace UnityEngine
         static void Activate(GameObject go)
         {
             if (!go.m_ActiveSelf) return;
+            // the children the activation found: one an Awake moves to the scene root is still activated
+            Transform[] children = go.transform.m_Children.ToArray();
             foreach (Component c in go.components.ToArray())
             {
                 if (!go.activeInHierarchy) return;
                 if (c is MonoBehaviour mb && !mb.destroyed) Wake(mb);
             }
-            foreach (Transform child in go.transform.m_Children.ToArray())
-                if (go.activeInHierarchy) Activate(child.m_GameObject);
+            foreach (Transform child in children)
+                if (go.activeInHierarchy && child.m_GameObject.activeInHierarchy) Activate(child.m_GameObject);
         }
 
         static void Deactivate(GameObject go)

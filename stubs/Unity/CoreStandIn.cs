@@ -26,6 +26,9 @@ namespace UnityEngine
 
         public static List<string> LoadedScenes { get; } = new List<string>();
 
+        // The device the game runs on (Application.platform); Android until set, and again after Reset.
+        public static RuntimePlatform Platform { get; set; } = RuntimePlatform.Android;
+
         public static string PersistentDataPath
         {
             get
@@ -94,6 +97,7 @@ namespace UnityEngine
             KeysDown.Clear();
             Touches.Clear();
             LoadedScenes.Clear();
+            Platform = RuntimePlatform.Android;
             PlayerPrefs.Reload();
             Resetting?.Invoke();
         }

@@ -8,6 +8,12 @@ namespace UnityEngine
         S = 115,
     }
 
+    public enum RuntimePlatform
+    {
+        IPhonePlayer = 8,
+        Android = 11,
+    }
+
     public enum TouchPhase
     {
         Began = 0,

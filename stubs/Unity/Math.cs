@@ -264,7 +264,9 @@ namespace UnityEngine
 
     public sealed class Random
     {
-        static readonly System.Random rng = new System.Random();
+        static System.Random rng = new System.Random();
+
+        public static void InitState(int seed) { rng = new System.Random(seed); }
 
         // Integer range: max is exclusive (min when min >= max).
         public static int Range(int min, int max)

@@ -21,6 +21,8 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
+        public static RuntimePlatform platform { get { return StandIn.Platform; } }
+
         public static void OpenURL(string url)
         {
             Debug.Log("OpenURL: " + url);

@@ -84,8 +84,10 @@ namespace Third.Ads
                 return;
             }
 
-            // Handlers are attached for each show and detached by whichever of OnFail or OnSuccess
-            // fires.
+            // Handlers are attached once per show (an earlier unfinished show's are detached first)
+            // and detached by whichever of OnFail or OnSuccess fires.
+            Maio.OnFailed -= this.OnFail;
+            Maio.OnFinishedAd -= this.OnSuccess;
             Maio.OnFailed += this.OnFail;
             Maio.OnFinishedAd += this.OnSuccess;
 
@@ -119,14 +121,14 @@ namespace Third.Ads
         }
 
         /// <summary>
-        /// Reports Success even when skipped is true; playtime is only logged.
+        /// A skipped ad reports Fail, so it earns no reward; playtime is only logged.
         /// </summary>
         private void OnSuccess(string zoneId, int playtime, bool skipped, string rewardParam)
         {
             Debug.Log("Maio Ads Show Success" + playtime);
             if (currentCallback != null)
             {
-                currentCallback(AdsResult.Success);
+                currentCallback(skipped ? AdsResult.Fail : AdsResult.Success);
             }
 
             Maio.OnFinishedAd -= this.OnSuccess;

@@ -108,6 +108,8 @@ namespace common.mypage.mypage
         IEnumerator Start()
         {
             pot = GetComponentInChildren<Pot>(true);
+            // The backgrounds hook the clock in their Awake, after OnEnable's first refresh.
+            header.plantStatus.timeBase.Show(SingleMonoBehaviour<FenteLio.MyPage>.GetInstance().GetCurrentPlanter());
 
             footer.updateData = () =>
             {
@@ -168,7 +170,7 @@ namespace common.mypage.mypage
             List<string> msgs = new List<string>();
             msgs.Add("大きくなるほど可愛い仕草が\nたくさん見れちゃう!\nココネたちを大きく育てよう!");
             msgs.Add("ココネの育成は全部で４種類！\nハートを満タンにしたら長押ししよう！\nココネが進化するよ！");
-            msgs.Add("画面をダブルタッフでスキンシップ!\nココネが気付いて近づいてくる!\n撫でてあげると・・・");
+            msgs.Add("画面をダブルタップでスキンシップ!\nココネが気付いて近づいてくる!\n撫でてあげると・・・");
 
             SingleMonoBehaviour<FenteLio.MyPage>.GetInstance().GetDialog<TutorialPhase1Dialog>().sprite_names = sprite_names;
             SingleMonoBehaviour<FenteLio.MyPage>.GetInstance().GetDialog<TutorialPhase1Dialog>().titles = titles;

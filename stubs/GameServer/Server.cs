@@ -103,9 +103,10 @@ namespace GameServer
                 {
                     lock (gate) Handle(context);
                 }
-                catch (Exception) when (!listener.IsListening)
+                catch (Exception)
                 {
-                    return; // stopped while answering
+                    // stopped, or the client went away, while answering: the next request is still served
+                    if (!listener.IsListening) return;
                 }
             }
         }

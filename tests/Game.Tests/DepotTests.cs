@@ -11,11 +11,15 @@ namespace Game.Tests
 {
     public class DepotTests : GameTest
     {
-        private FenteLio.MyPage Start()
+        private FenteLio.MyPage Start(bool tutorialsSeen = false)
         {
             HomePage.Register();
             DepotPages.Register();
-            return MyPageRoot.Start();
+            var myPage = MyPageRoot.Start();
+            // a tutorial's reply during a combine would take the place of the combine's api_info
+            var cache = SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
+            if (tutorialsSeen && !cache.TutorialDepot()) cache.TutorialKohai();
+            return myPage;
         }
 
         private static Transform Row(DepotTop page, int id) =>
@@ -158,7 +162,7 @@ namespace Game.Tests
         [Fact]
         public void DEP6and7_CombineSendsBothRecordsPlaysThePairsMovieAndListsTheRewards()
         {
-            var myPage = Start();
+            var myPage = Start(true);
             var depot = myPage.ShowPage<DepotTop>();
             depot.btn_to_kohai.onClick.Invoke();
             Click(Active(depot, 2));
@@ -182,7 +186,7 @@ namespace Game.Tests
         [Fact]
         public void DEP7_ASecondCombineListsItsOwnRewards()
         {
-            var myPage = Start();
+            var myPage = Start(true);
             var depot = myPage.ShowPage<DepotTop>();
             var page = myPage.GetPage<DepotKohaiResult>();
             foreach (var reward in new[] { 29, 30 })

@@ -25,14 +25,6 @@ namespace Game.Tests
         private static Transform Row(DepotTop page, int id) =>
             Children(page.grid.transform).First(r => r.Find("active/txt_id").GetComponent<Text>().text == id.ToString());
 
-        // The server stand-in's Stop while a reply is being written crashes the test host: let the last request finish.
-        public override void Dispose()
-        {
-            var init = Object.FindObjectOfType<GameInitialization>();
-            if (init != null) StandIn.RunUntil(() => !init.shortLoadingMediator.gameObject.activeSelf, 500);
-            base.Dispose();
-        }
-
         // A tap on a row as the UI makes it: the EventSystem selects it, then the handler the prefab wires to it runs.
         private static void Tap(GameObject go, System.Action handler)
         {

@@ -293,33 +293,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DLG11_InjectionWithEnoughSolShowsTheBalanceAfterAndYesSendsItForTheCurrentPlanter()
-        {
-            Server.State["player"]["sol"] = 10;
-            var dialog = Start().ShowDialog<InjectDialog>();
-            int done = 0;
-
-            dialog.InJect(() => done++);
-            Assert.Equal((true, false, "10", "0"), (dialog.container_has.activeSelf, dialog.container_no.activeSelf, dialog.txt_sol_num.text, dialog.txt_sol_num1.text));
-            dialog.btnYes.onClick.Invoke();
-
-            RunUntil(() => done == 1);
-            Assert.Equal(1, Sent("planter/injection").Single()["id"].Value<int>());
-            Assert.False(dialog.gameObject.activeSelf);
-        }
-
-        [Fact]
-        public void DLG11_InjectionWithoutEnoughSolShowsWhatIsHeldAndNeeded()
-        {
-            Server.State["player"]["sol"] = 9;
-            var dialog = Start().ShowDialog<InjectDialog>();
-
-            dialog.InJect(null);
-
-            Assert.Equal((false, true, "9", "10"), (dialog.container_has.activeSelf, dialog.container_no.activeSelf, dialog.txt_sol_num2.text, dialog.txt_sol_num3.text));
-        }
-
-        [Fact]
         public void DLG12_UnusedShortageClosesAndTheShipmentBoxTicks()
         {
             var shortage = Start().ShowDialog<SOLNoEnoughDialog>();

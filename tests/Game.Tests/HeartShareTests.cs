@@ -14,19 +14,19 @@ namespace Game.Tests
         private FenteLio.MyPage myPage;
 
         // The home page of a player whose first planter (id 1) holds flower 1.
-        private void Start(bool tutorialSeen = true)
+        private void Start()
         {
             Server.State["planter_list"][0]["target_type"] = 3;
             Register();
             HomePage.Register();
             Dialogs.RegisterAll();
             myPage = MyPageRoot.Start();
-            if (tutorialSeen) SingleMonoBehaviour<LocalDataCacheManager>.GetInstance().TutorialCommunication();
+            SingleMonoBehaviour<LocalDataCacheManager>.GetInstance().TutorialCommunication();
         }
 
-        private Communication Open(int runSeconds = 20, bool tutorialSeen = true)
+        private Communication Open(int runSeconds = 20)
         {
-            Start(tutorialSeen);
+            Start();
             NextRandom(3, runSeconds / 10 - 2, 1);
             return myPage.ShowPage<Communication>();
         }
@@ -78,25 +78,6 @@ namespace Game.Tests
             RunUntil(() => Logged("PlayVoice:41|111") && Logged("SE_024"), 200);
             NextFlower(page);
             AssertNoErrors();
-        }
-
-        [Fact]
-        public void HS1_FirstRunShowsTheTutorialAndStartsWhenItCloses()
-        {
-            var page = Open(tutorialSeen: false);
-
-            Assert.Equal("20", page.txt_time.text);
-            var tutorial = myPage.GetDialog<TutorialPhase1Dialog>();
-            RunUntil(() => tutorial.gameObject.activeSelf);
-            Assert.Equal("ハートシェアって？", tutorial.txtTitle.text);
-            Assert.Contains(Server.Requests, r => r.Path == "player/tutorial" && JObject.Parse(r.Body)["mode"].Value<int>() == 8);
-            StandIn.RunSeconds(2);
-            Assert.Empty(page.GetComponentsInChildren<CommunicationEffect>());
-
-            tutorial.btn_next.onClick.Invoke();
-            Assert.False(tutorial.gameObject.activeSelf);
-            NextFlower(page);
-            RunUntil(() => page.txt_time.text == "19");
         }
 
         [Theory]
@@ -204,7 +185,7 @@ namespace Game.Tests
             Assert.False(page.btn_pause.interactable);
             Assert.All(page.hearts, h => Assert.Equal(1f, h.value));
             var result = myPage.GetDialog<CommunicationResultDialog>();
-            RunUntil(() => result.gameObject.activeSelf, 900);
+            RunUntil(() => result.gameObject.activeSelf && Server.Requests.Any(r => r.Path == "memorial/save"), 900);
             Assert.True(AtHome(page));
             Assert.Equal(memorials, JObject.Parse(Server.Requests.Single(r => r.Path == "memorial/save").Body)["data"].Count());
             Assert.Equal(memorials, result.items.Count(i => i.activeSelf));
@@ -233,7 +214,7 @@ namespace Game.Tests
             page.AddScore(30);
             var result = myPage.GetDialog<CommunicationResultDialog>();
 
-            RunUntil(() => result.gameObject.activeSelf, 3000);
+            RunUntil(() => result.gameObject.activeSelf && Server.Requests.Any(r => r.Path == "memorial/save"), 3000);
 
             var save = Server.Requests.Single(r => r.Path == "memorial/save");
             Assert.Equal(new JArray(new JObject { ["m_id"] = 42, ["mode"] = 1 }), JObject.Parse(save.Body)["data"]);

@@ -624,7 +624,7 @@ namespace Game.Tests
         [Theory]
         [InlineData(5000, true)]
         [InlineData(5, false)]
-        public void HOME24_InjectionCostsSolAndEndsTheSleep(int sol, bool affordable)
+        public void HOME24_DLG11_InjectionCostsSolAndEndsTheSleep(int sol, bool affordable)
         {
             Server.State["player"]["sol"] = sol;
             Planter(3)["sleep_time"] = Now + 600;

@@ -13,13 +13,6 @@ namespace Game.Tests
         private static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
         // calls still out come back before the server stops
-        public override void Dispose()
-        {
-            var init = UnityEngine.Object.FindObjectOfType<GameInitialization>();
-            if (init != null) StandIn.RunUntil(() => !On(init.shortLoadingMediator), 500);
-            base.Dispose();
-        }
-
         private FenteLio.MyPage Start(bool bedTutorialSeen = true, bool shop = false, bool home = false)
         {
             SeedBedPages.Register();
@@ -344,7 +337,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BED9_ShowerVideoRains()
+        public void BED9_ADS5_ShowerVideoRainsAndStartsTheWait()
         {
             SetBed(2, 1, 2, Now + 600);
             var page = OpenBed();
@@ -352,11 +345,13 @@ namespace Game.Tests
 
             Press(page.btn_jyoro);
             var dialog = Game.GetDialog<AdvertDialog>();
+            Assert.Equal("ココ湯シャワー", dialog.txtTitle.text);
             Assert.Equal("本日の残り再生回数は1回です。", dialog.txt_msg2.text);
             Send("seedbed/item", () => Press(dialog.btnYes));
 
             Assert.Equal("{\"id\":0,\"mode\":2}", Sent("seedbed/item").Single());
             Assert.True(On(page.rain));
+            Assert.False(TimeUtil.CheckAdInterval(2));
             StandIn.RunSeconds(1.6f);
             Assert.False(On(page.rain));
         }

@@ -256,26 +256,6 @@ namespace Game.Tests
             Assert.True(Sources(myPage)[0].isPlaying);
         }
 
-        [Fact]
-        public void ADS5_ShowerVideoSendsSeedbedItemAndRains()
-        {
-            foreach (var bed in Server.State["seedbed_list"].Where(b => (int)b["bed"] > 0))
-                bed["time"] = TimeUtil.GetCurrentLocalTimeStamp() + 3600;
-            SeedBedPages.Register();
-            var myPage = StartMyPage();
-            var page = myPage.ShowPage<Naedoko>();
-            StandIn.RunFrames(3);
-
-            SeedBedPages.Click(page.btn_jyoro.gameObject);
-            var dialog = myPage.GetDialog<AdvertDialog>();
-            Assert.Equal("ココ湯シャワー", dialog.txtTitle.text);
-            dialog.btnYes.onClick.Invoke();
-
-            RunUntil(() => page.rain.gameObject.activeSelf);
-            Assert.Equal("{\"id\":0,\"mode\":2}", Assert.Single(Server.Requests, r => r.Path == "seedbed/item").Body);
-            Assert.False(TimeUtil.CheckAdInterval(2));
-        }
-
         [Theory]
         [InlineData(false, false)]
         [InlineData(true, true)]

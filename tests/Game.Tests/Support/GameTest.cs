@@ -36,6 +36,10 @@ namespace Game.Tests
 
         public virtual void Dispose()
         {
+            // a call still out would reach the next test's server on the same port
+            var init = UnityEngine.Object.FindObjectOfType<GameInitialization>();
+            if (init != null && init.shortLoadingMediator != null)
+                StandIn.RunUntil(() => !init.shortLoadingMediator.gameObject.activeSelf, 500);
             StandIn.Reset();
             Server.Stop();
             try { Directory.Delete(Persistent, true); } catch (IOException) { }

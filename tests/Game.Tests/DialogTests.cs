@@ -47,6 +47,7 @@ namespace Game.Tests
             var card = myPage.GetDialog<TutorialPhase1Dialog>();
             RunUntil(() => card.gameObject.activeSelf);
             Assert.True(Time.time - opened >= 1f);
+            RunUntil(() => Sent("player/tutorial").Any());
             Assert.Equal(sprites, card.sprite_names);
             Assert.Equal((sprites[0], title), (card.img_main.sprite.name, card.txtTitle.text));
             Assert.True(myPage.GetComponentInChildren<GraphicRaycaster>().enabled);

@@ -508,7 +508,7 @@ namespace FenteLio
 					{
 						mIsSubLoopBegin = true;
 						// A "0" marker with loop_count 0 was turned into 9999999 by
-						// MyPage.GetOrderedDetails, so that inner loop effectively never runs out.
+						// GetOrderedDetails, so that inner loop effectively never runs out.
 						mSubLoopCount = details[i].loop_count;
 						mMaxSubLoopCount = mSubLoopCount;
 						// Set one below the marker step because the play methods increment the
@@ -1260,7 +1260,7 @@ namespace FenteLio
 		/// one step whose entries are the weighted variants. It mutates the passed list and its
 		/// items.
 		/// </summary>
-		public List< List< AnimationDetailJson.AnimationDetailData > > GetOrderedDetails( List< AnimationDetailJson.AnimationDetailData > details )
+		public static List< List< AnimationDetailJson.AnimationDetailData > > GetOrderedDetails( List< AnimationDetailJson.AnimationDetailData > details )
 		{
 			List< List< AnimationDetailJson.AnimationDetailData > > dicOrderedTemp = new List< List< AnimationDetailJson.AnimationDetailData > >();
 			details.Sort();

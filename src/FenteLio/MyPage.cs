@@ -541,7 +541,7 @@ namespace FenteLio
 
 			foreach(int t in dic.Keys)
 			{
-				dic_2.Add(t,GetOrderedDetails(dic[t]));
+				dic_2.Add(t,AnimationController.GetOrderedDetails(dic[t]));
 			}
 			return dic_2;
 		}
@@ -557,9 +557,6 @@ namespace FenteLio
 
 			foreach(AnimationDetailJson.AnimationDetailData des in details)
 			{
-				// A start marker with no count is a practically endless inner loop (AnimationController.SubLoopCheck).
-				if(des.loop == "0" && des.loop_count == 0)
-					des.loop_count = 9999999;
 				if(!dic.ContainsKey(des.order_id))
 					dic.Add(des.order_id,new List<AnimationDetailJson.AnimationDetailData>());
 				

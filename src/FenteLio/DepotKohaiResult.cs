@@ -95,7 +95,7 @@ namespace FenteLio
 			// Rarity is shifted to a zero-based index and clamped into 0 to 2 to index the three
 			// rares sprites; rarity 1 gives 0, and 5 gives 2. Each target type reads its own table.
 			JsonManager json = SingleMonoBehaviour<JsonManager>.GetInstance();
-			int rarity = targetType == 1 ? json.voiceDic[itemInfo.target_id].rarity : targetType == 2 ? json.illustrationDic[itemInfo.target_id].rarity : json.animationDic.ContainsKey(itemInfo.target_id) ? json.animationDic[itemInfo.target_id].rarity : 0;
+			int rarity = targetType == 1 ? json.voiceDic[itemInfo.target_id].rarity : targetType == 2 ? json.illustrationDic[itemInfo.target_id].rarity : json.animationDic[itemInfo.target_id].rarity;
 			int _rare = Mathf.Clamp( rarity - 1 , 0 , 2 );
 			switch( targetType )
 			{

@@ -29,8 +29,6 @@ namespace Game.Tests
             return myPage;
         }
 
-        private string[] Sent(string path) => Server.Requests.Where(r => r.Path == path).Select(r => r.Body).ToArray();
-
         private static IEnumerable<T> Children<T>(Transform t) => Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).GetComponent<T>());
 
         private static CoconetItem Row(Coconet page, int friendId) =>

@@ -32,8 +32,6 @@ namespace Game.Tests
             handler();
         }
 
-        private static IEnumerable<Transform> Children(Transform t) => Enumerable.Range(0, t.childCount).Select(t.GetChild);
-
         [Fact]
         public void DEP1_DepotListsEveryFlowerWithItsStoredCountAndShowsItsTutorial()
         {

@@ -20,8 +20,6 @@ namespace Game.Tests
             return MyPageRoot.Start();
         }
 
-        private IEnumerable<JObject> Sent(string path) => Server.Requests.Where(r => r.Path == path).Select(r => JObject.Parse(r.Body));
-
         private static bool Played(string sound) => StandIn.Logs.Contains("LOG: <color=yellow>" + sound + "</color>");
 
         // a dialog no bundle holds, instantiated hidden as MyPage.InitUI would
@@ -51,7 +49,7 @@ namespace Game.Tests
             Assert.Equal(sprites, card.sprite_names);
             Assert.Equal((sprites[0], title), (card.img_main.sprite.name, card.txtTitle.text));
             Assert.True(myPage.GetComponentInChildren<GraphicRaycaster>().enabled);
-            Assert.Equal(mode, Sent("player/tutorial").Single()["mode"].Value<int>());
+            Assert.Equal(mode, JObject.Parse(Sent("player/tutorial").Single())["mode"].Value<int>());
             return card;
         }
 
@@ -134,7 +132,7 @@ namespace Game.Tests
             dialog.mChecked = true;
             dialog.btnYes.onClick.Invoke();
             RunUntil(() => done == 1);
-            Assert.Equal("1", Sent("planter/recoverheart").Single()["id"].ToString());
+            Assert.Equal("1", JObject.Parse(Sent("planter/recoverheart").Single())["id"].ToString());
 
             myPage.ShowDialog<ItemUseDialog>().ShowPlanterRecoverHear(() => done++);
             Assert.False(dialog.gameObject.activeSelf);
@@ -319,7 +317,7 @@ namespace Game.Tests
             myPage.SendTutorialStatus(6);
 
             RunUntil(() => StandIn.Logs.Contains("LOG: mTutorialLogic"));
-            Assert.Equal(6, Sent("player/tutorial").Single()["mode"].Value<int>());
+            Assert.Equal(6, JObject.Parse(Sent("player/tutorial").Single())["mode"].Value<int>());
         }
 
         [Fact]

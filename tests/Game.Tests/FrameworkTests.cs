@@ -332,11 +332,6 @@ namespace Game.Tests
             return SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
         }
 
-        private static IEnumerable<Transform> Children(Transform parent)
-        {
-            for (int i = 0; i < parent.childCount; i++) yield return parent.GetChild(i);
-        }
-
         private static void RegisterRuleAndCredit()
         {
             MyPageRoot.Register<Rule>("Rule", page => Texts(page));

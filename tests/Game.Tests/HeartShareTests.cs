@@ -53,8 +53,6 @@ namespace Game.Tests
             for (int i = 0; i < count; i++) page.AddScore(20);
         }
 
-        private static bool Logged(string text) => StandIn.Logs.Any(l => l.Contains(text));
-
         private static void AssertNoErrors() => Assert.DoesNotContain(StandIn.Logs, l => l.StartsWith("ERROR"));
 
         [Fact]

@@ -24,8 +24,6 @@ namespace Game.Tests
 
         private JObject PlayerInfo => (JObject)Server.State["player_info"];
 
-        private string[] Sent(string path) => Server.Requests.Where(r => r.Path == path).Select(r => r.Body).ToArray();
-
         // "mm:ss" in seconds; server and device clocks may differ a little
         private static int Seconds(string shown) => int.Parse(shown.Split(':')[0]) * 60 + int.Parse(shown.Split(':')[1]);
 
@@ -251,7 +249,6 @@ namespace Game.Tests
             Assert.DoesNotContain(StandIn.Logs, l => l.StartsWith("ERROR"));
         }
 
-
         [Fact]
         public void HOME11_TappingAnIllPlantPutsItToBed()
         {
@@ -274,7 +271,6 @@ namespace Game.Tests
             Assert.Equal(2f, home.pot.transform.localScale.x);
             Assert.Equal(-650f, home.pot.trans.anchoredPosition.y);
             Assert.Equal(2f, home.transform.FindChild("BgRoot").localScale.x);
-
 
             bool watered = false;
             home.pot.PlayWater(() => watered = true);
@@ -379,7 +375,6 @@ namespace Game.Tests
             RunUntil(() => result.gameObject.activeSelf, 1000);
             Assert.Equal("水をあげました。", result.txtMsg.text);
         }
-
 
         [Theory]
         [InlineData(0, true)]
@@ -620,7 +615,6 @@ namespace Game.Tests
             Assert.InRange(Seconds(home.sleep.sleepTime.TimeText.text), 595, 603);
         }
 
-
         [Theory]
         [InlineData(5000, true)]
         [InlineData(5, false)]
@@ -840,7 +834,6 @@ namespace Game.Tests
                 Assert.False(toggles.togglelist[id].isOn);
             }
         }
-
 
         [Theory]
         [InlineData(false, 1, typeof(Notice))]

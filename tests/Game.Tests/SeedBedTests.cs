@@ -40,8 +40,6 @@ namespace Game.Tests
 
         private void Stock(params int[] w) => Server.State["player_basicwater"] = Water(w);
 
-        private string[] Sent(string path) => Server.Requests.Where(r => r.Path == path).Select(r => r.Body).ToArray();
-
         // acts, then runs frames until the reply on path has been handled
         private void Send(string path, Action act)
         {
@@ -58,8 +56,6 @@ namespace Game.Tests
         private static void Press(Component c) => c.GetComponent<Button>().onClick.Invoke();
 
         private static bool Playing(Component c) => c.GetComponent<Animation>().isPlaying;
-
-        private static bool Logged(string text) => StandIn.Logs.Any(l => l.Contains(text));
 
         private static Text Label(Component parent, string child) => parent.transform.FindChild(child).GetComponent<Text>();
 

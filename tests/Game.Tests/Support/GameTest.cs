@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -44,6 +46,13 @@ namespace Game.Tests
             Server.Stop();
             try { Directory.Delete(Persistent, true); } catch (IOException) { }
         }
+
+        /// <summary>The bodies the server received on path, in order.</summary>
+        protected string[] Sent(string path) => Server.Requests.Where(r => r.Path == path).Select(r => r.Body).ToArray();
+
+        protected static bool Logged(string text) => StandIn.Logs.Any(l => l.Contains(text));
+
+        protected static IEnumerable<Transform> Children(Transform parent) => Enumerable.Range(0, parent.childCount).Select(parent.GetChild);
 
         /// <summary>Runs frames until done holds; fails the test when it never does.</summary>
         protected static void RunUntil(Func<bool> done, int maxFrames = 3000)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FenteLio;
+using Prefabs;
 using Newtonsoft.Json.Linq;
 using Scripts.ThirdParty;
 using UnityEngine;
@@ -23,7 +24,7 @@ namespace Game.Tests
         private FenteLio.MyPage Open()
         {
             AccountPages.Register();
-            SeedBedPages.SignIn();
+            MyPageRoot.SignIn();
             var myPage = MyPageRoot.Start();
             LocalDataCacheManager.GetInstance().TutorialCoconet();
             return myPage;
@@ -216,8 +217,7 @@ namespace Game.Tests
         public void PRO7_FirstStartNameRejectsTheSymbolsTheNameChangeRejects()
         {
             Open();
-            var dialog = SceneBuilders.Dialog<EnterUserNameDialog>(new GameObject("Main").transform, "EnterUserNameDialog");
-            dialog.input = SceneBuilders.Add<InputField>(dialog.transform, "Input");
+            var dialog = Scenes.EnterUserNameDialog(new GameObject("Main").transform);
             dialog.gameObject.SetActive(true);
             bool? accepted = null;
             dialog.unityAction = (ok, name) => accepted = ok;
@@ -234,7 +234,7 @@ namespace Game.Tests
         [Fact]
         public void PRO3_TransferCodeSendsOnceAfterTwoVisitsAndRestartsThroughSplash()
         {
-            SceneBuilders.SceneCombineManager();
+            Scenes.SceneCombineManager();
             var myPage = Open();
             ShowProfile(myPage).btn_back.onClick.Invoke();
             var page = ShowProfile(myPage, true);
@@ -366,7 +366,7 @@ namespace Game.Tests
         public void ACH4_MenuBadgeShowsNewMissionsUntilTheAchievementPageIsOpened()
         {
             Server.Mark["mission"] = 2;
-            HomePage.Register();
+            MyPageRoot.Home();
             var myPage = Open();
             var menu = UnityEngine.Object.FindObjectOfType<MenuToggles>();
             Assert.True(menu.newFlag.activeSelf);
@@ -377,7 +377,7 @@ namespace Game.Tests
             Assert.True(myPage.GetPage<Achievement>().gameObject.activeSelf);
             Assert.False(menu.newFlag.activeSelf);
             Server.Mark["mission"] = 3;
-            SeedBedPages.SignIn();
+            MyPageRoot.SignIn();
             menu.CheckNewFlag();
             Assert.True(menu.newFlag.activeSelf);
         }

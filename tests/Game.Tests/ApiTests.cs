@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FenteLio;
+using Prefabs;
 using GameServer;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -316,8 +317,7 @@ namespace Game.Tests
         // loading MyPage's scene adds to it) and calls Init, which links its APIManager.
         private static GameInitialization SharedObject()
         {
-            GameObject prefab = SceneBuilders.RegisterCoroutinePrefab();
-            prefab.GetComponent<GameInitialization>().shortLoadingMediator = SceneBuilders.Add<ShortLoadingMediator>(prefab.transform, "ShortLoading", false);
+            Scenes.RegisterCoroutinePrefab();
             new GameObject("SceneInitializer").AddComponent<SceneInitializer>();
             StandIn.RunFrame();
             return UnityEngine.Object.FindObjectOfType<GameInitialization>();

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using FenteLio;
+using Prefabs;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -14,14 +15,10 @@ namespace Game.Tests
         [Fact]
         public void DATA6_FirstDownloadFetchesEveryListedFileAndShowsFullProgress()
         {
-            var prefab = StandIn.NewPrefab("Downloading");
-            var screen = prefab.AddComponent<Downloading>();
-            screen.progress = Child(prefab, "Slider").AddComponent<Slider>();
-            screen.text1 = Child(prefab, "Text1").AddComponent<Text>();
-            screen.text2 = Child(prefab, "Text2").AddComponent<Text>();
-            screen.text3 = Child(prefab, "Text3").AddComponent<Text>();
-            screen.ball = Child(prefab, "Ball").transform;
-            var live = UnityEngine.Object.Instantiate(screen);
+            var main = new GameObject("Main");
+            main.SetActive(false);
+            var live = Scenes.DownloadScreen(main.transform);
+            main.SetActive(true);
             Assert.Equal("0%", live.text3.text);
 
             Download();
@@ -166,13 +163,8 @@ namespace Game.Tests
         public void DATA9_CacheClearYesDeletesDownloadedFilesAndVersionLists()
         {
             Download();
-            var prefab = StandIn.NewPrefab("CashClearDialog");
-            var yes = Child(prefab, "Yes").AddComponent<Button>();
-            var no = Child(prefab, "No").AddComponent<Button>();
-            var dialog = prefab.AddComponent<CashClearDialog>();
-            dialog.btnYes = yes;
-            dialog.btnNo = no;
-            var live = UnityEngine.Object.Instantiate(dialog);
+            Dialogs.Register<CashClearDialog>("CashClearDlg");
+            var live = UnityEngine.Object.Instantiate(Resources.Load<CashClearDialog>("CashClearDlg"));
 
             live.btnYes.onClick.Invoke();
 
@@ -216,13 +208,6 @@ namespace Game.Tests
         private static string[] Listed(string versionList)
         {
             return File.ReadAllLines(Path.Combine(DataDir, versionList)).Skip(1).Where(l => l.Length > 0).Select(l => l.Split(',')[1]).ToArray();
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform);
-            return go;
         }
 
         private static void CopyDirectory(string from, string to)

@@ -1,11 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using FenteLio;
+using Prefabs;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Game.Tests.SeedBedPages;
+using static Game.Tests.MyPageRoot;
 
 namespace Game.Tests
 {
@@ -13,7 +14,7 @@ namespace Game.Tests
     {
         private FenteLio.MyPage Start(bool tutorialsSeen = false)
         {
-            HomePage.Register();
+            MyPageRoot.Home();
             DepotPages.Register();
             var myPage = MyPageRoot.Start();
             // a tutorial's reply during a combine would take the place of the combine's api_info

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using FenteLio;
+using Prefabs;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,7 +17,7 @@ namespace Game.Tests
         {
             foreach (var r in register) r();
             Dialogs.RegisterAll();
-            if (Model.GetInstance.UPDATE_INFO == null) SeedBedPages.SignIn();
+            if (Model.GetInstance.UPDATE_INFO == null) MyPageRoot.SignIn();
             return MyPageRoot.Start();
         }
 
@@ -31,7 +32,7 @@ namespace Game.Tests
             return Object.Instantiate(prefab).GetComponent<T>();
         }
 
-        // Only the tutorials given are seen (HomePage.Register marks the first three).
+        // Only the tutorials given are seen (MyPageRoot.Home marks the first three).
         private static void Seen(params System.Func<LocalDataCacheManager, bool>[] seen)
         {
             PlayerPrefs.DeleteKey("LocalNovice");
@@ -145,7 +146,7 @@ namespace Game.Tests
         {
             Server.State["player_items"] = new JArray();
             Dialogs.RegisterAll();
-            var dialog = ShopPage.Start().ShowDialog<ItemUseDialog>();
+            var dialog = MyPageRoot.Shop().ShowDialog<ItemUseDialog>();
 
             dialog.ShowPlayRecover();
 
@@ -382,7 +383,7 @@ namespace Game.Tests
         [Fact]
         public void TUT4_HomeTutorialShowsThreeCardsOnTheFirstVisit()
         {
-            var myPage = Start(HomePage.Register, () => Seen(c => c.TutorialNaedoko(true)));
+            var myPage = Start(MyPageRoot.Home, () => Seen(c => c.TutorialNaedoko(true)));
 
             var card = AssertTutorial(myPage, 0, 2, "Pretty Plantって?", "2", "3", "4");
             card.btn_next.onClick.Invoke();
@@ -393,7 +394,7 @@ namespace Game.Tests
         public void TUT5_IllnessTutorialShowsWhenTheCurrentPlantIsIll()
         {
             Server.State["player_info"]["CurrentPlantID"] = 2;
-            var myPage = Start(HomePage.Register, () => Seen(c => c.TutorialNaedoko(true), c => c.TutorialMypage()));
+            var myPage = Start(MyPageRoot.Home, () => Seen(c => c.TutorialNaedoko(true), c => c.TutorialMypage()));
 
             AssertTutorial(myPage, 0, 3, "病気になっちゃった?!", "9");
         }
@@ -401,7 +402,7 @@ namespace Game.Tests
         [Fact]
         public void TUT6_DepotTutorialLocksInputUntilItsCardShows()
         {
-            var myPage = Start(HomePage.Register, DepotPages.Register);
+            var myPage = Start(MyPageRoot.Home, DepotPages.Register);
             float opened = Time.time;
 
             myPage.ShowPage<DepotTop>();
@@ -428,7 +429,7 @@ namespace Game.Tests
         [Fact]
         public void TUT8_MemorialTutorialShowsItsCard()
         {
-            var myPage = Start(HomePage.Register, DepotPages.Register);
+            var myPage = Start(MyPageRoot.Home, DepotPages.Register);
             float opened = Time.time;
 
             myPage.ShowPage<Memorial>();
@@ -440,8 +441,8 @@ namespace Game.Tests
         public void TUT9_HeartShareTutorialClosedByItsCloseButtonStartsTheRun()
         {
             Server.State["planter_list"][0]["target_type"] = 3;
-            var myPage = Start(CommunicationPage.Register, HomePage.Register);
-            CommunicationPage.NextRandom(3, 0, 1);
+            var myPage = Start(CommunicationPage.Register, MyPageRoot.Home);
+            MyPageRoot.NextRandom(3, 0, 1);
             float opened = Time.time;
 
             var page = myPage.ShowPage<Communication>();
@@ -456,9 +457,9 @@ namespace Game.Tests
         [Fact]
         public void TUT10_HomeWalkthroughLocksTheSwitchButtonAndGivesItBackWhenItCloses()
         {
-            var myPage = Start(HomePage.Register);
+            var myPage = Start(MyPageRoot.Home);
             var switchButton = myPage.GetPage<HomeMyPage>().switchButton;
-            // HomePage.Register gives the switch button no picture
+            // MyPageRoot.Home gives the switch button no picture
             if (switchButton.GetComponent<Image>() == null) switchButton.gameObject.AddComponent<Image>();
             var walkthrough = Live<MyPageBeginDialog>("MyPageBeginDlg");
 

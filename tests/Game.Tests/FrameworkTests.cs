@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using FenteLio;
+using Prefabs;
 using Tween;
 using UnityEngine;
 using UnityEngine.UI;
@@ -50,7 +51,7 @@ namespace Game.Tests
         [Fact]
         public void BOOT7_ShowPageStacksPagesAndTheBackButtonReturnsToThePreviousPage()
         {
-            RegisterRuleAndCredit();
+            AccountPages.Register();
             var myPage = MyPageRoot.Start();
 
             var rule = myPage.ShowPage<Rule>();
@@ -70,7 +71,7 @@ namespace Game.Tests
         [Fact]
         public void BOOT7_ShowPageWithWhiteFadeSwapsThePageWhileTheScreenIsWhite()
         {
-            RegisterRuleAndCredit();
+            AccountPages.Register();
             var myPage = MyPageRoot.Start();
             var rule = myPage.ShowPage<Rule>();
             var white = SingleMonoBehaviour<GameInitialization>.GetInstance().whiteInOut;
@@ -138,7 +139,7 @@ namespace Game.Tests
         [Fact]
         public void DLG1_DialogRegistryBuildsTheRegisteredDialogsHiddenAndShowsThemOnTop()
         {
-            RegisterPlantMoveDialog();
+            Dialogs.Register<PlantMoveDialog>();
             var myPage = MyPageRoot.Start();
 
             var common = myPage.GetDialog<CommonDialog>();
@@ -191,7 +192,7 @@ namespace Game.Tests
         [Fact]
         public void DLG3_ConfirmNoRunsActionNoOnceAndHidesTheDialog()
         {
-            RegisterPlantMoveDialog();
+            Dialogs.Register<PlantMoveDialog>();
             var myPage = MyPageRoot.Start();
             var dialog = myPage.ShowDialog<PlantMoveDialog>();
             int no = 0;
@@ -332,21 +333,5 @@ namespace Game.Tests
             return SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
         }
 
-        private static void RegisterRuleAndCredit()
-        {
-            MyPageRoot.Register<Rule>("Rule", page => Texts(page));
-            MyPageRoot.Register<Credit>("Credit", page => Texts(page));
-        }
-
-        private static void Texts(Rule page)
-        {
-            page.txt_title = SceneBuilders.Add<Text>(page.transform, "Title");
-            page.txt_msg = SceneBuilders.Add<Text>(page.transform, "Message");
-        }
-
-        private static void RegisterPlantMoveDialog()
-        {
-            MyPageRoot.Register<PlantMoveDialog>("PlantMoveDlg", dialog => dialog.img_head = SceneBuilders.Add<Image>(dialog.transform, "Head"));
-        }
     }
 }

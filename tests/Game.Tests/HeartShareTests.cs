@@ -1,10 +1,11 @@
 using System.Linq;
 using FenteLio;
+using Prefabs;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Game.Tests.CommunicationPage;
+using static Game.Tests.MyPageRoot;
 using HomeMyPage = common.mypage.mypage.MyPage;
 
 namespace Game.Tests
@@ -17,8 +18,8 @@ namespace Game.Tests
         private void Start()
         {
             Server.State["planter_list"][0]["target_type"] = 3;
-            Register();
-            HomePage.Register();
+            CommunicationPage.Register();
+            MyPageRoot.Home();
             Dialogs.RegisterAll();
             myPage = MyPageRoot.Start();
             SingleMonoBehaviour<LocalDataCacheManager>.GetInstance().TutorialCommunication();

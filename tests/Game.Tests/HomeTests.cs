@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FenteLio;
+using Prefabs;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,7 +38,7 @@ namespace Game.Tests
             Sleep.isWakingUp = Sleep.isFirstSleep = NotificationChecker.isCountDown = false;
             Serializer.NotificationData = Application.persistentDataPath + "/notificationData";
             Dialogs.RegisterAll();
-            HomePage.Register();
+            MyPageRoot.Home();
             myPage = (start ?? MyPageRoot.Start)();
             home = myPage.GetPage<HomeMyPage>();
             StandIn.RunFrames(2);
@@ -46,7 +47,7 @@ namespace Game.Tests
 
         private void Refresh()
         {
-            SeedBedPages.SignIn();
+            MyPageRoot.SignIn();
             home.UpdateData();
         }
 
@@ -174,7 +175,7 @@ namespace Game.Tests
             if (!animated)
             {
                 Assert.Equal("ilflower_2_3", Chara.sprite.name);
-                Assert.Contains(Sent("memorial/save"), b => b.Contains("\"m_id\":34"));
+                RunUntil(() => Sent("memorial/save").Any(b => b.Contains("\"m_id\":34")));
             }
             Assert.NotNull(home.pot.soil.sprite ?? home.pot.pot.sprite);
         }
@@ -220,7 +221,7 @@ namespace Game.Tests
             Open(1);
             StandIn.RunFrames(5);
 
-            Assert.Contains(Sent("memorial/save"), b => b.Contains("\"m_id\":9"));
+            RunUntil(() => Sent("memorial/save").Any(b => b.Contains("\"m_id\":9")));
             Assert.Contains(2, cache.GetHandle().ids);
         }
 
@@ -592,7 +593,7 @@ namespace Game.Tests
             Assert.InRange(LeftTime.remainTime, 120, 128);
 
             Planter(3)["sleep_time"] = Now - 5;
-            SeedBedPages.SignIn();
+            MyPageRoot.SignIn();
             StandIn.RunSeconds(1.5f);
             Assert.Equal("00:00", home.sleep.sleepTime.TimeText.text);
             Assert.True(home.sleep.wakeUp.interactable);
@@ -629,6 +630,7 @@ namespace Game.Tests
             Assert.True(inject.gameObject.activeSelf);
             Assert.Equal(affordable, inject.container_has.activeSelf);
             Assert.Equal(!affordable, inject.container_no.activeSelf);
+            Assert.Equal(affordable, inject.btnYes.gameObject.activeInHierarchy);
             if (!affordable)
             {
                 Assert.Equal("5", inject.txt_sol_num2.text);
@@ -682,7 +684,7 @@ namespace Game.Tests
         [Fact]
         public void HOME27_SolButtonOpensTheShopOnItsFirstTab()
         {
-            Open(0, ShopPage.Start);
+            Open(0, MyPageRoot.Shop);
             Header.coinButton.AddHandler();
 
             var shop = myPage.GetPage<Shop>();
@@ -742,15 +744,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HOME30_HourlyManagerStartsTheInGameEventCountdown()
+        public void HOME30_NewHourOnTheHomePageStartsTheInGameEventCountdown()
         {
             var parameters = (JObject)Server.State["parameters"];
             parameters["event_douji_pro"] = 100;
             parameters["event_ccnet_pro"] = 100;
             Open();
-            var manager = new GameObject("Chaos").AddComponent<ChaosSameTimeManager>();
-            manager.chaosSameTimeCreator = manager.gameObject.AddComponent<ChaosSameTimeCreator>();
-            manager.eventTimeCreator = home.notificationChecker.eventTimeCreator;
             SetLastHourCheck(DateTime.Now.AddMinutes(-61));
             StandIn.RunSeconds(1.2f);
 
@@ -787,7 +786,7 @@ namespace Game.Tests
         {
             AccountPages.Register();
             DepotPages.Register();
-            return ShopPage.Start();
+            return MyPageRoot.Shop();
         }
 
         [Theory]

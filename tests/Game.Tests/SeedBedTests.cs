@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using FenteLio;
+using Prefabs;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,10 +17,10 @@ namespace Game.Tests
         private FenteLio.MyPage Start(bool bedTutorialSeen = true, bool shop = false, bool home = false)
         {
             SeedBedPages.Register();
-            SeedBedPages.SignIn();
-            if (home) HomePage.Register();
+            MyPageRoot.SignIn();
+            if (home) MyPageRoot.Home();
             else if (bedTutorialSeen) SingleMonoBehaviour<LocalDataCacheManager>.GetInstance().TutorialNaedoko(true);
-            return shop ? ShopPage.Start() : MyPageRoot.Start();
+            return shop ? MyPageRoot.Shop() : MyPageRoot.Start();
         }
 
         private Naedoko OpenBed() => Start().ShowPage<Naedoko>();
@@ -91,7 +92,7 @@ namespace Game.Tests
         // the prefab's nectar buttons call OnCcnetktlClick(id), its mask OnMaskClick
         private static void Mix(Naedoko page, int id, float drag)
         {
-            SeedBedPages.Select(page.ccnektls[id].gameObject);
+            MyPageRoot.Select(page.ccnektls[id].gameObject);
             page.OnCcnetktlClick(id);
             page.subSlider.value = drag;
             page.OnMaskClick();
@@ -103,7 +104,7 @@ namespace Game.Tests
             Stock(20, 10, 0, 0, 0);
             var page = OpenBed();
 
-            SeedBedPages.Select(page.ccnektls[0].gameObject);
+            MyPageRoot.Select(page.ccnektls[0].gameObject);
             page.OnCcnetktlClick(0);
             Assert.True(On(page.subSlider) && On(page.img_mask));
             Assert.Same(page.img_mask.transform, page.ccnektls[0].transform.parent);
@@ -582,7 +583,7 @@ namespace Game.Tests
             var dialog = Game.GetDialog<ColorChangeDialog>();
             Assert.Equal("プランター色変え", dialog.txtTitle.text);
             Assert.True(On(dialog.items[1].transform.FindChild("img_select")));
-            SeedBedPages.Click(dialog.items[3].transform.FindChild("img_icon").gameObject);
+            MyPageRoot.Click(dialog.items[3].transform.FindChild("img_icon").gameObject);
             Assert.False(On(dialog.items[1].transform.FindChild("img_select")));
             Assert.True(On(dialog.items[3].transform.FindChild("img_rang")));
             Planter(0)["color"] = 3;

@@ -1,5 +1,6 @@
 using System.Linq;
 using FenteLio;
+using Prefabs;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -15,7 +16,7 @@ namespace Game.Tests
 
         private Shop Open(int tab)
         {
-            myPage ??= ShopPage.Start();
+            myPage ??= MyPageRoot.Shop();
             var shop = myPage.ShowPage<Shop>();
             shop.Goto(tab);
             StandIn.RunFrame();
@@ -70,7 +71,7 @@ namespace Game.Tests
         [Fact]
         public void SHOP2_StartupRegistersTheStorePacksAndALatePurchaseIsCreditedWithNoShopOpen()
         {
-            myPage = ShopPage.Start();
+            myPage = MyPageRoot.Shop();
             Server.State["player"]["sol"] = 5330;
             StandInStore.NextPurchaseSucceeds = true;
 
@@ -291,7 +292,7 @@ namespace Game.Tests
         {
             Dialogs.Register<InjectDialog>();
             Dialogs.Register<PlantMoveToDepotDialog>();
-            myPage = ShopPage.Start();
+            myPage = MyPageRoot.Shop();
 
             Assert.Equal("SOLが足りません", myPage.ShowDialog<InjectDialog>().txt_msg2.text);
             Assert.StartsWith("オハナを保管庫に移します。", myPage.ShowDialog<PlantMoveToDepotDialog>().txtMsg.text);

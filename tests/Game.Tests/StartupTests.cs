@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using FenteLio;
+using Prefabs;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -32,7 +33,7 @@ namespace Game.Tests
         {
             Application.targetFrameRate = -1;
             Input.multiTouchEnabled = true;
-            SceneBuilders.RegisterCoroutinePrefab();
+            Scenes.RegisterCoroutinePrefab();
             new GameObject("SceneInitializer").AddComponent<SceneInitializer>();
             StandIn.RunFrame();
             var init = GameObject.Find("Coroutine").GetComponent<GameInitialization>();
@@ -54,12 +55,10 @@ namespace Game.Tests
         public void BOOT3_TapShowsTheSparkleUnderTheContainerForThreeSeconds()
         {
             Screen.sleepTimeout = SleepTimeout.SystemSetting;
-            var init = new GameObject("Coroutine").AddComponent<GameInitialization>();
-            init.mousePrefab = StandIn.NewPrefab("Mouse");
-            init.mousePrefab.AddComponent<RectTransform>();
-            init.container = SceneBuilders.Add<RectTransform>(init.transform, "Container");
-            init.canvasScaler = SceneBuilders.Add<CanvasScaler>(init.transform, "Canvas");
-            init.canvasScaler.referenceResolution = new Vector2(540, 960);
+            Scenes.RegisterCoroutinePrefab();
+            new GameObject("SceneInitializer").AddComponent<SceneInitializer>();
+            StandIn.RunFrame();
+            var init = GameObject.Find("Coroutine").GetComponent<GameInitialization>();
 
             Tap(new Vector2(640, 1060));
 
@@ -83,7 +82,7 @@ namespace Game.Tests
         {
             Boot();
             Model old = Model.GetInstance;
-            var splash = SceneBuilders.SplashScene();
+            var splash = Scenes.SplashScene();
             Assert.NotSame(old, Model.GetInstance);
             var logos = new[] { splash.tween0, splash.tween1, splash.tween2 };
 
@@ -191,13 +190,12 @@ namespace Game.Tests
         public void PRO5_MigrationStoresTheNewIdentityAndRestartsThroughSplashOnce()
         {
             Boot();
-            SceneBuilders.RegisterCoroutinePrefab();
+            Scenes.RegisterCoroutinePrefab();
             new GameObject("SceneInitializer").AddComponent<SceneInitializer>();
             StandIn.RunFrame();
             SystemConstant.DeviceID = "old-device";
-            var dialog = SceneBuilders.Dialog<MigrationDialog>(new GameObject("Dialogs").transform, "MigrationDialog");
-            dialog.input = SceneBuilders.Add<InputField>(dialog.transform, "Input");
-            dialog.gameObject.SetActive(true);
+            Dialogs.Register<MigrationDialog>("MigrationDlg");
+            var dialog = UnityEngine.Object.Instantiate(Resources.Load<MigrationDialog>("MigrationDlg"));
 
             dialog.input.text = " MIGRATE01 ";
             dialog.btnYes.onClick.Invoke();
@@ -218,7 +216,7 @@ namespace Game.Tests
         // The startup scene, run until its Splash load is done.
         private static GameStartup Boot()
         {
-            var startup = SceneBuilders.StartupScene();
+            var startup = Scenes.StartupScene();
             RunUntil(() => StandIn.LoadedScenes.Count == 1);
             StandIn.RunFrame();
             return startup;
@@ -228,8 +226,9 @@ namespace Game.Tests
         private static Main StartMain()
         {
             Boot();
-            SceneBuilders.RegisterCoroutinePrefab();
-            return SceneBuilders.MainScene();
+            Scenes.RegisterCoroutinePrefab();
+            new GameObject("SceneInitializer").AddComponent<SceneInitializer>();
+            return Scenes.MainScene();
         }
 
         private string[] ApiPaths()

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using FenteLio;
+using Prefabs;
 using Third.Ads;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,7 +20,7 @@ namespace Game.Tests
             Serializer.NotificationData = Path.Combine(Persistent, "notificationData");
             Server.State["parameters"]["event_ccnet_pro"] = 100;
             Server.State["parameters"]["event_douji_pro"] = 100;
-            SeedBedPages.SignIn();
+            MyPageRoot.SignIn();
             MasterData.Load();
         }
 
@@ -107,9 +108,9 @@ namespace Game.Tests
             var root = new GameObject("PushToggle");
             root.SetActive(false);
             var push = root.AddComponent<PushToggle>();
-            push.toggle = SceneBuilders.Add<Toggle>(root.transform, "Toggle");
-            push.on = SceneBuilders.Add<Image>(root.transform, "On");
-            push.off = SceneBuilders.Add<Image>(root.transform, "Off");
+            push.toggle = Views.Add<Toggle>(root.transform, "Toggle");
+            push.on = Views.Add<Image>(root.transform, "On");
+            push.off = Views.Add<Image>(root.transform, "Off");
             root.SetActive(true);
             StandIn.RunFrame();
             Assert.True(push.toggle.isOn);
@@ -171,7 +172,7 @@ namespace Game.Tests
         [Fact]
         public void ADS2_SecondShowBeforeTheFirstEndsRewardsOnce()
         {
-            SeedBedPages.SignIn();
+            MyPageRoot.SignIn();
             ThirdManager.Ins.Init();
             var player = Checker().adsPlayer;
             int rewards = 0;
@@ -232,7 +233,7 @@ namespace Game.Tests
         {
             Server.State["player_info"]["ap"] = 3;
             Server.State["player_info"]["last_use_ap_at"] = TimeUtil.GetCurrentLocalTimeStamp();
-            HomePage.Register();
+            MyPageRoot.Home();
             var myPage = StartMyPage();
             var home = myPage.GetPage<common.mypage.mypage.MyPage>();
             var ap = home.header.ap;
@@ -283,7 +284,7 @@ namespace Game.Tests
         [Fact]
         public void SHARE1_ShareButtonPlaysItsSoundAndOpensTheScreenshotInTheShareDialog()
         {
-            HomePage.Register();
+            MyPageRoot.Home();
             var myPage = StartMyPage();
             StandIn.Logs.Clear();
 
@@ -356,7 +357,7 @@ namespace Game.Tests
         [InlineData(false, false)]
         public void SND3_LocalSePlaysOnTheSharedObjectWhenItHasTheClip(bool reset, bool hasClip)
         {
-            var prefab = SceneBuilders.RegisterCoroutinePrefab();
+            var prefab = Scenes.RegisterCoroutinePrefab();
             prefab.AddComponent<AudioSource>();
             var clip = hasClip ? new AudioClip { name = "local" } : null;
             if (reset) prefab.GetComponent<GameInitialization>().localAudioClip1 = clip;

@@ -1,56 +1,23 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using FenteLio;
-using Tween;
+using Prefabs;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using static Game.Tests.SceneBuilders;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// The MyPage scene as the game holds it: the shared "Coroutine" object (GameInitialization with its overlays, white
-    /// fade, cut-in and dialogs), the MyPage root (camera, canvas with raycaster, layer container and mask), the page and dialog prefabs
-    /// MyPage loads from the placeholder bundles, and the downloaded master data and bundles.
+    /// How the tests start the MyPage scene and act as the player: the downloaded master data and bundles, the shared
+    /// "Coroutine" object and the MyPage scene from the views (<see cref="Scenes"/>), sign in, taps and seeded random numbers.
     /// Register a page or dialog before <see cref="Start"/> (dialogs are built during the load; pages on first use).
     /// </summary>
     public static class MyPageRoot
     {
-        public const string CoroutinePrefab = "frame/prefabs/common/Coroutine";
-
-        /// <summary>
-        /// Registers the prefab <paramref name="prefabName"/> (the asset name in its bundle): a GameObject with T, the
-        /// children every BaseDialog/BasePage field needs (Title, Message, Yes, Close, No / Back), then what build adds.
-        /// </summary>
-        public static void Register<T>(string prefabName, Action<T> build = null) where T : Component
-        {
-            GameObject prefab = StandIn.NewPrefab(prefabName);
-            prefab.AddComponent<RectTransform>();
-            T component = Parts(prefab.AddComponent<T>());
-            build?.Invoke(component);
-            StandIn.RegisterPrefab(prefabName, prefab);
-        }
-
-        // the children the BaseDialog / BasePage fields point at
-        private static T Parts<T>(T component) where T : Component
-        {
-            Transform t = component.transform;
-            if (component is BaseDialog dialog)
-            {
-                dialog.txtTitle = Add<Text>(t, "Title");
-                dialog.txtMsg = Add<Text>(t, "Message");
-                dialog.btnYes = Add<Button>(t, "Yes");
-                dialog.btnClose = Add<Button>(t, "Close");
-                if (dialog is FenteLio.BaseConfirmDialog confirm) confirm.btnNo = Add<Button>(t, "No");
-            }
-            if (component is BasePage page) page.btn_back = Add<Button>(t, "Back");
-            return component;
-        }
-
         /// <summary>
         /// Downloads the master data and bundles from the server stand-in, creates the shared object and the MyPage
-        /// root, and runs frames until MyPage's load has finished. Prefabs registered before are kept.
+        /// scene, and runs frames until MyPage's load has finished. Prefabs registered before are kept.
         /// </summary>
         public static FenteLio.MyPage Start()
         {
@@ -58,49 +25,73 @@ namespace Game.Tests
             SingleMonoBehaviour<DownloadingManager>.GetInstance().StartDownload(() => downloaded = true);
             Xunit.Assert.True(StandIn.RunUntil(() => downloaded), "download did not finish");
 
-            if (Resources.Load<GameObject>(CoroutinePrefab) == null) RegisterCoroutine();
-            if (Resources.Load<GameObject>("CommonDlg") == null) Register<CommonDialog>("CommonDlg");
+            if (Resources.Load<GameObject>(Scenes.CoroutinePrefab) == null) Scenes.RegisterCoroutinePrefab();
+            if (Resources.Load<GameObject>("CommonDlg") == null) Dialogs.Register<CommonDialog>();
             // Each scene's SceneInitializer creates the shared object when it is absent.
             new GameObject("SceneInitializer").AddComponent<SceneInitializer>();
             StandIn.RunFrame();
 
-            var root = new GameObject("MyPage");
-            root.SetActive(false);
-            var myPage = root.AddComponent<FenteLio.MyPage>();
-            Add<Camera>(root.transform, "Camera");
-            var canvas = Add<Canvas>(root.transform, "Canvas");
-            canvas.gameObject.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1080, 1920);
-            canvas.gameObject.AddComponent<GraphicRaycaster>();
-            myPage.container = Add<RectTransform>(canvas.transform, "Container");
-            myPage.mask = Add<RectTransform>(canvas.transform, "Mask");
-            myPage.ads = Add<RectTransform>(canvas.transform, "Ads");
-            root.SetActive(true);
+            var myPage = Scenes.MyPageScene();
             Xunit.Assert.True(StandIn.RunUntil(() => StandIn.Logs.Any(l => l.Contains("Total load time"))), "MyPage did not load");
             return myPage;
         }
 
-        // What MyPage's scene needs of the shared object besides what SceneBuilders gives it: the ShareSDK component
-        // (ShareManager), the loading overlays, the white fade and the cut-in.
-        private static void RegisterCoroutine()
+        /// <summary>
+        /// The home page registered with the seed-bed and home tutorials seen, so that the start opens it, and Model
+        /// signed in unless it holds the player already.
+        /// </summary>
+        public static void Home()
         {
-            GameObject prefab = SceneBuilders.RegisterCoroutinePrefab();
-            var init = prefab.GetComponent<GameInitialization>();
-            prefab.AddComponent<cn.sharesdk.unity3d.ShareSDK>();
-            init.longLoadingMediator = Add<LongLoadingMediator>(prefab.transform, "LongLoading", false);
-            init.shortLoadingMediator = Add<ShortLoadingMediator>(prefab.transform, "ShortLoading", false);
+            HomePage.Register();
+            var cache = SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
+            cache.TutorialNaedoko(true);
+            cache.TutorialMypage();
+            cache.TutorialMypageIll();
+            if (Model.GetInstance.UPDATE_INFO == null) SignIn();
+        }
 
-            var white = Add<Image>(prefab.transform, "WhiteInOut", false);
-            white.gameObject.AddComponent<TweenImageColor>();
-            init.whiteInOut = white.gameObject.AddComponent<WhiteInOut>();
-            init.whiteInOut.color_from = new Color(1f, 1f, 1f, 0f);
-            init.whiteInOut.color_to = Color.white;
-            var grid = Add<VerticalLayoutGroup>(white.transform, "Grid");
-            init.whiteInOut.txt_chart = Add<Text>(grid.transform, "Chart");
-            init.whiteInOut.txt_group = new List<Text>();
+        /// <summary>The shop page and its dialogs registered, MyPage loaded and signed in, so Model holds the player.</summary>
+        public static FenteLio.MyPage Shop()
+        {
+            ShopPage.Register();
+            var myPage = Start();
+            SignIn();
+            return myPage;
+        }
 
-            init.cutIn = Add<CutIn>(prefab.transform, "CutIn", false);
-            init.cutIn.img_cutin = Add<Image>(init.cutIn.transform, "Image");
-            init.cutIn.img_cutin.gameObject.AddComponent<TweenImageColor>();
+        /// <summary>Fills Model as the game's start does (sign in).</summary>
+        public static void SignIn()
+        {
+            var logic = new GameObject("signin").AddComponent<SigninLogic>();
+            bool done = false;
+            logic.complete = () => done = true;
+            logic.SendAPI();
+            Xunit.Assert.True(StandIn.RunUntil(() => done), "signin did not answer");
+            UnityEngine.Object.Destroy(logic.gameObject);
+        }
+
+        /// <summary>A click as the UI makes it: the EventSystem selects the object, then its Button fires.</summary>
+        public static void Click(GameObject go)
+        {
+            Select(go);
+            go.GetComponent<Button>().onClick.Invoke();
+        }
+
+        public static void Select(GameObject go)
+        {
+            (EventSystem.current ?? new GameObject("EventSystem").AddComponent<EventSystem>()).SetSelectedGameObject(go);
+        }
+
+        /// <summary>Seeds the random numbers so that Random.Range(0, count) gives value after <paramref name="skip"/> other draws.</summary>
+        public static void NextRandom(int count, int value, int skip = 0)
+        {
+            int seed = 0;
+            do
+            {
+                UnityEngine.Random.InitState(++seed);
+                for (int i = 0; i < skip; i++) UnityEngine.Random.Range(0, 2);
+            } while (UnityEngine.Random.Range(0, count) != value);
+            UnityEngine.Random.InitState(seed);
         }
     }
 }

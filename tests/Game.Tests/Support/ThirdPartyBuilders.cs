@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using FenteLio;
+using Prefabs;
 using UnityEngine;
 
 namespace Game.Tests
@@ -14,7 +15,7 @@ namespace Game.Tests
         /// <summary>Signs in, loads MyPage with the ad, share and message dialogs, and starts the ad SDK.</summary>
         public static FenteLio.MyPage StartMyPage()
         {
-            if (Model.GetInstance.UPDATE_INFO == null) SeedBedPages.SignIn();
+            if (Model.GetInstance.UPDATE_INFO == null) MyPageRoot.SignIn();
             Dialogs.Register<AdvertDialog>();
             Dialogs.Register<SNSShareDialog>();
             Dialogs.Register<CommonDialog>();

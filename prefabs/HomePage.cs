@@ -4,46 +4,23 @@ using Header = common.mypage.mypage.Header;
 using FenteLio;
 using UnityEngine;
 using UnityEngine.UI;
-using static Game.Tests.SceneBuilders;
+using static Prefabs.Views;
 
-namespace Game.Tests
+namespace Prefabs
 {
-    /// <summary>
-    /// The home page prefab "MyPage" (prefab_mypage) with the parts its components point at, and the character prefab.
-    /// Call <see cref="Register"/> before <see cref="MyPageRoot.Start"/>: the seed-bed and home tutorials count as seen, so
-    /// the start opens the home page, and Model is signed in (SeedBedPages.SignIn) unless it holds the player already.
-    /// </summary>
+    /// <summary>The home page prefab "MyPage" (prefab_mypage) with the parts its components point at, and the character prefab.</summary>
     public static class HomePage
     {
-        private static GameObject character;
+        /// <summary>The character prefab's asset name; the MyPage scene points FenteLio.MyPage.characterPrefab at it.</summary>
+        public const string CharacterPrefab = "Character";
 
         public static void Register()
         {
-            MyPageRoot.Register<HomeMyPage>("MyPage", Build);
+            Views.Register<HomeMyPage>("MyPage", Build);
             // the header's history button reads its icon from the history dialog
             if (Resources.Load<GameObject>(Dialogs.NameOf<HistoryDialog>()) == null) Dialogs.Register<HistoryDialog>();
-            character = Character();
-            // FenteLio.MyPage's characterPrefab is set in its scene; the root MyPageRoot builds gets it once it is live.
-            StandIn.OnFrame -= SetCharacter;
-            StandIn.OnFrame += SetCharacter;
-            StandIn.Resetting -= Unhook;
-            StandIn.Resetting += Unhook;
-            var cache = SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
-            cache.TutorialNaedoko(true);
-            cache.TutorialMypage();
-            cache.TutorialMypageIll();
-            if (Model.GetInstance.UPDATE_INFO == null) SeedBedPages.SignIn();
+            Character();
         }
-
-        private static void SetCharacter()
-        {
-            var root = Object.FindObjectOfType<FenteLio.MyPage>();
-            if (root == null) return;
-            if (root.characterPrefab == null) root.characterPrefab = character;
-            StandIn.OnFrame -= SetCharacter;
-        }
-
-        private static void Unhook() { StandIn.OnFrame -= SetCharacter; }
 
         private static RectTransform Rect(Component c)
         {
@@ -115,6 +92,9 @@ namespace Game.Tests
 
             page.worm = WormsPart(t, coin).transform;
             page.chaos = Add<RectTransform>(t, "Chaos");
+            var chaos = page.chaos.gameObject.AddComponent<ChaosSameTimeManager>();
+            chaos.chaosSameTimeCreator = page.chaos.gameObject.AddComponent<ChaosSameTimeCreator>();
+            chaos.eventTimeCreator = page.notificationChecker.eventTimeCreator;
         }
 
         private static Header HeaderPart(Transform parent, out TimeBase timeBase, out PlantStatus status, out Ap ap, out CoinButton coin)
@@ -307,9 +287,9 @@ namespace Game.Tests
         }
 
         // FenteLio.MyPage.characterPrefab: the animated character with its layered parts under one body parent.
-        private static GameObject Character()
+        private static void Character()
         {
-            GameObject prefab = StandIn.NewPrefab("Character");
+            GameObject prefab = StandIn.NewPrefab(CharacterPrefab);
             prefab.AddComponent<RectTransform>();
             var body = Add<RectTransform>(prefab.transform, "Body");
             var controller = prefab.AddComponent<AnimationController>();
@@ -321,8 +301,7 @@ namespace Game.Tests
             controller.img_foot = Add<Image>(body, "foot");
             controller.img_other = Add<Image>(body, "other");
             controller.img_shadow = Add<Image>(prefab.transform, "shadow");
-            StandIn.RegisterPrefab("Character", prefab);
-            return prefab;
+            StandIn.RegisterPrefab(CharacterPrefab, prefab);
         }
     }
 }

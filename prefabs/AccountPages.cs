@@ -3,9 +3,9 @@ using System.Linq;
 using FenteLio;
 using UnityEngine;
 using UnityEngine.UI;
-using static Game.Tests.SceneBuilders;
+using static Prefabs.Views;
 
-namespace Game.Tests
+namespace Prefabs
 {
     /// <summary>
     /// The account pages as their prefabs hold them: Coconet (prefab_coconet), Profile (prefab_profile), Achievement
@@ -16,16 +16,16 @@ namespace Game.Tests
     {
         public static void Register()
         {
-            MyPageRoot.Register<Coconet>("Coconet", BuildCoconet);
-            MyPageRoot.Register<Profile>("Profile", BuildProfile);
-            MyPageRoot.Register<Achievement>("Achievement", BuildAchievement);
-            MyPageRoot.Register<Notice>("Notice", p => p.noticeItem = ListItem<NoticeItem>(p.transform, (i, c) => { i.nameField = Add<Text>(i.transform, "Name"); i.container = c; }));
-            MyPageRoot.Register<Qa>("Qa", p => p.qaItem = ListItem<QaItem>(p.transform, (i, c) => { i.nameField = Add<Text>(i.transform, "Name"); i.container = c; }));
-            MyPageRoot.Register<Rule>("Rule", Texts);
-            MyPageRoot.Register<Sct>("Sct", Texts);
-            MyPageRoot.Register<Settlement>("Settlement", Texts);
-            MyPageRoot.Register<Credit>("Credit", Texts);
-            MyPageRoot.Register<Privacypolicy>("Privacypolicy", p =>
+            Views.Register<Coconet>("Coconet", BuildCoconet);
+            Views.Register<Profile>("Profile", BuildProfile);
+            Views.Register<Achievement>("Achievement", BuildAchievement);
+            Views.Register<Notice>("Notice", p => p.noticeItem = ListItem<NoticeItem>(p.transform, (i, c) => { i.nameField = Add<Text>(i.transform, "Name"); i.container = c; }));
+            Views.Register<Qa>("Qa", p => p.qaItem = ListItem<QaItem>(p.transform, (i, c) => { i.nameField = Add<Text>(i.transform, "Name"); i.container = c; }));
+            Views.Register<Rule>("Rule", Texts);
+            Views.Register<Sct>("Sct", Texts);
+            Views.Register<Settlement>("Settlement", Texts);
+            Views.Register<Credit>("Credit", Texts);
+            Views.Register<Privacypolicy>("Privacypolicy", p =>
             {
                 p.txt_title = Add<Text>(p.transform, "TitleText");
                 p.txt_msg = Add<Text>(p.transform, "Body");

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using FenteLio;
 using UnityEngine;
 using UnityEngine.UI;
-using static Game.Tests.SceneBuilders;
+using static Prefabs.Views;
 
-namespace Game.Tests
+namespace Prefabs
 {
     /// <summary>
     /// The depot pages (DepotTop, DepotKohaiResult from prefab_depot) and the collection pages (Memorial, MemorialDetail
@@ -15,10 +15,10 @@ namespace Game.Tests
         /// <summary>Registers the four pages and the dialogs they open; call after HomePage.Register (character prefab).</summary>
         public static void Register()
         {
-            MyPageRoot.Register<DepotTop>("DepotTop", BuildDepotTop);
-            MyPageRoot.Register<DepotKohaiResult>("DepotKohaiResult", BuildKohaiResult);
-            MyPageRoot.Register<Memorial>("Memorial", BuildMemorial);
-            MyPageRoot.Register<MemorialDetail>("MemorialDetail", BuildMemorialDetail);
+            Views.Register<DepotTop>("DepotTop", BuildDepotTop);
+            Views.Register<DepotKohaiResult>("DepotKohaiResult", BuildKohaiResult);
+            Views.Register<Memorial>("Memorial", BuildMemorial);
+            Views.Register<MemorialDetail>("MemorialDetail", BuildMemorialDetail);
             Dialogs.Register<PlantSaleDialog>();
             Dialogs.Register<SaleResultDialog>();
             Dialogs.Register<PlantMoveToDepotDialog>();

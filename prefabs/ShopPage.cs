@@ -3,9 +3,9 @@ using System.Linq;
 using FenteLio;
 using UnityEngine;
 using UnityEngine.UI;
-using static Game.Tests.SceneBuilders;
+using static Prefabs.Views;
 
-namespace Game.Tests
+namespace Prefabs
 {
     /// <summary>
     /// The "Shop" prefab of prefab_shop: SOL label, tab toggles named by tab number with their label and back image,
@@ -13,18 +13,14 @@ namespace Game.Tests
     /// </summary>
     public static class ShopPage
     {
-        /// <summary>Registers the page and its dialogs, loads MyPage and signs in, so Model holds the player.</summary>
-        public static FenteLio.MyPage Start()
+        /// <summary>Registers the page and the dialogs it opens.</summary>
+        public static void Register()
         {
-            MyPageRoot.Register<Shop>("Shop", Build);
+            Views.Register<Shop>("Shop", Build);
             Dialogs.Register<SOLPurechaseDialog>();
             Dialogs.Register<ItemPurechaseDialog>();
             Dialogs.Register<OpenPurechaseDialog>();
             Dialogs.Register<EagDialog>();
-
-            var myPage = MyPageRoot.Start();
-            SeedBedPages.SignIn();
-            return myPage;
         }
 
         private static void Build(Shop shop)

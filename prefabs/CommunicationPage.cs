@@ -3,9 +3,9 @@ using FenteLio;
 using Tween;
 using UnityEngine;
 using UnityEngine.UI;
-using static Game.Tests.SceneBuilders;
+using static Prefabs.Views;
 
-namespace Game.Tests
+namespace Prefabs
 {
     /// <summary>
     /// The heart-share page "Communication" of data/prefab_communication.assetbundle as the prefab holds it: five heart
@@ -18,7 +18,7 @@ namespace Game.Tests
 
         public static void Register()
         {
-            MyPageRoot.Register<Communication>("Communication", page =>
+            Views.Register<Communication>("Communication", page =>
             {
                 Transform t = page.transform;
                 page.hearts = new List<Slider>();
@@ -87,18 +87,6 @@ namespace Game.Tests
             sun.img_star = Add<Image>(go.transform, "Star", false).gameObject;
             sun.img_star1 = Add<Image>(go.transform, "Star1", false).gameObject;
             return go;
-        }
-
-        /// <summary>Seeds the random numbers so that Random.Range(0, count) gives value after <paramref name="skip"/> other draws.</summary>
-        public static void NextRandom(int count, int value, int skip = 0)
-        {
-            int seed = 0;
-            do
-            {
-                Random.InitState(++seed);
-                for (int i = 0; i < skip; i++) Random.Range(0, 2);
-            } while (Random.Range(0, count) != value);
-            Random.InitState(seed);
         }
     }
 }

@@ -4,13 +4,13 @@ using System.Linq;
 using FenteLio;
 using UnityEngine;
 using UnityEngine.UI;
-using static Game.Tests.SceneBuilders;
+using static Prefabs.Views;
 
-namespace Game.Tests
+namespace Prefabs
 {
     /// <summary>
     /// The dialog prefabs of data/prefab_dialog.assetbundle as the prefabs would hold them: each under its asset name with
-    /// the children its fields point at. Register before <see cref="MyPageRoot.Start"/> (MyPage.InitDialogs builds them).
+    /// the children its fields point at. Register before the MyPage scene loads (MyPage.InitDialogs builds them).
     /// </summary>
     public static class Dialogs
     {
@@ -38,7 +38,7 @@ namespace Game.Tests
         public static void Register<T>() where T : BaseDialog => Register<T>(Name(typeof(T)));
 
         /// <summary>Registers the prefab of dialog T under prefabName (for the dialogs no bundle holds).</summary>
-        public static void Register<T>(string prefabName) where T : BaseDialog => MyPageRoot.Register<T>(prefabName, d => Build(d));
+        public static void Register<T>(string prefabName) where T : BaseDialog => Views.Register<T>(prefabName, d => Build(d));
 
         /// <summary>Registers every dialog of the bundle (NoviceBeginDlg holding NoviceBeginDialog).</summary>
         public static void RegisterAll()
@@ -161,9 +161,18 @@ namespace Game.Tests
                 if (type == typeof(Button)) field.SetValue(dialog, Button(t, field.Name));
                 else if (type == typeof(GameObject)) field.SetValue(dialog, Add<RectTransform>(t, field.Name).gameObject);
                 else if (type == typeof(Text) || type == typeof(Image) || type == typeof(RawImage) || type == typeof(InputField))
-                    field.SetValue(dialog, typeof(SceneBuilders).GetMethod("Add").MakeGenericMethod(type).Invoke(null, new object[] { t, field.Name, true }));
+                    field.SetValue(dialog, typeof(Views).GetMethod("Add").MakeGenericMethod(type).Invoke(null, new object[] { t, field.Name, true }));
             }
+            // a purchase or a use is answered Yes in the panel shown when the player has enough; the shop and the second
+            // close button sit in the panel shown on a shortage
+            if ((Field(dialog, "container_has") ?? Field(dialog, "container_hasitem")) is GameObject has)
+                dialog.btnYes.transform.SetParent(has.transform);
+            if ((Field(dialog, "container_no") ?? Field(dialog, "container_noitem")) is GameObject no)
+                foreach (string name in new[] { "btn_shop", "btn_close1" })
+                    (Field(dialog, name) as Button)?.transform.SetParent(no.transform);
         }
+
+        private static object Field(BaseDialog dialog, string name) => dialog.GetType().GetField(name)?.GetValue(dialog);
 
         private static Button Button(Transform parent, string name)
         {

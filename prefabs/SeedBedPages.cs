@@ -2,19 +2,18 @@ using System.Collections.Generic;
 using System.Linq;
 using FenteLio;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using static Game.Tests.SceneBuilders;
+using static Prefabs.Views;
 
-namespace Game.Tests
+namespace Prefabs
 {
     /// <summary>The seed bed ("Naedoko") and planter carousel ("Carousel") prefabs as they hold them, and the dialogs they open.</summary>
     public static class SeedBedPages
     {
         public static void Register()
         {
-            MyPageRoot.Register<Naedoko>("Naedoko", BuildNaedoko);
-            MyPageRoot.Register<CarouselUI>("Carousel", BuildCarousel);
+            Views.Register<Naedoko>("Naedoko", BuildNaedoko);
+            Views.Register<CarouselUI>("Carousel", BuildCarousel);
             Dialogs.Register<PlantMoveDialog>();
             Dialogs.Register<PlantMoveToDepotDialog>();
             Dialogs.Register<PlantSaleDialog>();
@@ -23,29 +22,6 @@ namespace Game.Tests
             Dialogs.Register<ItemUseDialog>();
             Dialogs.Register<AdvertDialog>();
             Dialogs.Register<TutorialPhase1Dialog>();
-        }
-
-        /// <summary>Fills Model as the game's start does (sign in).</summary>
-        public static void SignIn()
-        {
-            var logic = new GameObject("signin").AddComponent<SigninLogic>();
-            bool done = false;
-            logic.complete = () => done = true;
-            logic.SendAPI();
-            Xunit.Assert.True(StandIn.RunUntil(() => done), "signin did not answer");
-            Object.Destroy(logic.gameObject);
-        }
-
-        /// <summary>A click as the UI makes it: the EventSystem selects the object, then its Button fires.</summary>
-        public static void Click(GameObject go)
-        {
-            Select(go);
-            go.GetComponent<Button>().onClick.Invoke();
-        }
-
-        public static void Select(GameObject go)
-        {
-            (EventSystem.current ?? new GameObject("EventSystem").AddComponent<EventSystem>()).SetSelectedGameObject(go);
         }
 
         private static Text T(Transform parent, string name, bool active = true) => Add<Text>(parent, name, active);

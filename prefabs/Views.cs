@@ -1,0 +1,75 @@
+using System;
+using FenteLio;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Prefabs
+{
+    /// <summary>
+    /// The game's views as the engine's asset database holds them: each prefab an object tree with the components and
+    /// the fields its scripts bind or look up, registered with the engine stand-in under its asset name.
+    /// </summary>
+    public static class Views
+    {
+        /// <summary>Registers every prefab: the shared "Coroutine" object, the dialogs, the pages and the character.</summary>
+        public static void RegisterAll()
+        {
+            Scenes.RegisterCoroutinePrefab();
+            Dialogs.RegisterAll();
+            HomePage.Register();
+            SeedBedPages.Register();
+            DepotPages.Register();
+            ShopPage.Register();
+            CommunicationPage.Register();
+            AccountPages.Register();
+        }
+
+        /// <summary>
+        /// Registers the prefab <paramref name="prefabName"/> (the asset name in its bundle): a GameObject with T, the
+        /// children every BaseDialog/BasePage field needs (Title, Message, Yes, Close, No / Back), then what build adds.
+        /// </summary>
+        public static void Register<T>(string prefabName, Action<T> build = null) where T : Component
+        {
+            GameObject prefab = StandIn.NewPrefab(prefabName);
+            prefab.AddComponent<RectTransform>();
+            T component = Parts(prefab.AddComponent<T>());
+            build?.Invoke(component);
+            StandIn.RegisterPrefab(prefabName, prefab);
+        }
+
+        // the children the BaseDialog / BasePage fields point at
+        private static T Parts<T>(T component) where T : Component
+        {
+            Transform t = component.transform;
+            if (component is BaseDialog dialog)
+            {
+                dialog.txtTitle = Add<Text>(t, "Title");
+                dialog.txtMsg = Add<Text>(t, "Message");
+                dialog.btnYes = Add<Button>(t, "Yes");
+                dialog.btnClose = Add<Button>(t, "Close");
+                if (dialog is FenteLio.BaseConfirmDialog confirm) confirm.btnNo = Add<Button>(t, "No");
+            }
+            if (component is BasePage page) page.btn_back = Add<Button>(t, "Back");
+            return component;
+        }
+
+        /// <summary>A hidden dialog with its title, message and Yes button.</summary>
+        public static T Dialog<T>(Transform parent, string name) where T : BaseDialog
+        {
+            var dialog = Add<T>(parent, name, false);
+            dialog.txtTitle = Add<Text>(dialog.transform, "Title");
+            dialog.txtMsg = Add<Text>(dialog.transform, "Message");
+            dialog.btnYes = Add<Button>(dialog.transform, "Yes");
+            return dialog;
+        }
+
+        /// <summary>A child object carrying T.</summary>
+        public static T Add<T>(Transform parent, string name, bool active = true) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent);
+            go.SetActive(active);
+            return go.AddComponent<T>();
+        }
+    }
+}

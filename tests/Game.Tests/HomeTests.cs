@@ -180,14 +180,22 @@ namespace Game.Tests
             Assert.NotNull(home.pot.soil.sprite ?? home.pot.pot.sprite);
         }
 
-        [Fact]
-        public void HOME7_LongIdleShowsThePictureUntilATouch()
+        // A flower picks IdleLongTime (16) for a draw of 0-4 out of 10 and IdleLongTime1 (17) for 5-9;
+        // a seedling has the one picture. The pick is the only draw while the plant stands idle.
+        [Theory]
+        [InlineData(1, 0, "ilseeding_3_2", 19, "PlayVoice:23|16")]
+        [InlineData(2, 4, "ilflower_3_3", 35, "PlayVoice:37|16")]
+        [InlineData(2, 5, "ilflower_5_3", 39, "PlayVoice:38|17")]
+        public void HOME7_LongIdleShowsThePictureUntilATouch(int current, int pick, string picture, int memorial, string voice)
         {
-            Open(1);
+            Planter(current)["status"] = 0;
+            Open(current);
+            CommunicationPage.NextRandom(10, pick);
             StandIn.RunSeconds(32);
             Assert.True(Chara.gameObject.activeSelf);
-            Assert.Equal("ilseeding_3_2", Chara.sprite.name);
-            Assert.Contains(Sent("memorial/save"), b => b.Contains("\"m_id\":19"));
+            Assert.Equal(picture, Chara.sprite.name);
+            Assert.Contains(Sent("memorial/save"), b => b.Contains("\"m_id\":" + memorial));
+            Assert.Contains(StandIn.Logs, l => l.Contains(voice));
 
             StandIn.Touches.Add(new Touch());
             StandIn.RunFrame();

@@ -190,7 +190,7 @@ namespace Game.Tests
         {
             Planter(current)["status"] = 0;
             Open(current);
-            CommunicationPage.NextRandom(10, pick);
+            MyPageRoot.NextRandom(10, pick);
             StandIn.RunSeconds(32);
             Assert.True(Chara.gameObject.activeSelf);
             Assert.Equal(picture, Chara.sprite.name);

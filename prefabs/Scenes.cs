@@ -45,8 +45,10 @@ namespace Prefabs
         }
 
         /// <summary>
-        /// The shared object SceneInitializer instantiates: GameInitialization with its APIManager, the ShareSDK component
-        /// (ShareManager), the loading overlays, the common and terms dialogs, the white fade, the cut-in and the tap sparkle.
+        /// The shared object SceneInitializer instantiates and every later scene keeps: GameInitialization with its
+        /// APIManager and local sounds, the ShareSDK component (ShareManager), the download (which adds CSVManager and
+        /// JsonManager when it ends), the local cache, the push setting, the loading overlays, the common and terms dialogs,
+        /// the white fade, the cut-in and the tap sparkle.
         /// </summary>
         public static GameObject RegisterCoroutinePrefab()
         {
@@ -54,6 +56,12 @@ namespace Prefabs
             var init = prefab.AddComponent<GameInitialization>();
             init.apiManager = prefab.AddComponent<APIManager>();
             prefab.AddComponent<cn.sharesdk.unity3d.ShareSDK>();
+            prefab.AddComponent<DownloadingManager>();
+            prefab.AddComponent<LocalDataCacheManager>();
+            prefab.AddComponent<PushToggleManager>();
+            prefab.AddComponent<AudioSource>();
+            init.localAudioClip = new AudioClip { name = "GameStart" };
+            init.localAudioClip1 = new AudioClip { name = "Reset" };
             init.commonDialog = Dialog<CommonDialog>(prefab.transform, "CommonDialog");
             init.creditsDialog = Dialog<CreditsDialog>(prefab.transform, "CreditsDialog");
             init.creditsDialog.btnNo = Add<Button>(init.creditsDialog.transform, "No");
@@ -131,7 +139,7 @@ namespace Prefabs
 
         /// <summary>
         /// The MyPage scene: FenteLio.MyPage with its camera, the canvas (scaler and raycaster) holding the layer container,
-        /// the mask and the ad spot, and the character prefab it places on the pages.
+        /// the mask and the ad spot, the character prefab it places on the pages, the volume settings and the store.
         /// </summary>
         public static FenteLio.MyPage MyPageScene()
         {
@@ -146,6 +154,9 @@ namespace Prefabs
             myPage.mask = Add<RectTransform>(canvas.transform, "Mask");
             myPage.ads = Add<RectTransform>(canvas.transform, "Ads");
             myPage.characterPrefab = Resources.Load<GameObject>(HomePage.CharacterPrefab);
+            root.AddComponent<VolumeManager>();
+            root.AddComponent<ShopInitializer>();
+            root.AddComponent<Purchaser>();
             root.SetActive(true);
             return myPage;
         }

@@ -97,8 +97,8 @@ public class DownloadingManager : SingleMonoBehaviour<DownloadingManager>
 		}
 
 		// JsonManager.Awake reads CSVManager's help rows, so CSVManager comes first.
-		SingleMonoBehaviour<CSVManager>.GetInstance();
-		SingleMonoBehaviour<JsonManager>.GetInstance();
+		if (SingleMonoBehaviour<CSVManager>.GetInstance() == null) gameObject.AddComponent<CSVManager>();
+		if (SingleMonoBehaviour<JsonManager>.GetInstance() == null) gameObject.AddComponent<JsonManager>();
 		if (onComplete != null)
 		{
 			onComplete();

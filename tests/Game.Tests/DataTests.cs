@@ -15,6 +15,7 @@ namespace Game.Tests
         [Fact]
         public void DATA6_FirstDownloadFetchesEveryListedFileAndShowsFullProgress()
         {
+            MyPageRoot.Shared();
             var main = new GameObject("Main");
             main.SetActive(false);
             var live = Scenes.DownloadScreen(main.transform);
@@ -67,6 +68,7 @@ namespace Game.Tests
             ServeCopy(copy => File.Delete(Path.Combine(copy, "voice_se.assetbundle")));
             bool done = false;
 
+            MyPageRoot.Shared();
             DownloadingManager.GetInstance().StartDownload(() => done = true);
             RunUntil(() => StandIn.Logs.Any(l => l.StartsWith("ERROR: voice_se.assetbundle: 404")));
             StandIn.RunFrames(10);
@@ -201,6 +203,7 @@ namespace Game.Tests
         private static void Download()
         {
             bool done = false;
+            MyPageRoot.Shared();
             DownloadingManager.GetInstance().StartDownload(() => done = true);
             RunUntil(() => done, 10000);
         }

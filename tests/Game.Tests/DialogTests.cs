@@ -36,7 +36,9 @@ namespace Game.Tests
         private static void Seen(params System.Func<LocalDataCacheManager, bool>[] seen)
         {
             PlayerPrefs.DeleteKey("LocalNovice");
-            Object.DestroyImmediate(Cache.gameObject);
+            GameObject shared = Cache.gameObject;
+            Object.DestroyImmediate(Cache);
+            shared.AddComponent<LocalDataCacheManager>();
             foreach (var tutorial in seen) tutorial(Cache);
         }
 

@@ -40,7 +40,7 @@ namespace Game.Tests
         [Fact]
         public void BOOT6_StartupAskForTheSeedBedTutorialDoesNotUseItUp()
         {
-            var cache = SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
+            var cache = Cache();
 
             Assert.False(cache.TutorialNaedoko(false));
             Assert.False(cache.TutorialNaedoko(false));
@@ -237,7 +237,7 @@ namespace Game.Tests
         [Fact]
         public void TUT4_TutorialIsDueOnceAndItsVisitSurvivesARestart()
         {
-            var cache = SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
+            var cache = Cache();
             Assert.False(cache.TutorialMypage());
             Assert.True(cache.TutorialMypage());
 
@@ -250,7 +250,7 @@ namespace Game.Tests
         [Fact]
         public void DLG7_DontAskAgainIsKeptPerDialogAndSurvivesARestart()
         {
-            var cache = SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
+            var cache = Cache();
             Assert.False(cache.IsDialogChecked(DialogCheckedType.MoveNaedokoToPlanter));
             cache.AddDialogChecked(DialogCheckedType.MoveNaedokoToPlanter);
 
@@ -263,7 +263,7 @@ namespace Game.Tests
         [Fact]
         public void HOME28_BannerQueueAddsAndRemovesMessagesAcrossARestart()
         {
-            var cache = SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
+            var cache = Cache();
             cache.AddMessage(1);
             cache.AddMessage(2);
             cache.RemoveMessage(cache.GetMessages()[0]);
@@ -280,7 +280,7 @@ namespace Game.Tests
         [Fact]
         public void HOME6_NewSeedIsNewOncePerTransplantTimeAcrossARestart()
         {
-            var cache = SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
+            var cache = Cache();
             Assert.True(cache.IsNewSeed(1000));
             Assert.False(cache.IsNewSeed(1000));
 
@@ -293,7 +293,7 @@ namespace Game.Tests
         [Fact]
         public void HOME9_HandledPlantersKeepTheLatestTwelveAcrossARestart()
         {
-            var cache = SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
+            var cache = Cache();
             for (int id = 1; id <= 13; id++) cache.AddHandle(id);
 
             Assert.Equal(Enumerable.Range(2, 12), Restart().GetHandle().ids);
@@ -302,7 +302,7 @@ namespace Game.Tests
         [Fact]
         public void COL3_MemorialIsNewUntilViewedPerKindAcrossARestart()
         {
-            var cache = SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
+            var cache = Cache();
             Assert.False(cache.IsFirstViewMemorial(4, 7, 0));
             Assert.True(cache.IsFirstViewMemorial(4, 7, 1500000000));
             cache.AddLocalMemorial(4, 7);
@@ -313,23 +313,30 @@ namespace Game.Tests
             Assert.True(cache.IsFirstViewMemorial(6, 7, 1500000000));
         }
 
-        [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void SingleMonoBehaviourFindsTheLiveInstanceOrCreatesOneOnce(bool placed)
+        [Fact]
+        public void SingleMonoBehaviourFindsTheLiveInstanceOrNone()
         {
-            var inScene = placed ? new GameObject("Cache").AddComponent<LocalDataCacheManager>() : null;
+            Assert.Null(SingleMonoBehaviour<LocalDataCacheManager>.GetInstance());
+            Assert.Null(GameObject.Find("LocalDataCacheManager"));
 
-            var first = SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
+            var inScene = new GameObject("Cache").AddComponent<LocalDataCacheManager>();
+            Assert.Same(inScene, SingleMonoBehaviour<LocalDataCacheManager>.GetInstance());
 
-            Assert.Same(first, SingleMonoBehaviour<LocalDataCacheManager>.GetInstance());
-            Assert.Equal(placed ? "Cache" : "LocalDataCacheManager", first.gameObject.name);
+            Object.DestroyImmediate(inScene.gameObject);
+            Assert.True(SingleMonoBehaviour<LocalDataCacheManager>.GetInstance() == null);
         }
 
         // The app restarting: the engine starts afresh on the same persistent folder.
         private static LocalDataCacheManager Restart()
         {
             StandIn.Reset();
+            return Cache();
+        }
+
+        // the local cache on the shared object
+        private static LocalDataCacheManager Cache()
+        {
+            MyPageRoot.Shared();
             return SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
         }
 

@@ -224,7 +224,7 @@ namespace Game.Tests
         [Fact]
         public void HOME9_UnhandledPlantGreetsOnce()
         {
-            var cache = SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
+            var cache = MyPageRoot.Shared().GetComponent<LocalDataCacheManager>();
             for (int id = 100; id < 112; id++) cache.AddHandle(id);
             Open(1);
             StandIn.RunFrames(5);

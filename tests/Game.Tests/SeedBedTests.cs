@@ -19,7 +19,7 @@ namespace Game.Tests
             SeedBedPages.Register();
             MyPageRoot.SignIn();
             if (home) MyPageRoot.Home();
-            else if (bedTutorialSeen) SingleMonoBehaviour<LocalDataCacheManager>.GetInstance().TutorialNaedoko(true);
+            else if (bedTutorialSeen) MyPageRoot.Shared().GetComponent<LocalDataCacheManager>().TutorialNaedoko(true);
             return shop ? MyPageRoot.Shop() : MyPageRoot.Start();
         }
 

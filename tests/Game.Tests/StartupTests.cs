@@ -147,6 +147,21 @@ namespace Game.Tests
             Assert.Equal(new[] { "Splash", "MyPage" }, StandIn.LoadedScenes);
         }
 
+        [Fact]
+        public void PRO6_NoOnTheTermsHidesThemWithTheLocalSoundAndNoMyPage()
+        {
+            StartMain();
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<CreditsDialog>() != null);
+            var init = SingleMonoBehaviour<GameInitialization>.GetInstance();
+
+            init.creditsDialog.btnNo.onClick.Invoke();
+
+            Assert.False(init.creditsDialog.gameObject.activeSelf);
+            Assert.Equal(("Reset", true), (init.audioSource.clip.name, init.audioSource.isPlaying));
+            Assert.Null(UnityEngine.Object.FindObjectOfType<FenteLio.MyPage>());
+            Assert.Empty(ApiPaths());
+        }
+
         [Theory]
         [InlineData(" ", "入力を確認できません")]
         [InlineData("123456789", "制限文字数を超過しています")]
@@ -226,7 +241,7 @@ namespace Game.Tests
         private static Main StartMain()
         {
             Boot();
-            Scenes.RegisterCoroutinePrefab();
+            MyPageRoot.Shared(); // created by the Splash scene's SceneInitializer
             new GameObject("SceneInitializer").AddComponent<SceneInitializer>();
             return Scenes.MainScene();
         }

@@ -21,6 +21,7 @@ namespace Game.Tests
             Server.State["parameters"]["event_ccnet_pro"] = 100;
             Server.State["parameters"]["event_douji_pro"] = 100;
             MyPageRoot.SignIn();
+            MyPageRoot.Shared();
             MasterData.Load();
         }
 
@@ -341,6 +342,7 @@ namespace Game.Tests
         [Fact]
         public void SND2_VolumesStartAtTheirDefaultsAndASavedValueIsUsedAndAnnounced()
         {
+            StartMyPage();
             var volumes = VolumeManager.GetInstance();
             Assert.Equal((0.7f, 0.3f, 0.7f), (volumes.GetValue(VolumeType.BGM), volumes.GetValue(VolumeType.SE), volumes.GetValue(VolumeType.VOICE)));
             int announced = 0;

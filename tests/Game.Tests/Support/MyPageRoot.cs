@@ -16,24 +16,32 @@ namespace Game.Tests
     public static class MyPageRoot
     {
         /// <summary>
-        /// Downloads the master data and bundles from the server stand-in, creates the shared object and the MyPage
-        /// scene, and runs frames until MyPage's load has finished. Prefabs registered before are kept.
+        /// Creates the shared object, downloads the master data and bundles from the server stand-in, builds the MyPage
+        /// scene and runs frames until MyPage's load has finished. Prefabs registered before are kept.
         /// </summary>
         public static FenteLio.MyPage Start()
         {
+            Shared();
             bool downloaded = false;
             SingleMonoBehaviour<DownloadingManager>.GetInstance().StartDownload(() => downloaded = true);
             Xunit.Assert.True(StandIn.RunUntil(() => downloaded), "download did not finish");
 
-            if (Resources.Load<GameObject>(Scenes.CoroutinePrefab) == null) Scenes.RegisterCoroutinePrefab();
             if (Resources.Load<GameObject>("CommonDlg") == null) Dialogs.Register<CommonDialog>();
-            // Each scene's SceneInitializer creates the shared object when it is absent.
-            new GameObject("SceneInitializer").AddComponent<SceneInitializer>();
-            StandIn.RunFrame();
-
             var myPage = Scenes.MyPageScene();
             Xunit.Assert.True(StandIn.RunUntil(() => StandIn.Logs.Any(l => l.Contains("Total load time"))), "MyPage did not load");
             return myPage;
+        }
+
+        /// <summary>The shared "Coroutine" object, as the first scene's SceneInitializer creates it when it is absent.</summary>
+        public static GameInitialization Shared()
+        {
+            if (GameObject.Find("Coroutine") == null)
+            {
+                if (Resources.Load<GameObject>(Scenes.CoroutinePrefab) == null) Scenes.RegisterCoroutinePrefab();
+                new GameObject("SceneInitializer").AddComponent<SceneInitializer>();
+                StandIn.RunFrame();
+            }
+            return SingleMonoBehaviour<GameInitialization>.GetInstance();
         }
 
         /// <summary>
@@ -43,6 +51,7 @@ namespace Game.Tests
         public static void Home()
         {
             HomePage.Register();
+            Shared();
             var cache = SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
             cache.TutorialNaedoko(true);
             cache.TutorialMypage();

@@ -20,8 +20,9 @@ namespace Game.Tests
             AssetBundle csv = AssetBundle.LoadFromFile(Path.Combine(data, "csv.assetbundle"));
             new GameObject("csv").AddComponent<AssetCSVReader>().Read(csv);
             csv.Unload(true);
-            SingleMonoBehaviour<CSVManager>.GetInstance();
-            return SingleMonoBehaviour<JsonManager>.GetInstance();
+            var managers = new GameObject("MasterData");
+            managers.AddComponent<CSVManager>();
+            return managers.AddComponent<JsonManager>();
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Prefabs
     /// </summary>
     public static class Dialogs
     {
-        // in InitDialogs order; asset name: "Dialog" becomes "Dlg", but ShortageDlg and NoviceBeginDlg (both walkthroughs)
+        // in InitDialogs order, then the seed-bed walkthrough; asset name: "Dialog" becomes "Dlg", but ShortageDlg
         private static readonly Type[] types =
         {
             typeof(ItemUseDialog), typeof(SOLNoEnoughDialog), typeof(CommunicationResultDialog), typeof(CommonDialog),
@@ -23,13 +23,11 @@ namespace Prefabs
             typeof(BigTextDialog), typeof(HistoryDialog), typeof(OpenPurechaseDialog), typeof(SOLPurechaseDialog),
             typeof(ItemPurechaseDialog), typeof(InjectDialog), typeof(ChangeNameDialog), typeof(IssueMigrationDialog),
             typeof(UpdateMsgDialog), typeof(SNSShareDialog), typeof(IllustrationDialog), typeof(TemperatureDialog),
-            typeof(AdvertDialog), typeof(EagDialog), typeof(TutorialPhase1Dialog), typeof(NoviceBeginDialog),
+            typeof(AdvertDialog), typeof(EagDialog), typeof(TutorialPhase1Dialog), typeof(NoviceBeginDialog), typeof(NaedokoBeginDialog),
         };
 
         private static string Name(Type type) =>
-            type == typeof(SOLNoEnoughDialog) ? "ShortageDlg"
-            : type == typeof(NaedokoBeginDialog) ? "NoviceBeginDlg"
-            : type.Name.Replace("Dialog", "Dlg");
+            type == typeof(SOLNoEnoughDialog) ? "ShortageDlg" : type.Name.Replace("Dialog", "Dlg");
 
         /// <summary>The asset name under which MyPage loads dialog T.</summary>
         public static string NameOf<T>() where T : BaseDialog => Name(typeof(T));
@@ -40,7 +38,7 @@ namespace Prefabs
         /// <summary>Registers the prefab of dialog T under prefabName (for the dialogs no bundle holds).</summary>
         public static void Register<T>(string prefabName) where T : BaseDialog => Views.Register<T>(prefabName, d => Build(d));
 
-        /// <summary>Registers every dialog of the bundle (NoviceBeginDlg holding NoviceBeginDialog).</summary>
+        /// <summary>Registers every dialog of the bundle.</summary>
         public static void RegisterAll()
         {
             foreach (Type type in types)
@@ -143,13 +141,15 @@ namespace Prefabs
                     (d.sprite_names, d.titles, d.msgs) = (new List<string>(), new List<string>(), new List<string>());
                     break;
                 case NaedokoBeginDialog d:
-                    // masks, arrows, frames and the small panel start hidden
+                    // the message with the next button in its panel; masks, arrows, frames and the small panel start hidden
+                    d.container_msg_panel = Add<RectTransform>(t, "container_msg_panel").gameObject;
+                    d.txtMsg.transform.SetParent(d.container_msg_panel.transform);
+                    d.btn_next = Button(d.container_msg_panel.transform, "btn_next");
                     foreach (var field in d.GetType().GetFields().Where(f => f.Name.Contains("mask") || f.Name.StartsWith("arrow") || f.Name.StartsWith("frame")))
                         field.SetValue(d, field.FieldType == typeof(Image) ? Add<Image>(t, field.Name, false) : (object)Add<Image>(t, field.Name, false).gameObject);
                     d.container_msg_small_panel = Add<RectTransform>(t, "container_msg_small_panel", false).gameObject;
                     d.txt_msg_small = Add<Text>(d.container_msg_small_panel.transform, "txt_msg_small");
                     Button(d.frame5.transform, "btn");
-                    d.frame9.AddComponent<CanvasGroup>();
                     foreach (string child in new[] { "img_mask", "GameObject", "arrow_top" })
                         Add<Image>(d.frame11.transform, child, false);
                     break;

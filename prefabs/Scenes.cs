@@ -139,7 +139,8 @@ namespace Prefabs
 
         /// <summary>
         /// The MyPage scene: FenteLio.MyPage with its camera, the canvas (scaler and raycaster) holding the layer container,
-        /// the mask and the ad spot, the character prefab it places on the pages, the volume settings and the store.
+        /// the mask and the ad spot, the character prefab it places on the pages, the volume settings, the store and the
+        /// walkthrough progress (Novice, one step flag per checkpoint).
         /// </summary>
         public static FenteLio.MyPage MyPageScene()
         {
@@ -157,6 +158,7 @@ namespace Prefabs
             root.AddComponent<VolumeManager>();
             root.AddComponent<ShopInitializer>();
             root.AddComponent<Purchaser>();
+            Add<Novice>(root.transform, "Novice").steps = new List<int> { 0, 0, 0, 0 };
             root.SetActive(true);
             return myPage;
         }

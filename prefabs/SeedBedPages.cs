@@ -22,6 +22,7 @@ namespace Prefabs
             Dialogs.Register<ItemUseDialog>();
             Dialogs.Register<AdvertDialog>();
             Dialogs.Register<TutorialPhase1Dialog>();
+            Dialogs.Register<NaedokoBeginDialog>();
         }
 
         private static Text T(Transform parent, string name, bool active = true) => Add<Text>(parent, name, active);
@@ -99,6 +100,10 @@ namespace Prefabs
             menu.menuToggles = Add<MenuToggles>(c, "Toggles");
             menu.menuToggles.togglelist = Enumerable.Range(0, 4).Select(i => Add<Toggle>(c, "Toggle" + i)).ToList();
             menu.menuToggles.newFlag = Go(c, "NewFlag", false);
+            // the slide-out button and the menu's items
+            menu.menu.menuButton = Add<MenuButton>(parent, "MenuButton");
+            menu.menu.menuButton.gameObject.AddComponent<Button>();
+            for (int i = 0; i < 5; i++) B(menu.menu.transform, "Item" + i);
         }
 
         private static readonly Vector3[] SlotPositions =

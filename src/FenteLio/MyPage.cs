@@ -2042,9 +2042,7 @@ namespace FenteLio
 		//なえどこ課金直後
 		public NaedokoBeginDialog ShowNaedokoBeginDialog()
 		{
-			// Uses the same prefab name as the novice dialog but registers it under a different
-			// component type.
-			InitDialog<NaedokoBeginDialog>("sprite_tutorial","prefab_dialog","NoviceBeginDlg",m_uiLayers[UILayerType.Mask],false);
+			InitDialog<NaedokoBeginDialog>("sprite_tutorial","prefab_dialog","NaedokoBeginDlg",m_uiLayers[UILayerType.Mask],false);
 			return ShowDialog<NaedokoBeginDialog>();
 		}
 

@@ -206,7 +206,7 @@ namespace FenteLio
                     // Disabling No during step 17 makes the player use the item; the Yes handler
                     // turns it back on.
                     SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnNo.enabled = false;
-                    SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponentInChildren<Outline>().enabled = false;
+                    SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponentInChildren<Outline>(true).enabled = false;
                     SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnYes.onClick.AddListener(OnItemUseDialogBtnYesClick);
                     break;
                 case 18:
@@ -316,7 +316,7 @@ namespace FenteLio
         {
             SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponent<Image>().color = Color.white;
             SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnNo.enabled = true;
-            SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponentInChildren<Outline>().enabled = true;
+            SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponentInChildren<Outline>(true).enabled = true;
             OnNext();
             // Removed after OnNext, so the step-18 setup runs before this one-shot listener
             // detaches.

@@ -73,7 +73,7 @@ namespace FenteLio
             // walkthrough can only go forward. Reset and the Yes handlers undo this.
             MyPage.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponent<Image>().color = Color.grey;
             MyPage.GetInstance().GetDialog<ItemUseDialog>().btnNo.enabled = false;
-            MyPage.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponentInChildren<Outline>().enabled = false;
+            MyPage.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponentInChildren<Outline>(true).enabled = false;
             // AddListener runs on every enable and RemoveListener only in the handler or Reset, so
             // OnDisable must run before the next enable to avoid a second subscription.
             MyPage.GetInstance().GetDialog<ItemUseDialog>().btnYes.onClick.AddListener(OnItemUseDialogBtnYesClick);
@@ -82,7 +82,7 @@ namespace FenteLio
 
             MyPage.GetInstance().GetDialog<PlantMoveDialog>().btnNo.GetComponent<Image>().color = Color.grey;
             MyPage.GetInstance().GetDialog<PlantMoveDialog>().btnNo.enabled = false;
-            MyPage.GetInstance().GetDialog<PlantMoveDialog>().btnNo.GetComponentInChildren<Outline>().enabled = false;
+            MyPage.GetInstance().GetDialog<PlantMoveDialog>().btnNo.GetComponentInChildren<Outline>(true).enabled = false;
             MyPage.GetInstance().GetDialog<PlantMoveDialog>().btnYes.onClick.AddListener(OnPlantMoveDialogBtnYesClick);
 
             mCurrentStep = 0;
@@ -415,7 +415,7 @@ namespace FenteLio
         {
             MyPage.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponent<Image>().color = Color.white;
             MyPage.GetInstance().GetDialog<ItemUseDialog>().btnNo.enabled = true;
-            MyPage.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponentInChildren<Outline>().enabled = true;
+            MyPage.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponentInChildren<Outline>(true).enabled = true;
 
             // OnNext runs before the listener is removed; removal while the event is firing still
             // lets this call finish.
@@ -428,12 +428,12 @@ namespace FenteLio
         {
             MyPage.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponent<Image>().color = Color.white;
             MyPage.GetInstance().GetDialog<ItemUseDialog>().btnNo.enabled = true;
-            MyPage.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponentInChildren<Outline>().enabled = true;
+            MyPage.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponentInChildren<Outline>(true).enabled = true;
             MyPage.GetInstance().GetDialog<ItemUseDialog>().btnYes.onClick.RemoveListener(OnItemUseDialogBtnYesClick);
 
             MyPage.GetInstance().GetDialog<PlantMoveDialog>().btnNo.GetComponent<Image>().color = Color.white;
             MyPage.GetInstance().GetDialog<PlantMoveDialog>().btnNo.enabled = true;
-            MyPage.GetInstance().GetDialog<PlantMoveDialog>().btnNo.GetComponentInChildren<Outline>().enabled = true;
+            MyPage.GetInstance().GetDialog<PlantMoveDialog>().btnNo.GetComponentInChildren<Outline>(true).enabled = true;
 
             MyPage.GetInstance().GetDialog<PlantMoveDialog>().btnYes.onClick.RemoveListener(OnPlantMoveDialogBtnYesClick);
 
@@ -443,7 +443,7 @@ namespace FenteLio
         {
             MyPage.GetInstance().GetDialog<PlantMoveDialog>().btnNo.GetComponent<Image>().color = Color.white;
             MyPage.GetInstance().GetDialog<PlantMoveDialog>().btnNo.enabled = true;
-            MyPage.GetInstance().GetDialog<PlantMoveDialog>().btnNo.GetComponentInChildren<Outline>().enabled = true;
+            MyPage.GetInstance().GetDialog<PlantMoveDialog>().btnNo.GetComponentInChildren<Outline>(true).enabled = true;
 
             OnNext();
 

@@ -59,7 +59,7 @@ namespace Game.Tests
         private static LocalDataCacheManager Cache => SingleMonoBehaviour<LocalDataCacheManager>.GetInstance();
 
         [Fact]
-        public void DLG1_EveryBundleDialogIsBuiltHiddenAndAPrefabWithoutItsComponentIsLeftOut()
+        public void DLG1_EveryBundleDialogIsBuiltHidden()
         {
             var myPage = Start();
 
@@ -67,10 +67,6 @@ namespace Game.Tests
             var built = layer.GetComponentsInChildren<BaseDialog>(true);
             Assert.Equal(27, built.Select(d => d.GetType()).Distinct().Count());
             Assert.All(built, d => Assert.False(d.gameObject.activeSelf));
-
-            // NoviceBeginDlg holds the novice walkthrough, not the seed-bed one loading the same name
-            Assert.Null(myPage.ShowNaedokoBeginDialog());
-            Assert.Contains("WARN: FenteLio.NaedokoBeginDialog is not existing on NoviceBeginDlg", StandIn.Logs);
         }
 
         [Fact]

@@ -205,6 +205,57 @@ namespace Game.Tests
             Assert.False(Logged("SE_006"));
         }
 
+        // The seed-bed walkthrough on a first bed: its Next button, then the bed's own taps and dialogs lead it on.
+        [Fact]
+        public void TUT10_SeedBedWalkthroughRunsFromItsFirstStepToItsEnd()
+        {
+            SetBed(0, 0, 0);
+            Stock(20, 10, 0, 0, 0);
+            Planter(0)["target_type"] = 0;
+            var page = OpenBed();
+            var walkthrough = Game.ShowNaedokoBeginDialog();
+            var steps = Novice.GetInstance().steps;
+            void Next(int times)
+            {
+                for (int i = 0; i < times; i++)
+                {
+                    RunUntil(() => walkthrough.btn_next.gameObject.activeInHierarchy);
+                    Press(walkthrough.btn_next);
+                }
+                Assert.False(walkthrough.btn_next.gameObject.activeInHierarchy);
+            }
+
+            Assert.True(On(walkthrough));
+            Next(6);
+            MyPageRoot.Select(page.ccnektls[0].gameObject);
+            page.OnCcnetktlClick(0);
+            Press(page.ccnektls[0]);
+            page.subSlider.value = 10;
+            RunUntil(() => On(walkthrough.frame5));
+            Press(walkthrough.frame5.GetComponentInChildren<Button>());
+            SetBed(0, 1, 2, Now + 600);
+            Send("seedbed/plant", () => Press(page.btn_confirm));
+            Assert.Equal("{\"id\":1,\"item\":\"10,10,0,0,0\"}", Sent("seedbed/plant").Single());
+
+            Next(6);
+            Press(page.items[0].img_cormback);
+            Bed(0)["time"] = Now - 60;
+            Send("seedbed/item", () => Press(Game.GetDialog<ItemUseDialog>().btnYes));
+            SetBed(0, 2, 1);
+            Send("seedbed/evolution", () => Press(page.items[0].img_cormicon));
+            Next(2);
+            Press(page.items[0].img_seed);
+            SetBed(0, 0, 0);
+            Send("seedbed/transplant", () => Press(Game.GetDialog<PlantMoveDialog>().btnYes));
+            Press(page.GetComponentInChildren<MenuButton>(true));
+            RunUntil(() => On(walkthrough.frame11.transform.FindChild("img_mask")));
+            Press(page.GetComponentInChildren<Menu>(true).GetComponentsInChildren<Button>(true)[0]);
+
+            Assert.False(On(walkthrough));
+            Assert.Equal(new[] { 0, 1, 1, 1 }, steps);
+            Assert.True(Game.GetDialog<ItemUseDialog>().btnNo.enabled);
+        }
+
         [Fact]
         public void BED6_ReadyCormEvolves()
         {

@@ -68,6 +68,8 @@ namespace Prefabs
 
             page.pot = PotPart(t, menuButton, sb, ap, page.sleep.gameObject);
             page.switchButton = Add<SwitchButton>(t, "SwitchButton");
+            page.switchButton.gameObject.AddComponent<Image>();
+            page.switchButton.gameObject.AddComponent<Image>();
             page.switchButton.gameObject.AddComponent<Button>();
             Add<RectTransform>(page.switchButton.transform, "New", false);
 
@@ -258,7 +260,7 @@ namespace Prefabs
             next.buttonList = new List<Button>();
             sub.subNextMenu = next;
             next.subMenu = sub;
-            container.setting = Add<Setting>(container.transform, "Setting", false);
+            container.setting = Setting(container.transform);
             return toggles;
         }
 

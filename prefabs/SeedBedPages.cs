@@ -95,7 +95,7 @@ namespace Prefabs
             var menu = Add<MenuContainer>(parent, "MenuContainer");
             Transform c = menu.transform;
             (menu.menu, menu.subMenu, menu.subNextMenu, menu.setting) =
-                (Add<Menu>(c, "Menu"), Add<SubMenu>(c, "SubMenu", false), Add<SubNextMenu>(c, "SubNextMenu", false), Add<Setting>(c, "Setting", false));
+                (Add<Menu>(c, "Menu"), Add<SubMenu>(c, "SubMenu", false), Add<SubNextMenu>(c, "SubNextMenu", false), Setting(c));
             (menu.subMenu.buttonList, menu.subNextMenu.buttonList) = (new List<Button>(), new List<Button>());
             menu.menuToggles = Add<MenuToggles>(c, "Toggles");
             menu.menuToggles.togglelist = Enumerable.Range(0, 4).Select(i => Add<Toggle>(c, "Toggle" + i)).ToList();

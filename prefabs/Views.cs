@@ -53,6 +53,17 @@ namespace Prefabs
             return component;
         }
 
+        /// <summary>The menu's hidden settings panel with the push on/off toggle.</summary>
+        public static Setting Setting(Transform parent)
+        {
+            var setting = Add<Setting>(parent, "Setting", false);
+            var push = Add<PushToggle>(setting.transform, "PushToggle");
+            push.toggle = Add<Toggle>(push.transform, "Toggle");
+            push.on = Add<Image>(push.transform, "On");
+            push.off = Add<Image>(push.transform, "Off");
+            return setting;
+        }
+
         /// <summary>A hidden dialog with its title, message and Yes button.</summary>
         public static T Dialog<T>(Transform parent, string name) where T : BaseDialog
         {

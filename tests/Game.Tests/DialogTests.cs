@@ -457,8 +457,6 @@ namespace Game.Tests
         {
             var myPage = Start(MyPageRoot.Home);
             var switchButton = myPage.GetPage<HomeMyPage>().switchButton;
-            // MyPageRoot.Home gives the switch button no picture
-            if (switchButton.GetComponent<Image>() == null) switchButton.gameObject.AddComponent<Image>();
             var walkthrough = Live<MyPageBeginDialog>("MyPageBeginDlg");
 
             walkthrough.gameObject.SetActive(true);

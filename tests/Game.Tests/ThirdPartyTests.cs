@@ -105,14 +105,13 @@ namespace Game.Tests
         [Fact]
         public void PUSH6_ToggleOffSavesThePlayersChoiceSoPauseSchedulesNothing()
         {
-            StartMyPage();
-            var root = new GameObject("PushToggle");
-            root.SetActive(false);
-            var push = root.AddComponent<PushToggle>();
-            push.toggle = Views.Add<Toggle>(root.transform, "Toggle");
-            push.on = Views.Add<Image>(root.transform, "On");
-            push.off = Views.Add<Image>(root.transform, "Off");
-            root.SetActive(true);
+            MyPageRoot.Home();
+            var home = StartMyPage().GetPage<common.mypage.mypage.MyPage>();
+            StandIn.RunFrame();
+            var toggles = home.GetComponentInChildren<MenuToggles>();
+            toggles.togglelist[3].isOn = true;
+            toggles.ToggleHandler(3);
+            var push = home.GetComponentInChildren<PushToggle>();
             StandIn.RunFrame();
             Assert.True(push.toggle.isOn);
             Assert.True(push.on.enabled);
@@ -173,8 +172,8 @@ namespace Game.Tests
         [Fact]
         public void ADS2_SecondShowBeforeTheFirstEndsRewardsOnce()
         {
-            MyPageRoot.SignIn();
-            ThirdManager.Ins.Init();
+            MyPageRoot.Home();
+            StartMyPage();
             var player = Checker().adsPlayer;
             int rewards = 0;
             player.playComplete = () => rewards++;
@@ -197,6 +196,8 @@ namespace Game.Tests
         {
             Server.State["ad_bonus_num"]["mypage"] = 2;
             Server.State["ad_bonus_num"]["seedbed"] = 3;
+            MyPageRoot.Home();
+
             var myPage = StartMyPage();
 
             Checker().Check(kind, null);
@@ -217,6 +218,8 @@ namespace Game.Tests
         public void ADS3_NoOfferWhenTodaysViewsAreUsedUpOrTheLastVideoIsRecent(int kind, int left, string title, string message)
         {
             Server.State["ad_bonus_num"][kind == 1 ? "mypage" : "seedbed"] = left;
+            MyPageRoot.Home();
+
             var myPage = StartMyPage();
             TimeUtil.SaveCurrentTime(kind);
 
@@ -263,6 +266,8 @@ namespace Game.Tests
         [InlineData(true, true)]
         public void ADS6_FailedOrSkippedVideoShowsPreparingGrantsNothingAndBringsTheMusicBack(bool ready, bool skipped)
         {
+            MyPageRoot.Home();
+
             var myPage = StartMyPage();
             myPage.PlayBGMVoice("BGM_001");
             Maio.AdsReady = ready;
@@ -359,20 +364,14 @@ namespace Game.Tests
         [InlineData(false, false)]
         public void SND3_LocalSePlaysOnTheSharedObjectWhenItHasTheClip(bool reset, bool hasClip)
         {
-            var prefab = Scenes.RegisterCoroutinePrefab();
-            prefab.AddComponent<AudioSource>();
-            var clip = hasClip ? new AudioClip { name = "local" } : null;
-            if (reset) prefab.GetComponent<GameInitialization>().localAudioClip1 = clip;
-            else prefab.GetComponent<GameInitialization>().localAudioClip = clip;
-            new GameObject("SceneInitializer").AddComponent<SceneInitializer>();
-            StandIn.RunFrame();
-            var init = GameInitialization.GetInstance();
+            var init = MyPageRoot.Shared();
+            if (!hasClip) (init.localAudioClip, init.localAudioClip1) = (null, null);
 
             if (reset) init.PlayLocalSESound1();
             else init.PlayLocalSESound();
 
             Assert.Equal(hasClip, init.audioSource.isPlaying);
-            Assert.Equal(hasClip ? "local" : null, init.audioSource.clip?.name);
+            Assert.Equal(hasClip ? (reset ? "Reset" : "GameStart") : null, init.audioSource.clip?.name);
         }
     }
 }

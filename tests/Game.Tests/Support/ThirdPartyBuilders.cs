@@ -24,13 +24,8 @@ namespace Game.Tests
             return myPage;
         }
 
-        /// <summary>An AdsChecker with its AdsPlayer, as a page that offers videos carries them.</summary>
-        public static AdsChecker Checker()
-        {
-            var checker = new GameObject("AdsChecker").AddComponent<AdsChecker>();
-            checker.adsPlayer = checker.gameObject.AddComponent<AdsPlayer>();
-            return checker;
-        }
+        /// <summary>The AdsChecker with its AdsPlayer that the home page's pot carries (start with MyPageRoot.Home).</summary>
+        public static AdsChecker Checker() => FenteLio.MyPage.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.adsChecker;
 
         /// <summary>The reminders handed to the push plugin: message and delay in seconds.</summary>
         public static List<(string message, int seconds)> Pushes() =>

@@ -33,8 +33,10 @@ namespace GameServer
 
         public int Port { get; private set; }
 
-        // Every request received, in order (assets included).
-        public List<ReceivedRequest> Requests { get; } = new List<ReceivedRequest>();
+        private readonly List<ReceivedRequest> requests = new List<ReceivedRequest>();
+
+        // Every request received, in order (assets included): a copy, since the server adds to the list while it runs.
+        public List<ReceivedRequest> Requests { get { lock (requests) return new List<ReceivedRequest>(requests); } }
 
         // The player's state, sent as update_info and saved to statePath.
         public JObject State { get; private set; }
@@ -119,7 +121,7 @@ namespace GameServer
             using (var reader = new StreamReader(request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
             var headers = new Dictionary<string, string>();
             foreach (string key in request.Headers.AllKeys) headers[key] = request.Headers[key];
-            Requests.Add(new ReceivedRequest { Path = path, Body = body, Headers = headers });
+            lock (requests) requests.Add(new ReceivedRequest { Path = path, Body = body, Headers = headers });
 
             if (path.StartsWith("assets/"))
             {

@@ -47,8 +47,8 @@ namespace Prefabs
         /// <summary>
         /// The shared object SceneInitializer instantiates and every later scene keeps: GameInitialization with its
         /// APIManager and local sounds, the ShareSDK component (ShareManager), the download (which adds CSVManager and
-        /// JsonManager when it ends), the local cache, the push setting, the loading overlays, the common and terms dialogs,
-        /// the white fade, the cut-in and the tap sparkle.
+        /// JsonManager when it ends), the local cache, the push setting, the local reminders (NotificationManager), the
+        /// loading overlays, the common and terms dialogs, the white fade, the cut-in and the tap sparkle.
         /// </summary>
         public static GameObject RegisterCoroutinePrefab()
         {
@@ -59,6 +59,7 @@ namespace Prefabs
             prefab.AddComponent<DownloadingManager>();
             prefab.AddComponent<LocalDataCacheManager>();
             prefab.AddComponent<PushToggleManager>();
+            prefab.AddComponent<NotificationManager>();
             prefab.AddComponent<AudioSource>();
             init.localAudioClip = new AudioClip { name = "GameStart" };
             init.localAudioClip1 = new AudioClip { name = "Reset" };

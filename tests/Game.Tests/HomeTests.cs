@@ -194,7 +194,7 @@ namespace Game.Tests
             StandIn.RunSeconds(32);
             Assert.True(Chara.gameObject.activeSelf);
             Assert.Equal(picture, Chara.sprite.name);
-            Assert.Contains(Sent("memorial/save"), b => b.Contains("\"m_id\":" + memorial));
+            RunUntil(() => Sent("memorial/save").Any(b => b.Contains("\"m_id\":" + memorial)));
             Assert.Contains(StandIn.Logs, l => l.Contains(voice));
 
             StandIn.Touches.Add(new Touch());

@@ -25,8 +25,6 @@ namespace Game.Tests
             MasterData.Load();
         }
 
-        private static NotificationManager Manager() => new GameObject("Notification").AddComponent<NotificationManager>();
-
         [Fact]
         public void PUSH1_PushSdkRegistersForTheDebugBuildAndAsksForAToken()
         {
@@ -44,7 +42,6 @@ namespace Game.Tests
         public void PUSH2_PauseSchedulesRemindersAndDaytimeEventPushes(int recovery, bool staminaPush)
         {
             PushReady();
-            Manager();
             Ap.currentRecovery = recovery;
             LeftTime.remainTime = 0;
 
@@ -65,7 +62,6 @@ namespace Game.Tests
         public void PUSH3_StartResumeAndPushOffClearTheReminders()
         {
             PushReady();
-            Manager();
             Assert.Equal(1, Clears());
 
             StandIn.Pause(false);
@@ -95,7 +91,6 @@ namespace Game.Tests
             StandIn.Platform = RuntimePlatform.IPhonePlayer;
             PushReady();
 
-            Manager();
             StandIn.Pause(true);
             StandIn.Pause(false);
 
@@ -122,7 +117,6 @@ namespace Game.Tests
             Assert.Equal((false, true), (push.on.enabled, push.off.enabled));
             Assert.Equal(0, PlayerPrefs.GetInt("PUSH", 1));
             Assert.Contains(StandIn.Logs, l => l.Contains("SE_002"));
-            Manager();
             StandIn.Pause(true);
             Assert.Empty(Pushes());
             Assert.Equal(2, Clears());

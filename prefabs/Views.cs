@@ -1,6 +1,7 @@
 using System;
 using FenteLio;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Prefabs
@@ -72,6 +73,18 @@ namespace Prefabs
             dialog.txtMsg = Add<Text>(dialog.transform, "Message");
             dialog.btnYes = Add<Button>(dialog.transform, "Yes");
             return dialog;
+        }
+
+        /// <summary>
+        /// A new entry for the pointer event <paramref name="id"/> in the EventTrigger of c's object (added when absent): the
+        /// event that the prefab's persistent listener sits on.
+        /// </summary>
+        public static EventTrigger.TriggerEvent Trigger(Component c, EventTriggerType id)
+        {
+            var trigger = c.GetComponent<EventTrigger>() ?? c.gameObject.AddComponent<EventTrigger>();
+            var entry = new EventTrigger.Entry { eventID = id };
+            trigger.triggers.Add(entry);
+            return entry.callback;
         }
 
         /// <summary>A child object carrying T.</summary>

@@ -335,32 +335,33 @@ namespace UnityEngine
                 {
                     object value = field.GetValue(copy);
                     if (value == null) continue;
-                    if (value is UnityEventBase)
-                        field.SetValue(copy, Activator.CreateInstance(value.GetType(), true));
-                    else if (value is Object)
-                    {
-                        if (map.TryGetValue(value, out object mapped)) field.SetValue(copy, mapped);
-                    }
-                    else if (value is Array array && array.Rank == 1)
+                    if (value is Array array && array.Rank == 1)
                     {
                         Array fresh = (Array)array.Clone();
-                        for (int i = 0; i < fresh.Length; i++)
-                        {
-                            object item = fresh.GetValue(i);
-                            if (item is Object && map.TryGetValue(item, out object mappedItem)) fresh.SetValue(mappedItem, i);
-                        }
+                        for (int i = 0; i < fresh.Length; i++) fresh.SetValue(Copied(fresh.GetValue(i), map), i);
                         field.SetValue(copy, fresh);
                     }
                     else if (value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
                     {
                         IList list = (IList)value;
                         IList fresh = (IList)Activator.CreateInstance(value.GetType());
-                        foreach (object item in list)
-                            fresh.Add(item is Object && map.TryGetValue(item, out object mappedItem) ? mappedItem : item);
+                        foreach (object item in list) fresh.Add(Copied(item, map));
                         field.SetValue(copy, fresh);
                     }
+                    else field.SetValue(copy, Copied(value, map));
                 }
             }
+        }
+
+        // an object of the tree at its copy, an event with its persistent calls pointing there (an event trigger's
+        // entries too), anything else as it is
+        static object Copied(object value, Dictionary<object, object> map)
+        {
+            if (value is Object) return map.TryGetValue(value, out object mapped) ? mapped : value;
+            if (value is UnityEventBase unityEvent) return unityEvent.CopyFor(map);
+            if (value is EventSystems.EventTrigger.Entry entry)
+                return new EventSystems.EventTrigger.Entry { eventID = entry.eventID, callback = (EventSystems.EventTrigger.TriggerEvent)entry.callback.CopyFor(map) };
+            return value;
         }
 
         static bool IsCoreType(Type type)

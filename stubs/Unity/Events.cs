@@ -1,6 +1,8 @@
-// Stand-in for UnityEngine.Events (Unity engine): UnityAction delegates and UnityEvent (runtime listeners only).
+// Stand-in for UnityEngine.Events (Unity engine): UnityAction delegates and UnityEvent with its runtime and persistent
+// listeners, and for UnityEditor.Events.UnityEventTools (Unity editor), which adds the persistent ones as a prefab holds them.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -13,7 +15,11 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> listeners = new List<Delegate>();
+        // the calls the prefab holds: target, method and its fixed arguments (none for a void call)
+        internal readonly List<(Object target, MethodInfo method, object[] arguments)> persistent =
+            new List<(Object target, MethodInfo method, object[] arguments)>();
 
+        // the runtime listeners only; the persistent calls stay
         public void RemoveAllListeners()
         {
             listeners.Clear();
@@ -34,6 +40,22 @@ namespace UnityEngine.Events
         {
             return listeners.ToArray();
         }
+
+        // before the runtime listeners: each persistent call whose target still exists
+        internal void InvokePersistent()
+        {
+            foreach (var call in persistent.ToArray())
+                if (call.target != null) call.method.Invoke(call.target, BindingFlags.DoNotWrapExceptions, null, call.arguments, null);
+        }
+
+        // a copy for an instantiated object: no runtime listeners, each persistent target inside the copied tree at its copy
+        internal UnityEventBase CopyFor(IDictionary<object, object> copies)
+        {
+            UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
+            foreach (var call in persistent)
+                copy.persistent.Add((copies.TryGetValue(call.target, out object mapped) ? (Object)mapped : call.target, call.method, call.arguments));
+            return copy;
+        }
     }
 
     [Serializable]
@@ -45,7 +67,9 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
-            foreach (Delegate d in Snapshot())
+            Delegate[] runtime = Snapshot();
+            InvokePersistent();
+            foreach (Delegate d in runtime)
                 ((UnityAction)d)();
         }
     }
@@ -59,8 +83,39 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
-            foreach (Delegate d in Snapshot())
+            Delegate[] runtime = Snapshot();
+            InvokePersistent();
+            foreach (Delegate d in runtime)
                 ((UnityAction<T0>)d)(arg0);
+        }
+    }
+}
+
+namespace UnityEditor.Events
+{
+    using UnityEngine.Events;
+
+    public static class UnityEventTools
+    {
+        public static void AddVoidPersistentListener(UnityEventBase unityEvent, UnityAction call)
+        {
+            Add(unityEvent, call);
+        }
+
+        public static void AddIntPersistentListener(UnityEventBase unityEvent, UnityAction<int> call, int argument)
+        {
+            Add(unityEvent, call, argument);
+        }
+
+        public static void AddBoolPersistentListener(UnityEventBase unityEvent, UnityAction<bool> call, bool argument)
+        {
+            Add(unityEvent, call, argument);
+        }
+
+        // the target must be an engine object, as the editor asks
+        static void Add(UnityEventBase unityEvent, Delegate call, params object[] arguments)
+        {
+            unityEvent.persistent.Add(((UnityEngine.Object)call.Target, call.Method, arguments));
         }
     }
 }

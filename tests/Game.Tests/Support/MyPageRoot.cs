@@ -86,6 +86,12 @@ namespace Game.Tests
             go.GetComponent<Button>().onClick.Invoke();
         }
 
+        /// <summary>A pointer event as the EventSystem sends it to c's object, e.g. Pointer(c, ExecuteEvents.pointerDownHandler).</summary>
+        public static void Pointer<T>(Component c, ExecuteEvents.EventFunction<T> kind) where T : IEventSystemHandler
+        {
+            ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), kind);
+        }
+
         public static void Select(GameObject go)
         {
             (EventSystem.current ?? new GameObject("EventSystem").AddComponent<EventSystem>()).SetSelectedGameObject(go);

@@ -5,6 +5,7 @@ using FenteLio;
 using UnityEngine;
 using UnityEngine.UI;
 using static Prefabs.Views;
+using static UnityEditor.Events.UnityEventTools;
 
 namespace Prefabs
 {
@@ -128,6 +129,7 @@ namespace Prefabs
             coin = header.coinButton = Add<CoinButton>(header.transform, "CoinButton");
             coin.sol = Add<Text>(coin.transform, "Sol");
             coin.addButton = Add<Button>(coin.transform, "Add");
+            AddVoidPersistentListener(coin.addButton.onClick, coin.AddHandler);
 
             ap = header.ap = Add<Ap>(header.transform, "Ap");
             ap.gameObject.AddComponent<Button>();

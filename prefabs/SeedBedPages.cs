@@ -4,6 +4,7 @@ using FenteLio;
 using UnityEngine;
 using UnityEngine.UI;
 using static Prefabs.Views;
+using static UnityEditor.Events.UnityEventTools;
 
 namespace Prefabs
 {

@@ -693,7 +693,7 @@ namespace Game.Tests
         public void HOME27_SolButtonOpensTheShopOnItsFirstTab()
         {
             Open(0, MyPageRoot.Shop);
-            Header.coinButton.AddHandler();
+            Header.coinButton.addButton.onClick.Invoke();
 
             var shop = myPage.GetPage<Shop>();
             Assert.True(shop.gameObject.activeSelf);

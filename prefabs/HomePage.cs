@@ -3,6 +3,7 @@ using HomeMyPage = common.mypage.mypage.MyPage;
 using Header = common.mypage.mypage.Header;
 using FenteLio;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Prefabs.Views;
 using static UnityEditor.Events.UnityEventTools;
@@ -39,6 +40,15 @@ namespace Prefabs
             return s;
         }
 
+        // a care slider: pressing it lets it show its value bubble, releasing it stops that
+        private static TextScrollSlider ScrollSlider(Transform parent, string name)
+        {
+            var s = (TextScrollSlider)ValueSlider<TextScrollSlider>(parent, name);
+            AddBoolPersistentListener(Trigger(s, EventTriggerType.PointerDown), s.Stauts, true);
+            AddBoolPersistentListener(Trigger(s, EventTriggerType.PointerUp), s.Stauts, false);
+            return s;
+        }
+
         private static void Build(HomeMyPage page)
         {
             Transform t = page.transform;
@@ -71,13 +81,13 @@ namespace Prefabs
             page.switchButton = Add<SwitchButton>(t, "SwitchButton");
             page.switchButton.gameObject.AddComponent<Image>();
             page.switchButton.gameObject.AddComponent<Image>();
-            page.switchButton.gameObject.AddComponent<Button>();
+            AddVoidPersistentListener(page.switchButton.gameObject.AddComponent<Button>().onClick, page.switchButton.SwitchHandler);
             Add<RectTransform>(page.switchButton.transform, "New", false);
 
             var events = Add<RectTransform>(t, "EventTimeContainer");
             page.pot.eventTimeContainer = events.gameObject;
             var eventTime = Add<EventTime>(events, "EventTime", false);
-            eventTime.gameObject.AddComponent<Button>();
+            AddVoidPersistentListener(eventTime.gameObject.AddComponent<Button>().onClick, eventTime.OnClickHandler);
             eventTime.TimeText = Add<Text>(eventTime.transform, "Time");
             eventTime.chaosIcon = Add<Image>(eventTime.transform, "Chaos").gameObject;
             eventTime.sameTimeIcon = Add<Image>(eventTime.transform, "SameTime").gameObject;
@@ -115,8 +125,10 @@ namespace Prefabs
             status.planterWater = Add<PlanterWater>(status.transform, "PlanterWater");
 
             var heart = status.heart = Add<Heart>(status.transform, "Heart");
-            heart.gameObject.AddComponent<Button>();
+            AddVoidPersistentListener(heart.gameObject.AddComponent<Button>().onClick, heart.ClickHandler);
             heart.longPress = heart.gameObject.AddComponent<LongPress>();
+            AddVoidPersistentListener(Trigger(heart, EventTriggerType.PointerDown), heart.longPress.PressDownHandler);
+            AddVoidPersistentListener(Trigger(heart, EventTriggerType.PointerUp), heart.longPress.PressUpHandler);
             heart.planterEvolutionLogic = heart.gameObject.AddComponent<PlanterEvolutionLogic>();
             heart.planterCommunicationLogic = heart.gameObject.AddComponent<PlanterCommunicationLogic>();
             heart.slider = heart.gameObject.AddComponent<UnityEngine.UI.Slider>();
@@ -132,7 +144,7 @@ namespace Prefabs
             AddVoidPersistentListener(coin.addButton.onClick, coin.AddHandler);
 
             ap = header.ap = Add<Ap>(header.transform, "Ap");
-            ap.gameObject.AddComponent<Button>();
+            AddVoidPersistentListener(ap.gameObject.AddComponent<Button>().onClick, ap.ClickHandler);
             ap.time = Add<Text>(ap.transform, "Time");
             ap.greenList = new List<Green>();
             for (int i = 0; i < Ap.MAX_RECOVERY; i++)
@@ -143,7 +155,7 @@ namespace Prefabs
             }
 
             header.logButton = Add<Button>(header.transform, "LogButton");
-            header.logButton.gameObject.AddComponent<LogButton>();
+            AddVoidPersistentListener(header.logButton.onClick, header.logButton.gameObject.AddComponent<LogButton>().LogHandler);
             Add<Image>(header.logButton.transform, "Icon");
             return header;
         }
@@ -156,7 +168,11 @@ namespace Prefabs
             sleep.bg = Add<RectTransform>(sleep.transform, "Bg");
             sleep.face = Add<Image>(sleep.bg, "Face");
             sleep.wakeUp = Add<Button>(sleep.bg, "WakeUp");
+            AddVoidPersistentListener(sleep.wakeUp.onClick, sleep.WakeUp);
             sleep.inject = Add<Button>(sleep.bg, "Inject");
+            AddVoidPersistentListener(sleep.inject.onClick, sleep.Inject);
+            // the planter switch on the sleep view: Sleep.Switch opens the carousel, as the home page's switch button does
+            AddVoidPersistentListener(Add<Button>(sleep.bg, "Switch").onClick, sleep.Switch);
             sleep.sleepTime = Add<SleepTime>(sleep.bg, "SleepTime");
             sleep.sleepTime.TimeText = Add<Text>(sleep.sleepTime.transform, "Text");
             return sleep;
@@ -179,8 +195,9 @@ namespace Prefabs
             var panel = Add<RectTransform>(footer.transform, "Panel");
             var care = panel.gameObject.AddComponent<CanvasGroup>();
             footer.ok = Add<Button>(panel, "Ok");
-            footer.temperatureTextScrollSlider = (TextScrollSlider)ValueSlider<TextScrollSlider>(panel, "TemperatureSlider");
-            footer.waterTextScrollSlider = (TextScrollSlider)ValueSlider<TextScrollSlider>(panel, "WaterSlider");
+            AddVoidPersistentListener(footer.ok.onClick, footer.OkOnClickHandler);
+            footer.temperatureTextScrollSlider = ScrollSlider(panel, "TemperatureSlider");
+            footer.waterTextScrollSlider = ScrollSlider(panel, "WaterSlider");
             var soils = footer.soilList = Add<SoilList>(panel, "SoilList");
             Rect(soils);
             soils.gameObject.AddComponent<CanvasGroup>();
@@ -205,9 +222,11 @@ namespace Prefabs
 
             var share = footer.shareButton = Add<ShareButton>(bar, "ShareButton");
             share.trans = Rect(share);
+            AddVoidPersistentListener(share.gameObject.AddComponent<Button>().onClick, share.ShareHandler);
             footer.scrollButton = Add<Button>(bar, "ScrollButton");
             footer.scrollButtonBg = footer.scrollButton.gameObject.AddComponent<Image>();
             sb = footer.scrollButton.gameObject.AddComponent<ScrollButton>();
+            AddVoidPersistentListener(footer.scrollButton.onClick, sb.ScrollHandler);
             sb.footer = panel;
             sb.container = care;
             sb.shareButton = share;
@@ -237,7 +256,9 @@ namespace Prefabs
             var power = Add<Power>(pot.powerContainer, "Power", false);
             power.animator = power.gameObject.AddComponent<Animator>();
             pot.powerEffect = power.gameObject;
+            // Coco on the pot: a tap offers the video that refills the stamina
             pot.coco = Add<Image>(pot.transform, "Coco").gameObject;
+            AddVoidPersistentListener(pot.coco.AddComponent<Button>().onClick, pot.PlayAds);
             pot.adsChecker = Add<AdsChecker>(pot.transform, "Ads");
             pot.adsChecker.adsPlayer = pot.adsChecker.gameObject.AddComponent<AdsPlayer>();
             return pot;
@@ -272,7 +293,9 @@ namespace Prefabs
             worms.playerHelpfulLogic = worms.gameObject.AddComponent<PlayerHelpfulLogic>();
             worms.coinButton = coin;
             worms._worm1 = WormPart(worms.transform, "Worm1", out worms.wormManager1);
+            AddVoidPersistentListener(worms._worm1.GetComponent<Button>().onClick, worms.Worm1OnClickHandler);
             worms._worm2 = WormPart(worms.transform, "Worm2", out worms.wormManager2);
+            AddVoidPersistentListener(worms._worm2.GetComponent<Button>().onClick, worms.Worm2OnClickHandler);
             var text = worms.coinText = Add<CoinText>(worms.transform, "CoinText", false);
             text.rectTransform = Rect(text);
             text.text = Add<Text>(text.transform, "Text");
@@ -305,6 +328,11 @@ namespace Prefabs
             controller.img_foot = Add<Image>(body, "foot");
             controller.img_other = Add<Image>(body, "other");
             controller.img_shadow = Add<Image>(prefab.transform, "shadow");
+            // taps land on the body, the one part the controller lets take raycasts; its trigger relays them
+            AddVoidPersistentListener(Trigger(controller.img_body, EventTriggerType.PointerClick), controller.OnPointerClick);
+            AddVoidPersistentListener(Trigger(controller.img_body, EventTriggerType.PointerDown), controller.OnPointerDown);
+            AddVoidPersistentListener(Trigger(controller.img_body, EventTriggerType.PointerUp), controller.OnPointerUp);
+            AddVoidPersistentListener(Trigger(controller.img_body, EventTriggerType.PointerMove), controller.OnPointerMove);
             StandIn.RegisterPrefab(CharacterPrefab, prefab);
         }
     }

@@ -63,7 +63,7 @@ namespace Game.Tests
             Start();
             var home = myPage.GetPage<HomeMyPage>();
 
-            home.GetComponentInChildren<Heart>().longPress.PressDownHandler();
+            Pointer(home.GetComponentInChildren<Heart>(), UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
 
             RunUntil(() => Server.Requests.Any(r => r.Path == "planter/evolution"));
             Assert.Equal("{\"id\":1}", Server.Requests.Last().Body);

@@ -5,6 +5,7 @@ using FenteLio;
 using Prefabs;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using HomeMyPage = common.mypage.mypage.MyPage;
@@ -160,6 +161,15 @@ namespace Game.Tests
 
         private Image Chara => home.pot.container.FindChild("chara").GetComponent<Image>();
 
+        // a tap on the animated character as the EventSystem sends it: down, up and click on its body, where touches land
+        private void TapCharacter()
+        {
+            Image body = home.pot.animationController.img_body;
+            MyPageRoot.Pointer(body, ExecuteEvents.pointerDownHandler);
+            MyPageRoot.Pointer(body, ExecuteEvents.pointerUpHandler);
+            MyPageRoot.Pointer(body, ExecuteEvents.pointerClickHandler);
+        }
+
         [Theory]
         [InlineData(0, true, "PlayVoice:1|1")]
         [InlineData(1, true, null)]
@@ -239,8 +249,8 @@ namespace Game.Tests
             SetRearResult(3, 60, 75, 0, 0);
             Open(1);
             int se = SE("SE_001");
-            home.pot.animationController.OnPointerClick();
-            home.pot.animationController.OnPointerClick();
+            TapCharacter();
+            TapCharacter();
 
             Assert.Equal(1, SE("SE_001") - se);
             var touch = myPage.GetDialog<TouchResultDialog>();
@@ -304,13 +314,13 @@ namespace Game.Tests
             StandIn.RunSeconds(0.5f);
             Assert.Equal(740f, sb.footer.anchoredPosition.x);
 
-            sb.ScrollHandler();
+            Foot.scrollButton.onClick.Invoke();
             StandIn.RunSeconds(0.5f);
             Assert.Equal(0f, sb.footer.anchoredPosition.x);
             Assert.Equal(-150f, sb.shareButton.trans.anchoredPosition.y);
             Assert.Equal(1, SE("SE_009"));
 
-            sb.ScrollHandler();
+            Foot.scrollButton.onClick.Invoke();
             StandIn.RunSeconds(0.5f);
             Assert.Equal(740f, sb.footer.anchoredPosition.x);
         }
@@ -333,9 +343,14 @@ namespace Game.Tests
 
             Foot.switchEffect.SwitchObject(1);
             Foot.waterTextScrollSlider.slider.value = 85;
-            Foot.waterTextScrollSlider.Stauts(true);
+            MyPageRoot.Pointer(Foot.waterTextScrollSlider, ExecuteEvents.pointerDownHandler);
             Foot.waterTextScrollSlider.ShowValue(10);
             Assert.True(Foot.ok.interactable);
+            Assert.Equal("85", Foot.waterTextScrollSlider.textField.text);
+
+            MyPageRoot.Pointer(Foot.waterTextScrollSlider, ExecuteEvents.pointerUpHandler);
+            Foot.waterTextScrollSlider.slider.value = 60;
+            Foot.waterTextScrollSlider.ShowValue(10);
             Assert.Equal("85", Foot.waterTextScrollSlider.textField.text);
         }
 
@@ -354,7 +369,7 @@ namespace Game.Tests
             Foot.switchEffect.SwitchObject(tab);
             if (tab == 2) Foot.soilList.toggleList[1].isOn = true;
             else ((TextScrollSlider)(tab == 0 ? Foot.temperatureTextScrollSlider : Foot.waterTextScrollSlider)).slider.value = value;
-            Foot.OkOnClickHandler();
+            Foot.ok.onClick.Invoke();
 
             var result = myPage.GetDialog<RearResultDialog>();
             RunUntil(() => result.gameObject.activeSelf, 1000);
@@ -378,7 +393,7 @@ namespace Game.Tests
             Open(1);
             SetRearResult(1, 60, 70, 50, 80);
             Foot.switchEffect.SwitchObject(1);
-            Foot.OkOnClickHandler();
+            Foot.ok.onClick.Invoke();
 
             var result = myPage.GetDialog<RearResultDialog>();
             RunUntil(() => result.gameObject.activeSelf, 1000);
@@ -436,7 +451,7 @@ namespace Game.Tests
         {
             Server.State["planter_history_list"] = JArray.Parse("[{\"pl_id\":1,\"t_type\":1,\"t_id\":1,\"a_type\":2,\"a_value\":80,\"r_type\":1}]");
             Open(current);
-            Header.logButton.GetComponent<LogButton>().LogHandler();
+            Header.logButton.onClick.Invoke();
 
             var history = myPage.GetDialog<HistoryDialog>();
             Assert.True(history.gameObject.activeSelf);
@@ -483,7 +498,7 @@ namespace Game.Tests
         public void HOME21_HeartTapOffersTheHeartItem()
         {
             Open(1);
-            Status.heart.ClickHandler();
+            Status.heart.GetComponent<Button>().onClick.Invoke();
             var item = myPage.GetDialog<ItemUseDialog>();
             Assert.True(item.gameObject.activeSelf);
             Assert.Equal("ハート回復使用", item.txtTitle.text);
@@ -499,7 +514,7 @@ namespace Game.Tests
         {
             Planter(1)["heart"] = 120;
             Open(1);
-            Status.heart.ClickHandler();
+            Status.heart.GetComponent<Button>().onClick.Invoke();
 
             Assert.False(myPage.GetDialog<ItemUseDialog>().gameObject.activeSelf);
         }
@@ -509,8 +524,7 @@ namespace Game.Tests
         {
             Planter(0)["heart"] = 100;
             Open(0);
-            var press = Status.heart.longPress;
-            press.PressDownHandler();
+            MyPageRoot.Pointer(Status.heart, ExecuteEvents.pointerDownHandler);
             Planter(0)["target_type"] = 2;
             StandIn.RunSeconds(1.1f);
             RunUntil(() => Sent("planter/evolution").Length == 1);
@@ -550,7 +564,7 @@ namespace Game.Tests
             PlayerInfo["last_use_ap_at"] = Now;
             Server.State["player_items"][9]["num"] = owned;
             Open();
-            Header.ap.ClickHandler();
+            Header.ap.GetComponent<Button>().onClick.Invoke();
 
             var item = myPage.GetDialog<ItemUseDialog>();
             Assert.True(item.gameObject.activeSelf);
@@ -575,11 +589,11 @@ namespace Game.Tests
             PlayerInfo["ap"] = 0;
             PlayerInfo["last_use_ap_at"] = Now;
             Open(1);
-            if (footer) Foot.OkOnClickHandler();
+            if (footer) Foot.ok.onClick.Invoke();
             else
             {
-                home.pot.animationController.OnPointerClick();
-                home.pot.animationController.OnPointerClick();
+                TapCharacter();
+                TapCharacter();
             }
             StandIn.RunFrames(5);
 
@@ -613,7 +627,7 @@ namespace Game.Tests
         {
             Open(3);
             Assert.True(home.sleep.wakeUp.interactable);
-            home.sleep.WakeUp();
+            home.sleep.wakeUp.onClick.Invoke();
             RunUntil(() => !home.sleep.gameObject.activeSelf);
 
             Planter(3)["sleep_time"] = Now + 600;
@@ -632,7 +646,7 @@ namespace Game.Tests
             Server.State["player"]["sol"] = sol;
             Planter(3)["sleep_time"] = Now + 600;
             Open(3);
-            home.sleep.Inject();
+            home.sleep.inject.onClick.Invoke();
 
             var inject = myPage.GetDialog<InjectDialog>();
             Assert.True(inject.gameObject.activeSelf);
@@ -657,12 +671,22 @@ namespace Game.Tests
         {
             Open(3);
             Planter(3)["status"] = 0;
-            home.sleep.WakeUp();
+            home.sleep.wakeUp.onClick.Invoke();
             RunUntil(() => !home.sleep.gameObject.activeSelf);
 
             Assert.Equal("{\"id\":4,\"mode\":2}", Sent("planter/sleep")[0]);
             Assert.Contains(StandIn.Logs, l => l.Contains("PlayVoice:36|14"));
             Assert.False(Sleep.isWakingUp);
+        }
+
+        [Fact]
+        public void HOME25_SleepViewsSwitchOpensTheCarousel()
+        {
+            Open(3, () => { SeedBedPages.Register(); return MyPageRoot.Start(); });
+            Assert.True(home.sleep.gameObject.activeSelf);
+
+            home.sleep.bg.FindChild("Switch").GetComponent<Button>().onClick.Invoke();
+            Assert.True(myPage.GetPage<CarouselUI>().gameObject.activeSelf);
         }
 
         [Fact]
@@ -683,7 +707,9 @@ namespace Game.Tests
             Assert.False(worms._worm1.gameObject.activeSelf);
 
             Server.State["player"]["sol"] = 5002;
-            worms.Worm1OnClickHandler();
+            RunUntil(() => worms._worm1.gameObject.activeSelf);
+            worms._worm1.GetComponent<Button>().onClick.Invoke();
+            Assert.False(worms._worm1.gameObject.activeSelf);
             RunUntil(() => Header.coinButton.sol.text == "5002");
             Assert.Equal(new[] { "{\"mode\":1,\"num\":2}" }, Sent("player/helpful"));
             Assert.Contains(worms.GetComponentsInChildren<CoinText>(), c => c.text.text == "+2");
@@ -733,7 +759,7 @@ namespace Game.Tests
             Assert.True(eventTime.sameTimeIcon.activeSelf);
             Assert.StartsWith("<color=#ef9913>0", eventTime.TimeText.text);
 
-            eventTime.OnClickHandler();
+            eventTime.GetComponent<Button>().onClick.Invoke();
             RunUntil(() => Sent("planter/event").Length == 1);
             Assert.Equal("{\"m_illust_id\":51,\"friend_flower_id\":0}", Sent("planter/event")[0]);
             Assert.False(eventTime.gameObject.activeSelf);
@@ -763,7 +789,7 @@ namespace Game.Tests
 
             var eventTime = home.notificationChecker.eventTimeCreator.eventTime;
             Assert.True(eventTime.gameObject.activeSelf);
-            eventTime.OnClickHandler();
+            eventTime.GetComponent<Button>().onClick.Invoke();
             RunUntil(() => Sent("planter/event").Length == 1);
         }
 
@@ -885,7 +911,7 @@ namespace Game.Tests
             var badge = home.switchButton.newFlag;
             Assert.True(badge.activeSelf);
 
-            home.switchButton.SwitchHandler();
+            home.switchButton.GetComponent<Button>().onClick.Invoke();
             Assert.True(myPage.GetPage<CarouselUI>().gameObject.activeSelf);
             Assert.False(badge.activeSelf);
             Assert.Equal(2, PlayerPrefs.GetInt("MYPAGE_CHANGE"));

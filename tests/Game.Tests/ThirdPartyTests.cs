@@ -239,7 +239,7 @@ namespace Game.Tests
             Assert.NotEqual("00:00", ap.time.text);
             myPage.PlayBGMVoice("BGM_001");
 
-            home.pot.PlayAds();
+            home.pot.coco.GetComponent<Button>().onClick.Invoke();
             var dialog = myPage.GetDialog<AdvertDialog>();
             Assert.Equal("ココ", dialog.txtTitle.text);
             Server.State["player_info"]["ap"] = 7;
@@ -288,7 +288,7 @@ namespace Game.Tests
             var myPage = StartMyPage();
             StandIn.Logs.Clear();
 
-            myPage.GetPage<common.mypage.mypage.MyPage>().footer.shareButton.ShareHandler();
+            myPage.GetPage<common.mypage.mypage.MyPage>().footer.shareButton.GetComponent<Button>().onClick.Invoke();
             StandIn.RunFrame();
 
             Assert.Contains(StandIn.Logs, l => l.Contains("SE_018"));

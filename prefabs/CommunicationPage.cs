@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using FenteLio;
 using Tween;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Prefabs.Views;
 using static UnityEditor.Events.UnityEventTools;
@@ -22,6 +23,11 @@ namespace Prefabs
             Views.Register<Communication>("Communication", page =>
             {
                 Transform t = page.transform;
+                // the play surface: a press and its release on the page count as a tap
+                AddVoidPersistentListener(Trigger(page, EventTriggerType.PointerDown), page.OnPointerDown);
+                AddVoidPersistentListener(Trigger(page, EventTriggerType.PointerUp), page.OnPointerUp);
+                AddVoidPersistentListener(Trigger(page, EventTriggerType.PointerMove), page.OnPointerMove);
+                AddVoidPersistentListener(Trigger(page, EventTriggerType.PointerExit), page.OnPointerExit);
                 page.hearts = new List<Slider>();
                 for (int i = 1; i <= 5; i++)
                 {

@@ -129,9 +129,9 @@ namespace Prefabs
             page.panel_boisu = Panel(t, "PanelBoisu", out page.grid_boisu);
             page.panel_irasuto = Panel(t, "PanelIrasuto", out page.grid_irasuto);
             page.panel_animation = Panel(t, "PanelAnimation", out page.grid_animation);
-            page.item_boisu = DetailRow(t, "item_boisu", true, "img_new", "txt_name", "img_rare");
-            page.item_irasuto = DetailRow(t, "item_irasuto", false, "img_new", "img_rare", "img_head");
-            page.item_animation = DetailRow(t, "item_animation", true, "img_new", "txt_name", "img_rare", "img_head", "Image");
+            page.item_boisu = DetailRow(t, "item_boisu", true, page.OnBoisuClick, "img_new", "txt_name", "img_rare");
+            page.item_irasuto = DetailRow(t, "item_irasuto", false, page.OnIrasutoClick, "img_new", "img_rare", "img_head");
+            page.item_animation = DetailRow(t, "item_animation", true, page.OnAnimationClick, "img_new", "txt_name", "img_rare", "img_head", "Image");
             page.item_boisu_all = new List<GameObject>();
             page.item_irasuto_all = new List<GameObject>();
             page.item_animation_all = new List<GameObject>();
@@ -159,8 +159,8 @@ namespace Prefabs
             return panel.gameObject;
         }
 
-        // A tab row: item/active with its parts and item/inactive, each with a "btn" to tap when tapChild.
-        private static GameObject DetailRow(Transform parent, string name, bool tapChild, params string[] parts)
+        // A tab row: item/active with its parts and item/inactive, each a button calling tap, or holding a "btn" that does when tapChild.
+        private static GameObject DetailRow(Transform parent, string name, bool tapChild, UnityEngine.Events.UnityAction tap, params string[] parts)
         {
             var row = Add<RectTransform>(parent, name);
             var item = Add<RectTransform>(row.transform, "item");
@@ -171,11 +171,8 @@ namespace Prefabs
                 else Add<Image>(active.transform, part);
             }
             var inactive = Add<RectTransform>(item.transform, "inactive");
-            if (tapChild)
-            {
-                Add<RectTransform>(active.transform, "btn");
-                Add<RectTransform>(inactive.transform, "btn");
-            }
+            foreach (Component side in new Component[] { active, inactive })
+                AddVoidPersistentListener((tapChild ? Add<Button>(side.transform, "btn") : side.gameObject.AddComponent<Button>()).onClick, tap);
             return row.gameObject;
         }
     }

@@ -45,14 +45,19 @@ namespace Prefabs
             I(page.btn_sell.transform, "Image");
             page.ccnektls = Enumerable.Range(1, 5).Select(i => B(t, "Nectar" + i)).ToList();
             foreach (var b in page.ccnektls) { T(b.transform, "Left"); T(b.transform, "Right"); I(b.transform, "Shadow"); }
+            for (int i = 0; i < page.ccnektls.Count; i++) AddIntPersistentListener(page.ccnektls[i].onClick, page.OnCcnetktlClick, i);
             page.colorSprites = Enumerable.Range(1, 5).Select(i => new Sprite { name = "nectar_" + i }).ToArray();
             page.img_mask = I(t, "Mask", false);
+            AddVoidPersistentListener(page.img_mask.gameObject.AddComponent<Button>().onClick, page.OnMaskClick);
             page.btn_closemask = B(page.img_mask.transform, "CloseMask");
             page.img_subslider = I(t, "SubSliderImage");
             page.subSlider = Add<Slider>(t, "SubSlider");
             page.subSlider.maxValue = 200;
-            page.txt_num = T(page.subSlider.transform, "Num");
+            page.txt_num = T(page.subSlider.transform, "Num", false);
             page.subSlider.gameObject.AddComponent<NaedokoSlider>().sliderObj = page.txt_num.gameObject;
+            var bubble = page.subSlider.GetComponent<NaedokoSlider>();
+            AddVoidPersistentListener(Trigger(bubble, UnityEngine.EventSystems.EventTriggerType.PointerDown), bubble.ShowNumberGo);
+            AddVoidPersistentListener(Trigger(bubble, UnityEngine.EventSystems.EventTriggerType.PointerUp), bubble.HideNumberGo);
             page.slider = Add<ColorSlider>(t, "ColorSlider");
             page.slider.rect_mask = Add<RectTransform>(page.slider.transform, "Mask");
             page.slider.img_colors = Enumerable.Range(1, 5).Select(i => I(page.slider.rect_mask, "Color" + i)).ToList();

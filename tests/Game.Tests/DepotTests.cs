@@ -26,13 +26,6 @@ namespace Game.Tests
         private static Transform Row(DepotTop page, int id) =>
             Children(page.grid.transform).First(r => r.Find("active/txt_id").GetComponent<Text>().text == id.ToString());
 
-        // A tap on a row as the UI makes it: the EventSystem selects it, then the handler the prefab wires to it runs.
-        private static void Tap(GameObject go, System.Action handler)
-        {
-            Select(go);
-            handler();
-        }
-
         [Fact]
         public void DEP1_DepotListsEveryFlowerWithItsStoredCountAndShowsItsTutorial()
         {
@@ -275,10 +268,10 @@ namespace Game.Tests
             Assert.True(owned.Find("item/active/img_new").gameObject.activeSelf);
             Assert.True(locked.Find("item/inactive").gameObject.activeSelf);
 
-            Tap(locked.Find("item/inactive/btn").gameObject, detail.OnBoisuClick);
+            Click(locked.Find("item/inactive/btn").gameObject);
             Assert.Equal(("ヒント", "Voice 30 tips"), (myPage.GetDialog<CommonDialog>().txtTitle.text, myPage.GetDialog<CommonDialog>().txtMsg.text));
 
-            Tap(owned.Find("item/active/btn").gameObject, detail.OnBoisuClick);
+            Click(owned.Find("item/active/btn").gameObject);
             Assert.False(owned.Find("item/active/img_new").gameObject.activeSelf);
             Assert.Contains(StandIn.Logs, l => l.Contains("PlayVoice:29|"));
         }
@@ -292,7 +285,7 @@ namespace Game.Tests
             detail.btn_toggle_irasuto.onClick.Invoke();
             Assert.True(detail.panel_irasuto.activeSelf);
 
-            Tap(DetailRow(detail.grid_irasuto, 35).Find("item/active").gameObject, detail.OnIrasutoClick);
+            Click(DetailRow(detail.grid_irasuto, 35).Find("item/active").gameObject);
 
             Assert.True(detail.container_perform.activeSelf);
             Assert.Equal("ilflower_3_3", detail.img_illustration.sprite.name);
@@ -310,7 +303,7 @@ namespace Game.Tests
             var detail = OpenDetail(myPage, 3);
             detail.btn_toggle_animation.onClick.Invoke();
 
-            Tap(DetailRow(detail.grid_animation, 17).Find("item/active/btn").gameObject, detail.OnAnimationClick);
+            Click(DetailRow(detail.grid_animation, 17).Find("item/active/btn").gameObject);
 
             RunUntil(() => detail.container_perform.activeSelf);
             Assert.Equal("body_1", detail.animationController.img_body.sprite.name);
@@ -326,7 +319,7 @@ namespace Game.Tests
             SingleMonoBehaviour<JsonManager>.GetInstance().animationDic[17].animation_id = 9;
             var detail = OpenDetail(myPage, 3);
 
-            Tap(DetailRow(detail.grid_animation, 17).Find("item/active/btn").gameObject, detail.OnAnimationClick);
+            Click(DetailRow(detail.grid_animation, 17).Find("item/active/btn").gameObject);
 
             RunUntil(() => StandIn.Logs.Contains("LOG: PlayFullScreenMovie: " + PathConstant.CLIENT_ASSETS_PATH + "flower_3_9.mp4"));
             Assert.False(detail.container_perform.activeSelf);
@@ -411,7 +404,7 @@ namespace Game.Tests
             detail.btn_left.onClick.Invoke();
             Assert.Equal("花2", detail.txt_name.text);
 
-            Tap(DetailRow(detail.grid_irasuto, 29).Find("item/active").gameObject, detail.OnIrasutoClick);
+            Click(DetailRow(detail.grid_irasuto, 29).Find("item/active").gameObject);
 
             var rect = detail.img_illustration.rectTransform;
             Assert.Equal(rect.sizeDelta.y / 2f - 171, rect.anchoredPosition.y);

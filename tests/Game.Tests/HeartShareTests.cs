@@ -38,8 +38,8 @@ namespace Game.Tests
         {
             StandIn.Touches.Clear();
             StandIn.Touches.Add(new Touch { phase = TouchPhase.Began, position = at });
-            page.OnPointerDown();
-            page.OnPointerUp();
+            Pointer(page, UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
+            Pointer(page, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
         }
 
         private static CommunicationEffect NextFlower(Communication page, float age = 0)

@@ -89,13 +89,11 @@ namespace Game.Tests
             Assert.Equal("4", page.txt_item_count.text);
         }
 
-        // the prefab's nectar buttons call OnCcnetktlClick(id), its mask OnMaskClick
         private static void Mix(Naedoko page, int id, float drag)
         {
-            MyPageRoot.Select(page.ccnektls[id].gameObject);
-            page.OnCcnetktlClick(id);
+            MyPageRoot.Click(page.ccnektls[id].gameObject);
             page.subSlider.value = drag;
-            page.OnMaskClick();
+            Press(page.img_mask);
         }
 
         [Fact]
@@ -104,8 +102,7 @@ namespace Game.Tests
             Stock(20, 10, 0, 0, 0);
             var page = OpenBed();
 
-            MyPageRoot.Select(page.ccnektls[0].gameObject);
-            page.OnCcnetktlClick(0);
+            MyPageRoot.Click(page.ccnektls[0].gameObject);
             Assert.True(On(page.subSlider) && On(page.img_mask));
             Assert.Same(page.img_mask.transform, page.ccnektls[0].transform.parent);
             Assert.Equal("nectar_1", page.img_subslider.sprite.name);
@@ -113,7 +110,7 @@ namespace Game.Tests
             Assert.Equal(20f, page.subSlider.value);
             Assert.Equal("0", Label(page.ccnektls[0], "Left").text);
             page.subSlider.value = 12;
-            page.OnMaskClick();
+            Press(page.img_mask);
 
             Assert.False(On(page.img_mask));
             Assert.Equal(12 / 30f, page.slider.img_colors[0].fillAmount, 3);
@@ -227,9 +224,7 @@ namespace Game.Tests
 
             Assert.True(On(walkthrough));
             Next(6);
-            MyPageRoot.Select(page.ccnektls[0].gameObject);
-            page.OnCcnetktlClick(0);
-            Press(page.ccnektls[0]);
+            MyPageRoot.Click(page.ccnektls[0].gameObject);
             page.subSlider.value = 10;
             RunUntil(() => On(walkthrough.frame5));
             Press(walkthrough.frame5.GetComponentInChildren<Button>());
@@ -450,10 +445,11 @@ namespace Game.Tests
         {
             var page = OpenBed();
             var bubble = page.subSlider.GetComponent<NaedokoSlider>();
+            MyPageRoot.Click(page.ccnektls[0].gameObject);
 
-            bubble.ShowNumberGo();
+            MyPageRoot.Pointer(page.subSlider, UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
             Assert.True(On(bubble.sliderObj));
-            bubble.HideNumberGo();
+            MyPageRoot.Pointer(page.subSlider, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
             Assert.False(On(bubble.sliderObj));
         }
 

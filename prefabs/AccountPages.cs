@@ -20,8 +20,10 @@ namespace Prefabs
             Views.Register<Coconet>("Coconet", BuildCoconet);
             Views.Register<Profile>("Profile", BuildProfile);
             Views.Register<Achievement>("Achievement", BuildAchievement);
-            Views.Register<Notice>("Notice", p => p.noticeItem = ListItem<NoticeItem>(p.transform, (i, c) => { i.nameField = Add<Text>(i.transform, "Name"); i.container = c; }));
-            Views.Register<Qa>("Qa", p => p.qaItem = ListItem<QaItem>(p.transform, (i, c) => { i.nameField = Add<Text>(i.transform, "Name"); i.container = c; }));
+            Views.Register<Notice>("Notice", p => p.noticeItem = ListItem<NoticeItem>(p.transform, (i, c) => { i.nameField = Add<Text>(i.transform, "Name"); i.container = c;
+                AddVoidPersistentListener(i.gameObject.AddComponent<Button>().onClick, i.ClickHandler); }));
+            Views.Register<Qa>("Qa", p => p.qaItem = ListItem<QaItem>(p.transform, (i, c) => { i.nameField = Add<Text>(i.transform, "Name"); i.container = c;
+                AddVoidPersistentListener(i.gameObject.AddComponent<Button>().onClick, i.ClickHandler); }));
             Views.Register<Rule>("Rule", Texts);
             Views.Register<Sct>("Sct", Texts);
             Views.Register<Settlement>("Settlement", Texts);

@@ -105,11 +105,24 @@ namespace Prefabs
             (menu.subMenu.buttonList, menu.subNextMenu.buttonList) = (new List<Button>(), new List<Button>());
             menu.menuToggles = Add<MenuToggles>(c, "Toggles");
             menu.menuToggles.togglelist = Enumerable.Range(0, 4).Select(i => Add<Toggle>(c, "Toggle" + i)).ToList();
+            for (int i = 0; i < 4; i++) AddIntPersistentListener(menu.menuToggles.togglelist[i].onValueChanged, menu.menuToggles.ToggleHandler, i);
             menu.menuToggles.newFlag = Go(c, "NewFlag", false);
             // the slide-out button and the menu's items
             menu.menu.menuButton = Add<MenuButton>(parent, "MenuButton");
             menu.menu.menuButton.gameObject.AddComponent<Button>();
             for (int i = 0; i < 5; i++) B(menu.menu.transform, "Item" + i);
+            // item 0 and the slide-out button are left unwired: MenuButton.ShowOrHide reads the home page, absent from TUT10
+            for (int i = 1; i < 5; i++) AddIntPersistentListener(menu.menu.transform.GetChild(i).GetComponent<Button>().onClick, menu.menu.MenuButtonItemHandler, i);
+            // the sub-menus' items and back buttons
+            menu.subMenu.buttonList.AddRange(Enumerable.Range(0, 5).Select(i => B(menu.subMenu.transform, "Item" + i)));
+            menu.subNextMenu.buttonList.AddRange(Enumerable.Range(0, 6).Select(i => B(menu.subNextMenu.transform, "Item" + i)));
+            for (int i = 0; i < 5; i++) AddIntPersistentListener(menu.subMenu.buttonList[i].onClick, menu.subMenu.MenuButtonItemHandler, i);
+            for (int i = 0; i < 6; i++) AddIntPersistentListener(menu.subNextMenu.buttonList[i].onClick, menu.subNextMenu.MenuButtonItemHandler, i);
+            (menu.subMenu.subNextMenu, menu.subNextMenu.subMenu) = (menu.subNextMenu, menu.subMenu);
+            menu.subMenu.menuButtonItem = menu.subMenu.gameObject.AddComponent<MenuButtonItem>();
+            AddVoidPersistentListener(B(menu.subMenu.transform, "Back").onClick, menu.subMenu.BackHandler);
+            AddVoidPersistentListener(B(menu.subNextMenu.transform, "Back").onClick, menu.subNextMenu.BackHandler);
+            AddVoidPersistentListener(B(menu.setting.transform, "Back").onClick, menu.setting.BackHandler);
         }
 
         private static readonly Vector3[] SlotPositions =

@@ -68,6 +68,8 @@ namespace Prefabs
             other.container = Add<RectTransform>(other.transform, "Buttons");
             other.arrowLeft = Add<Image>(other.transform, "ArrowLeft").gameObject;
             other.arrowRight = Add<Image>(other.transform, "ArrowRight").gameObject;
+            AddVoidPersistentListener(other.arrowLeft.AddComponent<Button>().onClick, other.MoveLeft);
+            AddVoidPersistentListener(other.arrowRight.AddComponent<Button>().onClick, other.MoveRight);
             var level = Add<OtherItemButton>(other.transform, "LevelButton", false);
             level.button = level.gameObject.AddComponent<Button>();
             level.lockText = Add<Text>(level.transform, "Lock");

@@ -371,7 +371,7 @@ namespace Game.Tests
             var menu = UnityEngine.Object.FindObjectOfType<MenuToggles>();
             Assert.True(menu.newFlag.activeSelf);
 
-            menu.ToggleHandler(1);
+            menu.togglelist[1].isOn = true;
             menu.CheckNewFlag();
 
             Assert.True(myPage.GetPage<Achievement>().gameObject.activeSelf);
@@ -395,7 +395,7 @@ namespace Game.Tests
 
             var rows = Children<NoticeItem>(page.noticeItem.container).ToArray();
             Assert.Equal(new[] { "メンテナンス", "イベント" }, rows.Select(r => r.nameField.text));
-            rows[1].ClickHandler();
+            rows[1].GetComponent<Button>().onClick.Invoke();
 
             var dialog = myPage.GetDialog<BigTextDialog>();
             Assert.True(dialog.gameObject.activeSelf);
@@ -416,10 +416,10 @@ namespace Game.Tests
             var rows = Children<NoticeItem>(page.noticeItem.container).ToArray();
             var dialog = myPage.GetDialog<BigTextDialog>();
 
-            rows[0].ClickHandler();
+            rows[0].GetComponent<Button>().onClick.Invoke();
             Assert.True(dialog.scrollObj.activeSelf);
             Assert.True(dialog.txtMsg.rectTransform.anchoredPosition.y < 0);
-            rows[1].ClickHandler();
+            rows[1].GetComponent<Button>().onClick.Invoke();
 
             Assert.False(dialog.scrollObj.activeSelf);
             Assert.Equal(0f, dialog.txtMsg.rectTransform.anchoredPosition.y);
@@ -434,7 +434,7 @@ namespace Game.Tests
 
             var rows = Children<QaItem>(page.qaItem.container).ToArray();
             Assert.Equal(new[] { "ヘルプ1", "ヘルプ2", "ヘルプ3" }, rows.Select(r => r.nameField.text));
-            rows[1].ClickHandler();
+            rows[1].GetComponent<Button>().onClick.Invoke();
 
             var dialog = myPage.GetDialog<BigTextDialog>();
             Assert.True(dialog.gameObject.activeSelf);

@@ -798,7 +798,7 @@ namespace Game.Tests
         {
             Open(1);
             var menuButton = home.pot.menuButton;
-            menuButton.MenuHandler();
+            menuButton.GetComponent<Button>().onClick.Invoke();
             StandIn.RunSeconds(0.6f);
             Assert.True(menuButton.isShow);
             Assert.True(menuButton.back.gameObject.activeSelf);
@@ -808,7 +808,7 @@ namespace Game.Tests
             Assert.Equal("ilseeding_1_2", Chara.sprite.name);
             Assert.Equal(-240f, home.pot.trans.anchoredPosition.x);
 
-            menuButton.MenuHandler();
+            menuButton.GetComponent<Button>().onClick.Invoke();
             StandIn.RunSeconds(0.6f);
             Assert.False(menuButton.isShow);
             Assert.False(menuButton.back.gameObject.activeSelf);
@@ -834,7 +834,7 @@ namespace Game.Tests
             Open(0, StartWithPages);
             var menu = home.GetComponentInChildren<Menu>();
             menu.menuButtonItem.path = "FenteLio.Notice";
-            menu.MenuButtonItemHandler(id);
+            menu.GetComponentsInChildren<Button>()[id].onClick.Invoke();
 
             Assert.IsType(page, myPage.pageQueue.Last());
             Assert.True(myPage.pageQueue.Last().gameObject.activeSelf);
@@ -853,16 +853,14 @@ namespace Game.Tests
             var container = home.GetComponentInChildren<MenuContainer>();
             Assert.True(toggles.newFlag.activeSelf);
             toggles.togglelist[id].isOn = true;
-            toggles.ToggleHandler(id);
-            home.pot.menuButton.MenuHandler();
+            home.pot.menuButton.GetComponent<Button>().onClick.Invoke();
 
             Assert.Equal(id != 1, toggles.newFlag.activeSelf);
             if (id < 2) Assert.Equal(shown, myPage.pageQueue.Last().GetType().Name);
             else
             {
                 Assert.Equal(new[] { shown }, new Component[] { container.menu, container.subMenu, container.setting }.Where(c => c.gameObject.activeSelf).Select(c => c.name));
-                if (id == 3) container.setting.BackHandler();
-                else container.subMenu.BackHandler();
+                (id == 3 ? container.setting.transform : container.subMenu.transform).Find("Back").GetComponent<Button>().onClick.Invoke();
                 Assert.True(container.menu.gameObject.activeSelf);
                 Assert.False(toggles.togglelist[id].isOn);
             }
@@ -883,12 +881,12 @@ namespace Game.Tests
             sub.gameObject.SetActive(true);
             if (next)
             {
-                sub.MenuButtonItemHandler(4);
+                sub.buttonList[4].onClick.Invoke();
                 Assert.True(sub.subNextMenu.gameObject.activeSelf);
                 Assert.False(sub.gameObject.activeSelf);
-                sub.subNextMenu.MenuButtonItemHandler(id);
+                sub.subNextMenu.buttonList[id].onClick.Invoke();
             }
-            else sub.MenuButtonItemHandler(id);
+            else sub.buttonList[id].onClick.Invoke();
 
             Assert.IsType(page, myPage.pageQueue.Last());
         }
@@ -897,7 +895,7 @@ namespace Game.Tests
         public void HOME34_MailCarriesThePlayersNameIdAndVersion()
         {
             Open();
-            home.GetComponentInChildren<MenuContainer>(true).subMenu.MenuButtonItemHandler(3);
+            home.GetComponentInChildren<MenuContainer>(true).subMenu.buttonList[3].onClick.Invoke();
 
             string mail = Uri.UnescapeDataString(StandIn.Logs.Single(l => l.Contains("OpenURL: mailto:")));
             Assert.Contains("ユーザー名:テストプレイヤー\r\n・ユーザーID:12345678\r\n・アプリバージョン:ver 1.0.1", mail);

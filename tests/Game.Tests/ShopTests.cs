@@ -239,7 +239,7 @@ namespace Game.Tests
             Assert.Equal("<color=#763a3a>Lv.5\n解放可能</color>", rows[1].container.GetComponentsInChildren<OtherItemButton>()[4].unlockText.text);
             Assert.Equal((false, true), (rows[0].arrowLeft.activeSelf, rows[0].arrowRight.activeSelf));
 
-            rows[0].MoveRight();
+            rows[0].arrowRight.GetComponent<Button>().onClick.Invoke();
             StandIn.RunSeconds(0.5f);
 
             Assert.Equal(-210f, rows[0].container.localPosition.x, 3);

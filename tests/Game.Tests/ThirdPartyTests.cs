@@ -105,7 +105,6 @@ namespace Game.Tests
             StandIn.RunFrame();
             var toggles = home.GetComponentInChildren<MenuToggles>();
             toggles.togglelist[3].isOn = true;
-            toggles.ToggleHandler(3);
             var push = home.GetComponentInChildren<PushToggle>();
             StandIn.RunFrame();
             Assert.True(push.toggle.isOn);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using FenteLio;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Prefabs.Views;
 using static UnityEditor.Events.UnityEventTools;
@@ -56,8 +57,8 @@ namespace Prefabs
             page.txt_num = T(page.subSlider.transform, "Num", false);
             page.subSlider.gameObject.AddComponent<NaedokoSlider>().sliderObj = page.txt_num.gameObject;
             var bubble = page.subSlider.GetComponent<NaedokoSlider>();
-            AddVoidPersistentListener(Trigger(bubble, UnityEngine.EventSystems.EventTriggerType.PointerDown), bubble.ShowNumberGo);
-            AddVoidPersistentListener(Trigger(bubble, UnityEngine.EventSystems.EventTriggerType.PointerUp), bubble.HideNumberGo);
+            AddVoidPersistentListener(Trigger(bubble, EventTriggerType.PointerDown), bubble.ShowNumberGo);
+            AddVoidPersistentListener(Trigger(bubble, EventTriggerType.PointerUp), bubble.HideNumberGo);
             page.slider = Add<ColorSlider>(t, "ColorSlider");
             page.slider.rect_mask = Add<RectTransform>(page.slider.transform, "Mask");
             page.slider.img_colors = Enumerable.Range(1, 5).Select(i => I(page.slider.rect_mask, "Color" + i)).ToList();
@@ -107,12 +108,14 @@ namespace Prefabs
             menu.menuToggles.togglelist = Enumerable.Range(0, 4).Select(i => Add<Toggle>(c, "Toggle" + i)).ToList();
             for (int i = 0; i < 4; i++) AddIntPersistentListener(menu.menuToggles.togglelist[i].onValueChanged, menu.menuToggles.ToggleHandler, i);
             menu.menuToggles.newFlag = Go(c, "NewFlag", false);
-            // the slide-out button and the menu's items
-            menu.menu.menuButton = Add<MenuButton>(parent, "MenuButton");
-            menu.menu.menuButton.gameObject.AddComponent<Button>();
-            for (int i = 0; i < 5; i++) B(menu.menu.transform, "Item" + i);
-            // item 0 and the slide-out button are left unwired: MenuButton.ShowOrHide reads the home page, absent from TUT10
-            for (int i = 1; i < 5; i++) AddIntPersistentListener(menu.menu.transform.GetChild(i).GetComponent<Button>().onClick, menu.menu.MenuButtonItemHandler, i);
+            // the slide-out button with its back overlay, and the menu's items; item 0 closes the menu and goes to the home page
+            var button = menu.menu.menuButton = Add<MenuButton>(parent, "MenuButton");
+            AddVoidPersistentListener(button.gameObject.AddComponent<Button>().onClick, button.MenuHandler);
+            (button.menu, button.menuToggles, button.back) = (menu.gameObject.AddComponent<RectTransform>(), menu.menuToggles, Add<Button>(parent, "MenuBack", false));
+            AddVoidPersistentListener(button.back.onClick, button.MenuHandler);
+            menu.menu.menuButtonItem = menu.menu.gameObject.AddComponent<MenuButtonItem>();
+            menu.menu.menuButtonItem.path = typeof(common.mypage.mypage.MyPage).FullName;
+            for (int i = 0; i < 5; i++) AddIntPersistentListener(B(menu.menu.transform, "Item" + i).onClick, menu.menu.MenuButtonItemHandler, i);
             // the sub-menus' items and back buttons
             menu.subMenu.buttonList.AddRange(Enumerable.Range(0, 5).Select(i => B(menu.subMenu.transform, "Item" + i)));
             menu.subNextMenu.buttonList.AddRange(Enumerable.Range(0, 6).Select(i => B(menu.subNextMenu.transform, "Item" + i)));

@@ -3,6 +3,7 @@ using FenteLio;
 using Prefabs;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.MyPageRoot;
@@ -38,8 +39,8 @@ namespace Game.Tests
         {
             StandIn.Touches.Clear();
             StandIn.Touches.Add(new Touch { phase = TouchPhase.Began, position = at });
-            Pointer(page, UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
-            Pointer(page, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
+            Pointer(page, ExecuteEvents.pointerDownHandler);
+            Pointer(page, ExecuteEvents.pointerUpHandler);
         }
 
         private static CommunicationEffect NextFlower(Communication page, float age = 0)
@@ -63,7 +64,7 @@ namespace Game.Tests
             Start();
             var home = myPage.GetPage<HomeMyPage>();
 
-            Pointer(home.GetComponentInChildren<Heart>(), UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
+            Pointer(home.GetComponentInChildren<Heart>(), ExecuteEvents.pointerDownHandler);
 
             RunUntil(() => Server.Requests.Any(r => r.Path == "planter/evolution"));
             Assert.Equal("{\"id\":1}", Server.Requests.Last().Body);

@@ -4,6 +4,7 @@ using FenteLio;
 using Prefabs;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -209,6 +210,7 @@ namespace Game.Tests
             SetBed(0, 0, 0);
             Stock(20, 10, 0, 0, 0);
             Planter(0)["target_type"] = 0;
+            HomePage.Register();
             var page = OpenBed();
             var walkthrough = Game.ShowNaedokoBeginDialog();
             var steps = Novice.GetInstance().steps;
@@ -243,9 +245,11 @@ namespace Game.Tests
             SetBed(0, 0, 0);
             Send("seedbed/transplant", () => Press(Game.GetDialog<PlantMoveDialog>().btnYes));
             Press(page.GetComponentInChildren<MenuButton>(true));
+            Assert.True(page.GetComponentInChildren<MenuButton>(true).isShow);
             RunUntil(() => On(walkthrough.frame11.transform.FindChild("img_mask")));
             Press(page.GetComponentInChildren<Menu>(true).GetComponentsInChildren<Button>(true)[0]);
 
+            Assert.True(On(Game.GetPage<common.mypage.mypage.MyPage>()));
             Assert.False(On(walkthrough));
             Assert.Equal(new[] { 0, 1, 1, 1 }, steps);
             Assert.True(Game.GetDialog<ItemUseDialog>().btnNo.enabled);
@@ -447,9 +451,9 @@ namespace Game.Tests
             var bubble = page.subSlider.GetComponent<NaedokoSlider>();
             MyPageRoot.Click(page.ccnektls[0].gameObject);
 
-            MyPageRoot.Pointer(page.subSlider, UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
+            MyPageRoot.Pointer(page.subSlider, ExecuteEvents.pointerDownHandler);
             Assert.True(On(bubble.sliderObj));
-            MyPageRoot.Pointer(page.subSlider, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
+            MyPageRoot.Pointer(page.subSlider, ExecuteEvents.pointerUpHandler);
             Assert.False(On(bubble.sliderObj));
         }
 

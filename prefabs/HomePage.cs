@@ -71,8 +71,7 @@ namespace Prefabs
             status.heart.sb = sb;
 
             var menuButton = Add<MenuButton>(t, "MenuButton");
-            menuButton.gameObject.AddComponent<Button>();
-            AddVoidPersistentListener(menuButton.GetComponent<Button>().onClick, menuButton.MenuHandler);
+            AddVoidPersistentListener(menuButton.gameObject.AddComponent<Button>().onClick, menuButton.MenuHandler);
             content.menuButton = menuButton;
             menuButton.back = Add<Button>(t, "MenuBack", false);
             AddVoidPersistentListener(menuButton.back.onClick, menuButton.MenuHandler);
@@ -272,31 +271,21 @@ namespace Prefabs
             var toggles = container.menuToggles = Add<MenuToggles>(container.transform, "MenuToggles");
             toggles.togglelist = new List<Toggle>();
             for (int i = 0; i < 4; i++) toggles.togglelist.Add(Add<Toggle>(toggles.transform, "Toggle" + i));
-            for (int i = 0; i < 4; i++) AddIntPersistentListener(toggles.togglelist[i].onValueChanged, toggles.ToggleHandler, i);
             toggles.newFlag = Add<Image>(toggles.transform, "New", false).gameObject;
 
             var menu = container.menu = Add<Menu>(container.transform, "Menu");
             menu.menuButton = menuButton;
             menu.menuButtonItem = menu.gameObject.AddComponent<MenuButtonItem>();
-            // item 0 closes the menu and goes back to the home page
-            menu.menuButtonItem.path = typeof(HomeMyPage).FullName;
-            for (int i = 0; i < 5; i++) AddIntPersistentListener(Add<Button>(menu.transform, "Item" + i).onClick, menu.MenuButtonItemHandler, i);
 
             var sub = container.subMenu = Add<SubMenu>(container.transform, "SubMenu", false);
             sub.menuButtonItem = sub.gameObject.AddComponent<MenuButtonItem>();
             sub.buttonList = new List<Button>();
-            for (int i = 0; i < 5; i++) sub.buttonList.Add(Add<Button>(sub.transform, "Item" + i));
-            for (int i = 0; i < 5; i++) AddIntPersistentListener(sub.buttonList[i].onClick, sub.MenuButtonItemHandler, i);
-            AddVoidPersistentListener(Add<Button>(sub.transform, "Back").onClick, sub.BackHandler);
             var next = container.subNextMenu = Add<SubNextMenu>(container.transform, "SubNextMenu", false);
             next.buttonList = new List<Button>();
-            for (int i = 0; i < 6; i++) next.buttonList.Add(Add<Button>(next.transform, "Item" + i));
-            for (int i = 0; i < 6; i++) AddIntPersistentListener(next.buttonList[i].onClick, next.MenuButtonItemHandler, i);
-            AddVoidPersistentListener(Add<Button>(next.transform, "Back").onClick, next.BackHandler);
             sub.subNextMenu = next;
             next.subMenu = sub;
             container.setting = Setting(container.transform);
-            AddVoidPersistentListener(Add<Button>(container.setting.transform, "Back").onClick, container.setting.BackHandler);
+            MenuTaps(container);
             return toggles;
         }
 

@@ -55,8 +55,8 @@ namespace Prefabs
             page.subSlider = Add<Slider>(t, "SubSlider");
             page.subSlider.maxValue = 200;
             page.txt_num = T(page.subSlider.transform, "Num", false);
-            page.subSlider.gameObject.AddComponent<NaedokoSlider>().sliderObj = page.txt_num.gameObject;
-            var bubble = page.subSlider.GetComponent<NaedokoSlider>();
+            var bubble = page.subSlider.gameObject.AddComponent<NaedokoSlider>();
+            bubble.sliderObj = page.txt_num.gameObject;
             AddVoidPersistentListener(Trigger(bubble, EventTriggerType.PointerDown), bubble.ShowNumberGo);
             AddVoidPersistentListener(Trigger(bubble, EventTriggerType.PointerUp), bubble.HideNumberGo);
             page.slider = Add<ColorSlider>(t, "ColorSlider");
@@ -106,26 +106,16 @@ namespace Prefabs
             (menu.subMenu.buttonList, menu.subNextMenu.buttonList) = (new List<Button>(), new List<Button>());
             menu.menuToggles = Add<MenuToggles>(c, "Toggles");
             menu.menuToggles.togglelist = Enumerable.Range(0, 4).Select(i => Add<Toggle>(c, "Toggle" + i)).ToList();
-            for (int i = 0; i < 4; i++) AddIntPersistentListener(menu.menuToggles.togglelist[i].onValueChanged, menu.menuToggles.ToggleHandler, i);
             menu.menuToggles.newFlag = Go(c, "NewFlag", false);
-            // the slide-out button with its back overlay, and the menu's items; item 0 closes the menu and goes to the home page
+            // the slide-out button with its back overlay, and the menu's taps
             var button = menu.menu.menuButton = Add<MenuButton>(parent, "MenuButton");
             AddVoidPersistentListener(button.gameObject.AddComponent<Button>().onClick, button.MenuHandler);
             (button.menu, button.menuToggles, button.back) = (menu.gameObject.AddComponent<RectTransform>(), menu.menuToggles, Add<Button>(parent, "MenuBack", false));
             AddVoidPersistentListener(button.back.onClick, button.MenuHandler);
             menu.menu.menuButtonItem = menu.menu.gameObject.AddComponent<MenuButtonItem>();
-            menu.menu.menuButtonItem.path = typeof(common.mypage.mypage.MyPage).FullName;
-            for (int i = 0; i < 5; i++) AddIntPersistentListener(B(menu.menu.transform, "Item" + i).onClick, menu.menu.MenuButtonItemHandler, i);
-            // the sub-menus' items and back buttons
-            menu.subMenu.buttonList.AddRange(Enumerable.Range(0, 5).Select(i => B(menu.subMenu.transform, "Item" + i)));
-            menu.subNextMenu.buttonList.AddRange(Enumerable.Range(0, 6).Select(i => B(menu.subNextMenu.transform, "Item" + i)));
-            for (int i = 0; i < 5; i++) AddIntPersistentListener(menu.subMenu.buttonList[i].onClick, menu.subMenu.MenuButtonItemHandler, i);
-            for (int i = 0; i < 6; i++) AddIntPersistentListener(menu.subNextMenu.buttonList[i].onClick, menu.subNextMenu.MenuButtonItemHandler, i);
             (menu.subMenu.subNextMenu, menu.subNextMenu.subMenu) = (menu.subNextMenu, menu.subMenu);
             menu.subMenu.menuButtonItem = menu.subMenu.gameObject.AddComponent<MenuButtonItem>();
-            AddVoidPersistentListener(B(menu.subMenu.transform, "Back").onClick, menu.subMenu.BackHandler);
-            AddVoidPersistentListener(B(menu.subNextMenu.transform, "Back").onClick, menu.subNextMenu.BackHandler);
-            AddVoidPersistentListener(B(menu.setting.transform, "Back").onClick, menu.setting.BackHandler);
+            MenuTaps(menu);
         }
 
         private static readonly Vector3[] SlotPositions =

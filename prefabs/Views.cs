@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using FenteLio;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static UnityEditor.Events.UnityEventTools;
 
 namespace Prefabs
 {
@@ -63,6 +66,36 @@ namespace Prefabs
             push.on = Add<Image>(push.transform, "On");
             push.off = Add<Image>(push.transform, "Off");
             return setting;
+        }
+
+        /// <summary>
+        /// The taps of a page's menu, the home page's and the seed bed's alike: each toggle with its id, the item buttons of
+        /// the menu (item 0 closes it and goes to the home page), of the sub-menu and of the next menu with theirs, and the
+        /// back buttons of the sub-menus and the settings.
+        /// </summary>
+        public static void MenuTaps(MenuContainer container)
+        {
+            var toggles = container.menuToggles;
+            for (int i = 0; i < toggles.togglelist.Count; i++) AddIntPersistentListener(toggles.togglelist[i].onValueChanged, toggles.ToggleHandler, i);
+            container.menu.menuButtonItem.path = typeof(common.mypage.mypage.MyPage).FullName;
+            Items(container.menu, 5, container.menu.MenuButtonItemHandler);
+            container.subMenu.buttonList.AddRange(Items(container.subMenu, 5, container.subMenu.MenuButtonItemHandler));
+            container.subNextMenu.buttonList.AddRange(Items(container.subNextMenu, 6, container.subNextMenu.MenuButtonItemHandler));
+            AddVoidPersistentListener(Add<Button>(container.subMenu.transform, "Back").onClick, container.subMenu.BackHandler);
+            AddVoidPersistentListener(Add<Button>(container.subNextMenu.transform, "Back").onClick, container.subNextMenu.BackHandler);
+            AddVoidPersistentListener(Add<Button>(container.setting.transform, "Back").onClick, container.setting.BackHandler);
+        }
+
+        // count item buttons under parent, the i-th calling handler(i)
+        private static List<Button> Items(Component parent, int count, UnityAction<int> handler)
+        {
+            var items = new List<Button>();
+            for (int i = 0; i < count; i++)
+            {
+                items.Add(Add<Button>(parent.transform, "Item" + i));
+                AddIntPersistentListener(items[i].onClick, handler, i);
+            }
+            return items;
         }
 
         /// <summary>A hidden dialog with its title, message and Yes button.</summary>

@@ -105,6 +105,7 @@ namespace Prefabs
             item.nameField = Add<Text>(item.transform, "Name");
             item.descField = Add<Text>(item.transform, "Desc");
             item.button = Add<Button>(item.transform, "Receive");
+            AddVoidPersistentListener(item.button.onClick, item.ButtonHandler);
             page.instantiator = item;
         }
 

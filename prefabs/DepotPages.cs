@@ -101,7 +101,7 @@ namespace Prefabs
             page.vertical = Add<VerticalLayoutGroup>(t, "Vertical");
             page.inactiveSprite = Sprite("inactive");
             var item = Add<Image>(t, "itemPrefab");
-            item.gameObject.AddComponent<Button>();
+            AddObjectPersistentListener(item.gameObject.AddComponent<Button>().onClick, page.OnItemClick, item.gameObject);
             Add<Image>(item.transform, "img_head");
             Add<Text>(item.transform, "txt_id");
             Add<Image>(item.transform, "img_icon");

@@ -40,12 +40,15 @@ namespace Prefabs
             return s;
         }
 
-        // a care slider: pressing it lets it show its value bubble, releasing it stops that
+        // a care slider: while pressed, a drag shows its value bubble; releasing it hides the bubble
         private static TextScrollSlider ScrollSlider(Transform parent, string name)
         {
             var s = (TextScrollSlider)ValueSlider<TextScrollSlider>(parent, name);
             AddBoolPersistentListener(Trigger(s, EventTriggerType.PointerDown), s.Stauts, true);
-            AddBoolPersistentListener(Trigger(s, EventTriggerType.PointerUp), s.Stauts, false);
+            var up = Trigger(s, EventTriggerType.PointerUp);
+            AddBoolPersistentListener(up, s.Stauts, false);
+            AddVoidPersistentListener(up, s.HideValue);
+            AddIntPersistentListener(s.slider.onValueChanged, s.ShowValue, 0);
             return s;
         }
 

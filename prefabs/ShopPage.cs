@@ -51,6 +51,7 @@ namespace Prefabs
             product.nameField = Add<Text>(product.transform, "Name");
             product.descriptionField = Add<Text>(product.transform, "Description");
             product.solField = Add<Text>(product.transform, "Price");
+            AddVoidPersistentListener(product.gameObject.AddComponent<Button>().onClick, product.ButtonHandler);
             shop.productItem = product;
 
             var exchange = Add<ExchangeItem>(t, "ExchangeItem", false);
@@ -59,6 +60,7 @@ namespace Prefabs
             exchange.numField = Add<Text>(exchange.transform, "Num");
             exchange.descriptionField = Add<Text>(exchange.transform, "Description");
             exchange.solField = Add<Text>(exchange.transform, "Sol");
+            AddVoidPersistentListener(exchange.gameObject.AddComponent<Button>().onClick, exchange.ButtonHandler);
             shop.exchangeItem = exchange;
 
             var other = Add<OtherItem>(t, "OtherItem", false);
@@ -72,6 +74,7 @@ namespace Prefabs
             AddVoidPersistentListener(other.arrowRight.AddComponent<Button>().onClick, other.MoveRight);
             var level = Add<OtherItemButton>(other.transform, "LevelButton", false);
             level.button = level.gameObject.AddComponent<Button>();
+            AddVoidPersistentListener(level.button.onClick, level.ButtonHandler);
             level.lockText = Add<Text>(level.transform, "Lock");
             level.unlock = Add<Image>(level.transform, "Unlock", false).gameObject;
             level.unlockText = Add<Text>(level.unlock.transform, "Text");

@@ -77,7 +77,7 @@ namespace Prefabs
         {
             var toggles = container.menuToggles;
             for (int i = 0; i < toggles.togglelist.Count; i++) AddIntPersistentListener(toggles.togglelist[i].onValueChanged, toggles.ToggleHandler, i);
-            container.menu.menuButtonItem.path = typeof(common.mypage.mypage.MyPage).FullName;
+            container.menu.menuButtonItem.path = container.subMenu.menuButtonItem.path = typeof(common.mypage.mypage.MyPage).FullName;
             Items(container.menu, 5, container.menu.MenuButtonItemHandler);
             container.subMenu.buttonList.AddRange(Items(container.subMenu, 5, container.subMenu.MenuButtonItemHandler));
             container.subNextMenu.buttonList.AddRange(Items(container.subNextMenu, 6, container.subNextMenu.MenuButtonItemHandler));

@@ -48,13 +48,19 @@ namespace UnityEngine.Events
                 if (call.target != null) call.method.Invoke(call.target, BindingFlags.DoNotWrapExceptions, null, call.arguments, null);
         }
 
-        // a copy for an instantiated object: no runtime listeners, each persistent target inside the copied tree at its copy
+        // a copy for an instantiated object: no runtime listeners, each persistent target and object argument inside the
+        // copied tree at its copy
         internal UnityEventBase CopyFor(IDictionary<object, object> copies)
         {
             UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
             foreach (var call in persistent)
-                copy.persistent.Add((copies.TryGetValue(call.target, out object mapped) ? (Object)mapped : call.target, call.method, call.arguments));
+                copy.persistent.Add(((Object)Copied(call.target, copies), call.method, Array.ConvertAll(call.arguments, a => Copied(a, copies))));
             return copy;
+        }
+
+        static object Copied(object value, IDictionary<object, object> copies)
+        {
+            return value is Object && copies.TryGetValue(value, out object mapped) ? mapped : value;
         }
     }
 
@@ -108,6 +114,11 @@ namespace UnityEditor.Events
         }
 
         public static void AddBoolPersistentListener(UnityEventBase unityEvent, UnityAction<bool> call, bool argument)
+        {
+            Add(unityEvent, call, argument);
+        }
+
+        public static void AddObjectPersistentListener<T>(UnityEventBase unityEvent, UnityAction<T> call, T argument) where T : UnityEngine.Object
         {
             Add(unityEvent, call, argument);
         }

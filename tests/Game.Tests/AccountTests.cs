@@ -353,7 +353,7 @@ namespace Game.Tests
             var mission = Server.State[list].First(a => (int)a["status"] == 0);
             mission["status"] = 1;
 
-            Rows(page).Single(r => r.button.enabled).ButtonHandler();
+            Rows(page).Single(r => r.button.enabled).button.onClick.Invoke();
             RunUntil(() => Common.gameObject.activeSelf);
             StandIn.RunFrame();
 

@@ -209,7 +209,7 @@ namespace Game.Tests
         private static MemorialDetail OpenDetail(FenteLio.MyPage myPage, int flower)
         {
             var memorial = myPage.ShowPage<Memorial>();
-            memorial.OnItemClick(memorial.flowerItems[flower - 1]);
+            memorial.flowerItems[flower - 1].GetComponent<Button>().onClick.Invoke();
             return myPage.GetPage<MemorialDetail>();
         }
 
@@ -240,7 +240,7 @@ namespace Game.Tests
             var myPage = Start();
             var memorial = myPage.ShowPage<Memorial>();
 
-            memorial.OnItemClick(memorial.flowerItems[0]);
+            memorial.flowerItems[0].GetComponent<Button>().onClick.Invoke();
             var detail = myPage.GetPage<MemorialDetail>();
             Assert.False(memorial.gameObject.activeSelf);
             Assert.Equal(("花1", "5", "好きなもの1"), (detail.txt_name.text, detail.txt_size.text, detail.txt_likes.text));

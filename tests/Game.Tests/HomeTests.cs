@@ -342,15 +342,15 @@ namespace Game.Tests
             Assert.Equal(new[] { true, false, false }, Foot.soilList.toggleList.Select(t => t.interactable));
 
             Foot.switchEffect.SwitchObject(1);
-            Foot.waterTextScrollSlider.slider.value = 85;
             MyPageRoot.Pointer(Foot.waterTextScrollSlider, ExecuteEvents.pointerDownHandler);
-            Foot.waterTextScrollSlider.ShowValue(10);
+            Foot.waterTextScrollSlider.slider.value = 85;
             Assert.True(Foot.ok.interactable);
             Assert.Equal("85", Foot.waterTextScrollSlider.textField.text);
+            Assert.True(Foot.waterTextScrollSlider.textField.transform.parent.gameObject.activeSelf);
 
             MyPageRoot.Pointer(Foot.waterTextScrollSlider, ExecuteEvents.pointerUpHandler);
+            Assert.False(Foot.waterTextScrollSlider.textField.transform.parent.gameObject.activeSelf);
             Foot.waterTextScrollSlider.slider.value = 60;
-            Foot.waterTextScrollSlider.ShowValue(10);
             Assert.Equal("85", Foot.waterTextScrollSlider.textField.text);
         }
 
@@ -824,7 +824,7 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(0, typeof(Notice))]
+        [InlineData(0, typeof(HomeMyPage))]
         [InlineData(1, typeof(DepotTop))]
         [InlineData(2, typeof(Memorial))]
         [InlineData(3, typeof(Coconet))]
@@ -832,10 +832,10 @@ namespace Game.Tests
         public void HOME32_MenuItemsOpenTheirPages(int id, Type page)
         {
             Open(0, StartWithPages);
-            var menu = home.GetComponentInChildren<Menu>();
-            menu.menuButtonItem.path = "FenteLio.Notice";
-            menu.GetComponentsInChildren<Button>()[id].onClick.Invoke();
+            int open = myPage.pageQueue.Count;
+            home.GetComponentInChildren<Menu>().GetComponentsInChildren<Button>()[id].onClick.Invoke();
 
+            Assert.Equal(open + 1, myPage.pageQueue.Count);
             Assert.IsType(page, myPage.pageQueue.Last());
             Assert.True(myPage.pageQueue.Last().gameObject.activeSelf);
         }
@@ -867,6 +867,7 @@ namespace Game.Tests
         }
 
         [Theory]
+        [InlineData(false, 0, typeof(HomeMyPage))]
         [InlineData(false, 1, typeof(Notice))]
         [InlineData(false, 2, typeof(Qa))]
         [InlineData(true, 0, typeof(Rule))]
@@ -879,6 +880,7 @@ namespace Game.Tests
             Open(0, StartWithPages);
             var sub = home.GetComponentInChildren<MenuContainer>(true).subMenu;
             sub.gameObject.SetActive(true);
+            int open = myPage.pageQueue.Count;
             if (next)
             {
                 sub.buttonList[4].onClick.Invoke();
@@ -888,6 +890,7 @@ namespace Game.Tests
             }
             else sub.buttonList[id].onClick.Invoke();
 
+            Assert.Equal(open + 1, myPage.pageQueue.Count);
             Assert.IsType(page, myPage.pageQueue.Last());
         }
 

@@ -116,7 +116,7 @@ namespace Game.Tests
             var shop = Open(0);
             Age(2);
             var row = Rows<ProductItem>(shop)[0];
-            row.ButtonHandler();
+            row.GetComponent<Button>().onClick.Invoke();
             var dialog = myPage.GetDialog<SOLPurechaseDialog>();
             Assert.True(dialog.gameObject.activeSelf);
             Assert.Equal(("SOL100", "SOL 100 pack", "5000", "5110"),
@@ -144,7 +144,7 @@ namespace Game.Tests
             Server.SetApiInfo("charge/limit", new JObject { ["can_charge"] = canCharge });
             var shop = Open(0);
             Age(1);
-            Rows<ProductItem>(shop)[2].ButtonHandler();
+            Rows<ProductItem>(shop)[2].GetComponent<Button>().onClick.Invoke();
 
             myPage.GetDialog<SOLPurechaseDialog>().btnYes.onClick.Invoke();
 
@@ -189,7 +189,7 @@ namespace Game.Tests
         public void SHOP7_ExchangeShowsCountsAndSolThenSendsItAndRebuildsTheTab()
         {
             var shop = Open(1);
-            Rows<ExchangeItem>(shop)[5].ButtonHandler();
+            Rows<ExchangeItem>(shop)[5].GetComponent<Button>().onClick.Invoke();
             var dialog = myPage.GetDialog<ItemPurechaseDialog>();
             Assert.True(dialog.gameObject.activeSelf);
             Assert.Equal(("ココユ購入", "4", "5", "5000", "4700"),
@@ -215,7 +215,7 @@ namespace Game.Tests
             Server.State["player"]["sol"] = sol;
             var shop = Open(1);
 
-            Rows<ExchangeItem>(shop)[row].ButtonHandler();
+            Rows<ExchangeItem>(shop)[row].GetComponent<Button>().onClick.Invoke();
 
             var d = myPage.GetDialog<ItemPurechaseDialog>();
             Assert.Equal(left != null, d.container_hasitem.activeSelf);
@@ -250,7 +250,7 @@ namespace Game.Tests
         public void SHOP9_UpgradeShowsTheLevelStepThenSendsItAndRebuildsTheTab()
         {
             var shop = Open(2);
-            Rows<OtherItem>(shop)[0].container.GetComponentsInChildren<OtherItemButton>()[1].ButtonHandler();
+            Rows<OtherItem>(shop)[0].container.GetComponentsInChildren<OtherItemButton>()[1].button.onClick.Invoke();
             var dialog = myPage.GetDialog<OpenPurechaseDialog>();
             Assert.True(dialog.gameObject.activeSelf);
             Assert.True(dialog.items[0].activeSelf);
@@ -278,11 +278,11 @@ namespace Game.Tests
             var buttons = row.container.GetComponentsInChildren<OtherItemButton>();
             var dialog = myPage.GetDialog<OpenPurechaseDialog>();
 
-            buttons[3].ButtonHandler();
+            buttons[3].button.onClick.Invoke();
             Assert.Equal(("苗床 Lv.4", true, false), (row.nameField.text, buttons[3].border.activeSelf, buttons[1].border.activeSelf));
             Assert.False(dialog.gameObject.activeSelf);
 
-            buttons[1].ButtonHandler();
+            buttons[1].button.onClick.Invoke();
             Assert.True(dialog.container_noitem.activeSelf);
             Assert.Equal(("SOLが足りません", "100", "200"), (dialog.txt_msg3.text, dialog.txt_sol_num2.text, dialog.txt_sol_num3.text));
         }

@@ -355,7 +355,7 @@ namespace UnityEngine
 
         // an object of the tree at its copy, an event with its persistent calls pointing there (an event trigger's
         // entries too), anything else as it is
-        static object Copied(object value, Dictionary<object, object> map)
+        internal static object Copied(object value, Dictionary<object, object> map)
         {
             if (value is Object) return map.TryGetValue(value, out object mapped) ? mapped : value;
             if (value is UnityEventBase unityEvent) return unityEvent.CopyFor(map);

@@ -50,17 +50,12 @@ namespace UnityEngine.Events
 
         // a copy for an instantiated object: no runtime listeners, each persistent target and object argument inside the
         // copied tree at its copy
-        internal UnityEventBase CopyFor(IDictionary<object, object> copies)
+        internal UnityEventBase CopyFor(Dictionary<object, object> copies)
         {
             UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
             foreach (var call in persistent)
-                copy.persistent.Add(((Object)Copied(call.target, copies), call.method, Array.ConvertAll(call.arguments, a => Copied(a, copies))));
+                copy.persistent.Add(((Object)Life.Copied(call.target, copies), call.method, Array.ConvertAll(call.arguments, a => Life.Copied(a, copies))));
             return copy;
-        }
-
-        static object Copied(object value, IDictionary<object, object> copies)
-        {
-            return value is Object && copies.TryGetValue(value, out object mapped) ? mapped : value;
         }
     }
 

@@ -165,6 +165,7 @@ public class CarouselItem : MonoBehaviour {
             {
                 img_ill.gameObject.SetActive(false);
                 sleep.gameObject.SetActive(false);
+                img_shadow.gameObject.SetActive(false);
                 btn_open.gameObject.SetActive(true);
                 btn_character.gameObject.SetActive(false);
                 btn_base.GetComponent<Image>().sprite = MyPage.GetInstance().GetNormalPlanterSprite(0);
@@ -177,6 +178,7 @@ public class CarouselItem : MonoBehaviour {
         {
             img_ill.gameObject.SetActive(false);
             sleep.gameObject.SetActive(false);
+            img_shadow.gameObject.SetActive(false);
             btn_open.gameObject.SetActive(true);
             btn_character.gameObject.SetActive(false);
             btn_base.GetComponent<Image>().sprite = MyPage.GetInstance().GetNormalPlanterSprite(0);

@@ -75,6 +75,7 @@ public class EffectSpawner : MonoBehaviour
 		//	消えるまでの時間待機
 		yield return new WaitForSeconds( destroyDelay );
 		//	オブジェクトを削除
+		goList.Remove( go );
 		Destroy( go );
 	}
 }

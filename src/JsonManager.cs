@@ -203,6 +203,10 @@ public class JsonManager : SingleMonoBehaviour<JsonManager>
     /// セリフリスト .
     /// </summary>
     public SerifJson serifJson;
+    /// <summary>
+    /// ヒントリスト; InitTips turns its probabilities into running totals.
+    /// </summary>
+    public TipsJson tipsJson;
 
     /// <summary>
     /// Built in Init, keyed by id. Tables with array data keep the first row of a repeated id;
@@ -665,7 +669,7 @@ public class JsonManager : SingleMonoBehaviour<JsonManager>
     }
     private void InitTips()
     {
-        TipsJson tipsJson = GetJson<TipsJson>(JSON_TIPS);
+        tipsJson = GetJson<TipsJson>(JSON_TIPS);
         // Turns each probability into a running total: 10, 30, 60 become 10, 40, 100.
         int oldProb = 0;
         for (int i = 0; i < tipsJson.data.Length; i++)

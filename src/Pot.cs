@@ -38,6 +38,7 @@ public class Pot : MonoBehaviour
         SayHello,
     }
     public MenuButton menuButton;
+    private UnityEngine.Events.UnityAction<bool> mMenuAction;
     public Transform container;
     public GameObject bottomContainer;
     public Sprite[] sprite_bases;
@@ -754,18 +755,18 @@ public class Pot : MonoBehaviour
         planterInfo = MyPage.GetInstance().GetCurrentPlanter();
         // The seed voice plays only for target_type 1 when the transplant time is marked new in
         // the local cache.
-        if (planterInfo.target_type == 1 && LocalDataCacheManager.GetInstance().IsNewSeed(planterInfo.transplant_time))
+        if (planterInfo != null && planterInfo.target_type == 1 && LocalDataCacheManager.GetInstance().IsNewSeed(planterInfo.transplant_time))
         {
             Debug.Log("SeedFirstToPlanterTop");
             MyPage.GetInstance().PlayVoiceByAction(CharacterAcitonType.SeedFirstToPlanterTop, true);
         }
 
         // The illness tutorial shows once, the first time an ill plant is opened.
-        if (planterInfo.status == 1 && !LocalDataCacheManager.GetInstance().TutorialMypageIll())
+        if (planterInfo != null && planterInfo.status == 1 && !LocalDataCacheManager.GetInstance().TutorialMypageIll())
         {
             StartCoroutine(_DelayShowTutorialIll());
         }
-        pot.sprite = MyPage.GetInstance().GetMPPlanterSprite(planterInfo.color);
+        pot.sprite = MyPage.GetInstance().GetMPPlanterSprite(planterInfo == null ? 0 : planterInfo.color);
 		MyPage.GetInstance().GetPage<common.mypage.mypage.MyPage>().footer.SetMenuEnable(true);
         sb.Close();
 
@@ -775,12 +776,16 @@ public class Pot : MonoBehaviour
         }
         Debug.Log(pot.sprite);
         // 土鉢の取得
-        soil.sprite = MyPage.GetInstance().GetSoilSprite(planterInfo.m_soil_id);
-        // Each call adds another handler. OnDestroy clears them all.
-        menuButton.unityAction += (isLeft) =>
+        soil.sprite = MyPage.GetInstance().GetSoilSprite(planterInfo == null ? 0 : planterInfo.m_soil_id);
+        // The handler is added on the first call only. OnDestroy clears them all.
+        if (mMenuAction == null)
         {
-            trans.DOAnchorPosX(isLeft ? -240 : 0, interval);
-        };
+            mMenuAction = (isLeft) =>
+            {
+                trans.DOAnchorPosX(isLeft ? -240 : 0, interval);
+            };
+            menuButton.unityAction += mMenuAction;
+        }
         
 
         if (planterInfo == null || planterInfo.target_type == 0)

@@ -24,8 +24,7 @@ namespace Tween
 		/// </summary>
 		protected override void DoTween( float evaluate )
 		{
-			// Curve works on Vector2, so the z of from, middle and to is dropped and localPosition
-			// z becomes 0 during updates.
+			// Curve works on Vector3, so the z of from, middle and to follows the curve too.
 			base.DoTween( evaluate );
 			// 位置座標の更新
 			mTrans.localPosition = Curve( from, middle, to, evaluate );
@@ -54,14 +53,14 @@ namespace Tween
 		}
 
 		//	二次ベジェ曲線
-		Vector2 Curve( Vector2 start, Vector2 middle, Vector2 end, float t )
+		Vector3 Curve( Vector3 start, Vector3 middle, Vector3 end, float t )
 		{
 			// Lerping twice gives a quadratic curve. With from (0,0), middle (1,2), to (2,0) and t
 			// 0.5, q1 is (0.5,1), q2 is (1.5,1) and the result is (1,1).
-			Vector2 q1 = Vector2.Lerp( start, middle, t );
-			Vector2 q2 = Vector2.Lerp( middle, end, t );
+			Vector3 q1 = Vector3.Lerp( start, middle, t );
+			Vector3 q2 = Vector3.Lerp( middle, end, t );
 
-			return Vector2.Lerp( q1, q2, t );
+			return Vector3.Lerp( q1, q2, t );
 		}
 		#endregion
 	}

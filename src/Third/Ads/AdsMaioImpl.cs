@@ -40,10 +40,15 @@ namespace Third.Ads
                 return;
             }
 
-            // Status changes when the SDK reports that initialization finished.
+            // Status changes, and the caller hears of it, when the SDK reports that initialization
+            // finished.
             Maio.OnInitialized += () =>
             {
                 status = AdsStatus.Inited;
+                if (callback != null)
+                {
+                    callback(AdsResult.Success);
+                }
             };
 
             Maio.Start(mediaID);

@@ -125,7 +125,7 @@ namespace FenteLio
             // The planter is looked up from the player's current plant ID. Its target type and ID
             // drive every animation, voice and illustration in the run.
             mPlanterInfo = Model.GetInstance.UPDATE_INFO.planter_list[Model.GetInstance.UPDATE_INFO.player_info.CurrentPlantID];
-            currentPlanterId = mPlanterInfo.id;
+            currentPlanterId = mPlanterInfo != null ? mPlanterInfo.id : 0;
             if (mPlanterInfo != null && mPlanterInfo.target_type > 0)
             {
                 SingleMonoBehaviour<MyPage>.GetInstance().LoadAnimations(InitMyPageCharacterDatas());

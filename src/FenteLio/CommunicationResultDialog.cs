@@ -188,9 +188,8 @@ namespace FenteLio
 			go.transform.FindChild ("Item/txt_title").GetComponent<Text> ().text = aa.name;
 			go.transform.FindChild ("Item/txt_content").GetComponent<Text> ().text = aa.description;
 			go.transform.FindChild ("Item/img_icon").GetComponent<Image> ().sprite = iconSprites [1];
-			// Unlike voice and illustration, this also skips rarity 1, so that row keeps the
-			// prefab's rarity sprite.
-			if ((rareSprites.Count > (aa.rarity - 1)) && ((aa.rarity - 1) > 0)) {
+			// Unlike voice and illustration, this also skips rarity 0, whose index would be -1.
+			if ((rareSprites.Count > (aa.rarity - 1)) && ((aa.rarity - 1) >= 0)) {
 				go.transform.FindChild ("Item/img_rare").GetComponent<Image> ().sprite = rareSprites [aa.rarity - 1];
 			}
 			go.SetActive (true);

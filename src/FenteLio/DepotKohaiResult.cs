@@ -66,6 +66,7 @@ namespace FenteLio
 			foreach (GameObject item in items) {
 				GameObject.Destroy(item);
 			}
+			items.Clear();
 
 			for( int i = 0 ; i < list.Count ; i++ )
 			{

@@ -174,11 +174,16 @@ namespace FenteLio
             mTargetType = type;
             mTargetId = id; 
             InitData(type, id);
-            // With index -1 the arrows keep whatever state they last had, because a position
-            // outside the collected list has no neighbours to compute.
+            // With index -1 both arrows are hidden, because a position outside the collected list
+            // has no neighbours to compute.
             if (mCurrentIndex != -1)
             {
                 CheckLeftRightBtn();
+            }
+            else
+            {
+                btn_left.gameObject.SetActive(false);
+                btn_right.gameObject.SetActive(false);
             }
             ToggleBoisu();
         }
@@ -805,13 +810,17 @@ namespace FenteLio
                 // animations are listed last.
                 List<AnimationJson.AnimationData> animDatas = new List<AnimationJson.AnimationData>();
                 animDatas.AddRange(mData.animationDic.Values);
-                for (int i = 0; i < animDatas.Count; i++)
+                int count = animDatas.Count;
+                for (int i = 0; i < count; i++)
                 {
                     if (animDatas[i].target_id.IndexOf('|') != -1)
                     {
                         AnimationJson.AnimationData temp = animDatas[i];
                         animDatas.Remove(temp);
                         animDatas.Add(temp);
+                        // The next entry has shifted into this slot, and the moved one is not visited again.
+                        i--;
+                        count--;
                     }
                 }
                 foreach (AnimationJson.AnimationData data in animDatas)

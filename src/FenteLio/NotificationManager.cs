@@ -24,10 +24,10 @@ namespace FenteLio
             using (AndroidJavaClass unity_player = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             using (AndroidJavaObject currentActivity = unity_player.GetStatic<AndroidJavaObject>("currentActivity"))
             {
-                AndroidJavaObject mPush = new AndroidJavaObject("com.sdk.PushPlugin");
-                // A random id gives each reminder a separate slot. A collision in the 0-9,999,999
-                // range could replace one.
-                mPush.CallStatic("AddNotification", currentActivity, message, seconds, UnityEngine.Random.Range(0, 10000000));
+                using (AndroidJavaObject mPush = new AndroidJavaObject("com.sdk.PushPlugin"))
+                    // A random id gives each reminder a separate slot. A collision in the 0-9,999,999
+                    // range could replace one.
+                    mPush.CallStatic("AddNotification", currentActivity, message, seconds, UnityEngine.Random.Range(0, 10000000));
             }
         }
 
@@ -50,8 +50,8 @@ namespace FenteLio
             using (AndroidJavaClass unity_player = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             using (AndroidJavaObject currentActivity = unity_player.GetStatic<AndroidJavaObject>("currentActivity"))
             {
-                AndroidJavaObject mPush = new AndroidJavaObject("com.sdk.PushPlugin");
-                mPush.CallStatic("RemoveNotification", currentActivity, string.Empty);
+                using (AndroidJavaObject mPush = new AndroidJavaObject("com.sdk.PushPlugin"))
+                    mPush.CallStatic("RemoveNotification", currentActivity, string.Empty);
             }
         }
     }

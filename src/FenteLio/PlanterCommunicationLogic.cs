@@ -12,7 +12,7 @@ namespace FenteLio
         protected override void SetAPI()
         {
             byteArray = Encoding.UTF8.GetBytes(JsonUtility.ToJson(planterCommunication));
-            apiPath = "planter/evolution";
+            apiPath = "planter/communication";
         }
     }
 

@@ -24,8 +24,7 @@ namespace FenteLio
             }
             txt_title.text = SingleMonoBehaviour<CSVManager>.GetInstance().conventionDic[1].title;
             txt_msg.text = SingleMonoBehaviour<CSVManager>.GetInstance().conventionDic[1].description;
-            // Resizing uses the entry 1 text; subclasses then replace the text without resizing,
-            // so the height follows entry 1.
+            // Resizing uses the entry 1 text; subclasses replace the text and resize it again.
             txt_msg.rectTransform.sizeDelta = new Vector2(txt_msg.rectTransform.sizeDelta.x, txt_msg.preferredHeight);
             txt_msg.rectTransform.localPosition = new Vector3(txt_msg.rectTransform.localPosition.x, -txt_msg.preferredHeight / 2, 0);
         }
@@ -48,9 +47,14 @@ namespace FenteLio
         protected override void Awake()
         {
             base.Awake();
-            // No null check on CSVManager, unlike base.Awake.
+            if (SingleMonoBehaviour<CSVManager>.GetInstance() == null)
+            {
+                return;
+            }
             txt_title.text = SingleMonoBehaviour<CSVManager>.GetInstance().conventionDic[2].title;
             txt_msg.text = SingleMonoBehaviour<CSVManager>.GetInstance().conventionDic[2].description;
+            txt_msg.rectTransform.sizeDelta = new Vector2(txt_msg.rectTransform.sizeDelta.x, txt_msg.preferredHeight);
+            txt_msg.rectTransform.localPosition = new Vector3(txt_msg.rectTransform.localPosition.x, -txt_msg.preferredHeight / 2, 0);
         }
     }
     /// <summary>
@@ -66,8 +70,14 @@ namespace FenteLio
         protected override void Awake()
         {
             base.Awake();
+            if (SingleMonoBehaviour<CSVManager>.GetInstance() == null)
+            {
+                return;
+            }
             txt_title.text = SingleMonoBehaviour<CSVManager>.GetInstance().conventionDic[3].title;
             txt_msg.text = SingleMonoBehaviour<CSVManager>.GetInstance().conventionDic[3].description;
+            txt_msg.rectTransform.sizeDelta = new Vector2(txt_msg.rectTransform.sizeDelta.x, txt_msg.preferredHeight);
+            txt_msg.rectTransform.localPosition = new Vector3(txt_msg.rectTransform.localPosition.x, -txt_msg.preferredHeight / 2, 0);
         }
     }
 }

@@ -459,6 +459,7 @@ namespace Game.Tests
             Assert.True(page.gameObject.activeSelf);
             Assert.Equal(title, page.txt_title.text);
             Assert.Equal(title + "の本文です。", page.txt_msg.text);
+            Assert.Equal(page.txt_msg.preferredHeight, page.txt_msg.rectTransform.sizeDelta.y);
         }
 
         [Fact]

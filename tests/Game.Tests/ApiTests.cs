@@ -43,7 +43,6 @@ namespace Game.Tests
             AssertSends(New<TutorialLogic>(l => l.data = new TutorialData { mode = 3 }), "player/tutorial", "{\"mode\":3}");
         }
 
-        // PlanterCommunicationLogic is left out: it posts to planter/evolution like PlanterEvolutionLogic (F-3).
         public static TheoryData<Func<APILogic>, string, string> PlanterLogics => new TheoryData<Func<APILogic>, string, string>
         {
             { () => New<PlanterRearLogic>(l => l.planterRear = new PlanterRear { id = 2, mode = 2, value = 30 }), "planter/rear", "{\"id\":2,\"mode\":2,\"value\":30}" },

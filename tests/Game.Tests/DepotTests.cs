@@ -259,6 +259,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void COL8_ShowAllOpensAnUncollectedEntryWithoutArrows()
+        {
+            Server.State["player_memorials"][0]["target_type"] = 3;
+            var myPage = Start();
+            var detail = OpenDetail(myPage, 3);
+            Assert.True(detail.btn_left.gameObject.activeSelf);
+            Memorial.showALl = true;
+            try
+            {
+                detail.btn_back.onClick.Invoke();
+                myPage.GetPage<Memorial>().flowerItems[1].GetComponent<Button>().onClick.Invoke();
+            }
+            finally { Memorial.showALl = false; }
+
+            Assert.Equal("花2", detail.txt_name.text);
+            Assert.False(detail.btn_left.gameObject.activeSelf);
+            Assert.False(detail.btn_right.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void COL3_AnOwnedVoicePlaysAndLosesItsNewMarkALockedOneGivesItsHint()
         {
             Owns("player_voice_list", 29);

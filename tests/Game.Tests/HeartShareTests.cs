@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using FenteLio;
 using Prefabs;
@@ -66,7 +67,7 @@ namespace Game.Tests
 
             Pointer(home.GetComponentInChildren<Heart>(), ExecuteEvents.pointerDownHandler);
 
-            RunUntil(() => Server.Requests.Any(r => r.Path == "planter/evolution"));
+            RunUntil(() => Server.Requests.Any(r => r.Path == "planter/communication"));
             Assert.Equal("{\"id\":1}", Server.Requests.Last().Body);
             Communication page = null;
             RunUntil(() => (page = myPage.pageQueue.LastOrDefault() as Communication) != null, 200);
@@ -238,6 +239,19 @@ namespace Game.Tests
 
             Assert.DoesNotContain(Server.Requests, r => r.Path == "memorial/save");
             Assert.False(myPage.GetDialog<CommunicationResultDialog>().gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void HS6_AReusedRowShowsEachAnimationsOwnRarity()
+        {
+            Start();
+            var result = myPage.ShowDialog<CommunicationResultDialog>();
+
+            foreach (var (animation, rare) in new[] { (14, "rare3"), (15, "rare1") })
+            {
+                result.ShowDialog("あそび結果", "", new List<MemorialSaveData> { new MemorialSaveData { m_id = animation, mode = 3 } }, 20, 20, null);
+                Assert.Equal(rare, result.items[0].transform.Find("Item/img_rare").GetComponent<Image>().sprite.name);
+            }
         }
 
         [Fact]

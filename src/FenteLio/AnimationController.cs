@@ -96,6 +96,10 @@ namespace FenteLio
 
 		private int mPreId;
 
+		private int mPreMypageType;
+
+		private int mPreMypageId;
+
 		private bool mIsFirstLoop = true;
 
 		private bool mIsSubLoopBegin;
@@ -361,8 +365,8 @@ namespace FenteLio
 		public void SetCurrentCommunicationSprites()
 		{
 			PlanterInfo planterInfo = SingleMonoBehaviour<MyPage>.GetInstance().GetCurrentPlanter();
-			// mPreType/mPreId are shared with SetCurrentCharaMypageSprites. After one of them runs
-			// for a planter, the other finds no change for that same planter.
+			// mPreType/mPreId hold the planter of this cache; SetCurrentCharaMypageSprites keeps its
+			// own.
 			if( mPreType != planterInfo.target_type || mPreId != planterInfo.target_id )
 			{
 				mPreType = planterInfo.target_type;
@@ -394,10 +398,10 @@ namespace FenteLio
 		public void SetCurrentCharaMypageSprites()
 		{
 			PlanterInfo planterInfo = SingleMonoBehaviour<MyPage>.GetInstance().GetCurrentPlanter();
-			if( mPreType != planterInfo.target_type || mPreId != planterInfo.target_id )
+			if( mPreMypageType != planterInfo.target_type || mPreMypageId != planterInfo.target_id )
 			{
-				mPreType = planterInfo.target_type;
-				mPreId = planterInfo.target_id;
+				mPreMypageType = planterInfo.target_type;
+				mPreMypageId = planterInfo.target_id;
 				if( mCachedCharaMypageABName != null )
 				{
 					for( int i = 0; i < mCachedCharaMypageABName.Count; ++i )
@@ -587,9 +591,9 @@ namespace FenteLio
 			SetVoice( data );
 			if( data_animation_character.loop_count > 0 )
 			{
-				if( mCurrentIndex == 0 )
+				if( mCurrentIndex == data_animation_character.orderedDetails.Count - 1 )
 				{
-					// Passes are counted when index 0 is shown, including the very first one.
+					// A pass is counted when its last step is shown.
 					mLoopCount++;
 				}
 			}
@@ -852,6 +856,10 @@ namespace FenteLio
 				{
 					StartCoroutine( _PlayVoices( ids, endAction ) );
 				}
+				else if( endAction != null )
+				{
+					endAction();
+				}
 			}
 		}
 
@@ -893,13 +901,16 @@ namespace FenteLio
 				}
 			}
 
-			// Loads the playing character's sub-animation; the body keeps whether it takes touches.
-			LoadData( mTargetType, mTargetId, mAnimId, subAnimId, isLoop );
-			mSubAnimId = subAnimId;
-			Play( this.transform.parent, callback, mAnchored, isHideName, img_body.raycastTarget );
-			// Runs after Play and stops every running voice chain, including the one that invoked
-			// this.
+			// Stops every running voice chain, including the one that invoked this, before Play
+			// starts the new frame's voices.
 			StopAllCoroutines();
+			// Loads the playing character's sub-animation; the body keeps whether it takes touches.
+			// A sub-animation that is missing leaves the current one playing.
+			if( LoadData( mTargetType, mTargetId, mAnimId, subAnimId, isLoop ) )
+			{
+				mSubAnimId = subAnimId;
+				Play( this.transform.parent, callback, mAnchored, isHideName, img_body.raycastTarget );
+			}
 
 			Debug.Log( "play animation:" + subAnimId );
 		}

@@ -1692,6 +1692,8 @@ namespace FenteLio
 
 		void Update()
 		{
+			if(!Debug.isDebugBuild)
+				return;
 			if(Input.GetKeyDown(KeyCode.A))
 			{
 				mMutiPlanterIllustrationId = 205;
@@ -2036,13 +2038,15 @@ namespace FenteLio
 		//新規aftertutorial
 		public NoviceBeginDialog ShowNoviceBeginDialog()
 		{
-			InitDialog<NoviceBeginDialog>("sprite_tutorial","prefab_dialog","NoviceBeginDlg",m_uiLayers[UILayerType.Mask],false);
+			if(GetDialog<NoviceBeginDialog>() == null)
+				InitDialog<NoviceBeginDialog>("sprite_tutorial","prefab_dialog","NoviceBeginDlg",m_uiLayers[UILayerType.Mask],false);
 			return ShowDialog<NoviceBeginDialog>();
 		}
 		//なえどこ課金直後
 		public NaedokoBeginDialog ShowNaedokoBeginDialog()
 		{
-			InitDialog<NaedokoBeginDialog>("sprite_tutorial","prefab_dialog","NaedokoBeginDlg",m_uiLayers[UILayerType.Mask],false);
+			if(GetDialog<NaedokoBeginDialog>() == null)
+				InitDialog<NaedokoBeginDialog>("sprite_tutorial","prefab_dialog","NaedokoBeginDlg",m_uiLayers[UILayerType.Mask],false);
 			return ShowDialog<NaedokoBeginDialog>();
 		}
 

@@ -212,9 +212,8 @@ namespace FenteLio
                 case 18:
                     frame8.SetActive(false);
                     frame9.SetActive(true);
-                    // Each pot callback moves one step forward and then clears itself, except the
-                    // flick-end one, which keeps the callback and also hooks the touch result
-                    // dialog.
+                    // Each pot callback moves one step forward and then clears itself; the
+                    // flick-end one also hooks the touch result dialog.
                     SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFlickBegin = OnFlickBegin;
                     SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFlickBeginComplete = OnFlickBeginComplete;
                     SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onPlayFlickEndBegin = OnPlayFlickEndBegin;
@@ -238,6 +237,13 @@ namespace FenteLio
                     frame11.SetActive(false);
                     container_msg_panel.SetActive(true);
                     msg = "";
+                    break;
+                case 24:
+                    gameObject.SetActive(false);
+                    if (onComplete != null)
+                    {
+                        onComplete();
+                    }
                     break;
             }
             Debug.Log(mCurrentStep);
@@ -266,6 +272,7 @@ namespace FenteLio
             private void OnFilckEndComplete()
         {
             OnNext();
+            SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFilckEndComplete = null;
             SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<TouchResultDialog>().btnYes.onClick.AddListener(OnTouchResultYesClick);
         }
 

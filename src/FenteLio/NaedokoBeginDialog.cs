@@ -117,8 +117,8 @@ namespace FenteLio
         }
 
         /// <summary>
-        /// Puts the other dialogs back to normal and drops their listeners, including when the
-        /// walkthrough is closed halfway.
+        /// Puts the other dialogs back to normal and drops the listeners the walkthrough added to
+        /// them and to the seed bed, including when the walkthrough is closed halfway.
         /// </summary>
         void OnDisable()
         {
@@ -221,8 +221,8 @@ namespace FenteLio
                     frame4.SetActive(false);
                     frame5.SetActive(true);
                     // Selects red, forces the slider to 10, then selects blue by setting
-                    // mSelectCcnetktl before calling OnCcnetktlClick(1). This listener is never
-                    // removed, so a second tap would run it again.
+                    // mSelectCcnetktl before calling OnCcnetktlClick(1). Reset removes this
+                    // listener when the dialog closes, so a replay adds it only once.
                     frame5.GetComponentInChildren<Button>().onClick.AddListener(() =>
                     {
                         naedoko.OnCcnetktlClick(0);
@@ -262,9 +262,10 @@ namespace FenteLio
 
 
                     frame7.SetActive(true);
-                    // AddComponent runs each time step 12 is entered. If a CanvasGroup is already
-                    // there, Unity returns null and this line throws.
-                    frame7.AddComponent<CanvasGroup>().blocksRaycasts = false;
+                    // The CanvasGroup is added the first time step 12 is entered and reused after.
+                    if (frame7.GetComponent<CanvasGroup>() == null)
+                        frame7.AddComponent<CanvasGroup>();
+                    frame7.GetComponent<CanvasGroup>().blocksRaycasts = false;
 
                     break;
                 case 13:
@@ -313,9 +314,11 @@ namespace FenteLio
                 case 18:
 
                     container_msg_panel.SetActive(true);
-                    // Same AddComponent pattern as step 12. Step 20 later reads this CanvasGroup
+                    // Same CanvasGroup pattern as step 12. Step 20 later reads this CanvasGroup
                     // to turn raycasts back on.
-                    frame9.AddComponent<CanvasGroup>().blocksRaycasts = false;
+                    if (frame9.GetComponent<CanvasGroup>() == null)
+                        frame9.AddComponent<CanvasGroup>();
+                    frame9.GetComponent<CanvasGroup>().blocksRaycasts = false;
 
 
                     msg = "ココ湯を使えばなんと、時間を短縮して\r" +
@@ -437,6 +440,14 @@ namespace FenteLio
 
             MyPage.GetInstance().GetDialog<PlantMoveDialog>().btnYes.onClick.RemoveListener(OnPlantMoveDialogBtnYesClick);
 
+            // The taps the walkthrough waits for on the seed bed and its own step-8 button.
+            Naedoko naedoko = MyPage.GetInstance().GetPage<Naedoko>();
+            naedoko.ccnektls[0].onClick.RemoveListener(OnCCNEKTLClick);
+            frame5.GetComponentInChildren<Button>(true).onClick.RemoveAllListeners();
+            naedoko.btn_confirm.onClick.RemoveListener(OnConfrimClick);
+            naedoko.items[0].img_cormicon.GetComponent<Button>().onClick.RemoveListener(OnCormClick);
+            naedoko.GetComponentInChildren<MenuButton>(true).GetComponent<Button>().onClick.RemoveListener(OnMenuClick);
+            naedoko.GetComponentInChildren<Menu>(true).GetComponentsInChildren<Button>(true)[0].onClick.RemoveListener(OnMenuButtonClick);
         }
 
         void OnPlantMoveDialogBtnYesClick()

@@ -153,6 +153,12 @@ namespace Prefabs
                     foreach (string child in new[] { "img_mask", "GameObject", "arrow_top" })
                         Add<Image>(d.frame11.transform, child, false);
                     break;
+                case MyPageBeginDialog d:
+                    // step 10 shows frame5's hand and arrow half a second after the frame
+                    d.frame5 = Add<RectTransform>(t, "frame5", false).gameObject;
+                    foreach (string child in new[] { "GameObject", "arrow_top", "img_finger" })
+                        Add<Image>(d.frame5.transform, child, false);
+                    break;
             }
             // every other field the prefab points at: a child of that kind named after the field
             foreach (var field in dialog.GetType().GetFields().Where(f => f.GetValue(dialog) == null))

@@ -368,6 +368,8 @@ namespace Game.Tests
             dialog.btn_next.onClick.Invoke();
 
             Assert.Equal((false, 1), (dialog.gameObject.activeSelf, complete));
+            Assert.Same(dialog, myPage.ShowNoviceBeginDialog());
+            Assert.Contains("テストプレイヤー", dialog.txtMsg.text);
         }
 
         [Fact]

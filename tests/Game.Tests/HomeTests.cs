@@ -602,6 +602,58 @@ namespace Game.Tests
             Assert.Empty(Sent("planter/rear"));
         }
 
+        // The home walkthrough, led on by the footer, the care result, the stamina item and a flick, closes after its
+        // last step; opened again, it stays on its step through a later flick.
+        [Fact]
+        public void TUT10_HomeWalkthroughClosesAfterItsLastStepAndALaterFlickLeavesItsStep()
+        {
+            Dialogs.Register<MyPageBeginDialog>("MyPageBeginDlg");
+            Server.State["player_items"][9]["num"] = 1;
+            PlayerInfo["ap"] = 5;
+            PlayerInfo["last_use_ap_at"] = Now;
+            Open(1);
+            SetRearResult(3, 60, 75, 20, 25);
+            var walkthrough = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MyPageBeginDlg")).GetComponent<MyPageBeginDialog>();
+            int complete = 0;
+            walkthrough.onComplete = () => complete++;
+            void Next(int times)
+            {
+                for (int i = 0; i < times; i++) walkthrough.btn_next.onClick.Invoke();
+            }
+            void FlickAndClose()
+            {
+                TapCharacter();
+                TapCharacter();
+                var touch = myPage.GetDialog<TouchResultDialog>();
+                RunUntil(() => touch.gameObject.activeSelf, 1000);
+                touch.btnYes.onClick.Invoke();
+            }
+
+            Next(3);
+            Foot.scrollButton.onClick.Invoke();
+            Next(5);
+            Foot.ok.onClick.Invoke();
+            var result = myPage.GetDialog<RearResultDialog>();
+            RunUntil(() => result.gameObject.activeSelf, 1000);
+            result.btnYes.onClick.Invoke();
+            StandIn.RunSeconds(2.5f);
+            Next(5);
+            Header.ap.GetComponent<Button>().onClick.Invoke();
+            myPage.GetDialog<ItemUseDialog>().btnYes.onClick.Invoke();
+            RunUntil(() => Sent("player/recover").Any());
+            StandIn.RunSeconds(1);
+            FlickAndClose();
+            Assert.True(walkthrough.container_msg_panel.activeSelf);
+            Next(1);
+            Assert.Equal((false, 1), (walkthrough.gameObject.activeSelf, complete));
+
+            walkthrough.gameObject.SetActive(true);
+            Next(2);
+            FlickAndClose();
+            Assert.True(walkthrough.frame.activeSelf);
+            Assert.False(walkthrough.frame1.activeSelf);
+        }
+
         [Fact]
         public void HOME23_SleepCountsDownThenAllowsWakingUp()
         {

@@ -203,6 +203,17 @@ namespace Game.Tests
             Assert.False(Logged("SE_006"));
         }
 
+        // presses the walkthrough's Next button times times, each once it shows; then it waits on the bed
+        private static void Next(NaedokoBeginDialog walkthrough, int times)
+        {
+            for (int i = 0; i < times; i++)
+            {
+                RunUntil(() => walkthrough.btn_next.gameObject.activeInHierarchy);
+                Press(walkthrough.btn_next);
+            }
+            Assert.False(walkthrough.btn_next.gameObject.activeInHierarchy);
+        }
+
         // The seed-bed walkthrough on a first bed: its Next button, then the bed's own taps and dialogs lead it on.
         [Fact]
         public void TUT10_SeedBedWalkthroughRunsFromItsFirstStepToItsEnd()
@@ -214,15 +225,7 @@ namespace Game.Tests
             var page = OpenBed();
             var walkthrough = Game.ShowNaedokoBeginDialog();
             var steps = Novice.GetInstance().steps;
-            void Next(int times)
-            {
-                for (int i = 0; i < times; i++)
-                {
-                    RunUntil(() => walkthrough.btn_next.gameObject.activeInHierarchy);
-                    Press(walkthrough.btn_next);
-                }
-                Assert.False(walkthrough.btn_next.gameObject.activeInHierarchy);
-            }
+            void Next(int times) => SeedBedTests.Next(walkthrough, times);
 
             Assert.True(On(walkthrough));
             Next(6);
@@ -253,6 +256,39 @@ namespace Game.Tests
             Assert.False(On(walkthrough));
             Assert.Equal(new[] { 0, 1, 1, 1 }, steps);
             Assert.True(Game.GetDialog<ItemUseDialog>().btnNo.enabled);
+        }
+
+        // Closed while it waits on the bed and opened again, the walkthrough moves one step per tap, and at step 20 its
+        // frame blocks taps again though step 18 came twice.
+        [Fact]
+        public void TUT10_SeedBedWalkthroughOpenedAgainMovesOneStepPerTap()
+        {
+            SetBed(0, 0, 0);
+            Stock(20, 10, 0, 0, 0);
+            var page = OpenBed();
+            var walkthrough = Game.ShowNaedokoBeginDialog();
+            void ToStep9()
+            {
+                Next(walkthrough, 6);
+                MyPageRoot.Click(page.ccnektls[0].gameObject);
+                page.subSlider.value = 10;
+                RunUntil(() => On(walkthrough.frame5));
+                Press(walkthrough.frame5.GetComponentInChildren<Button>());
+            }
+            ToStep9();
+            walkthrough.SetStep(2);
+            Press(walkthrough.btnClose);
+
+            Assert.Same(walkthrough, Game.ShowNaedokoBeginDialog());
+            ToStep9();
+            Assert.True(On(walkthrough.frame6));
+            SetBed(0, 1, 2, Now + 600);
+            Send("seedbed/plant", () => Press(page.btn_confirm));
+            RunUntil(() => On(walkthrough.container_msg_panel));
+            Assert.StartsWith("それじゃ、まずは「赤」の", walkthrough.txtMsg.text);
+            walkthrough.SetStep(2);
+            Next(walkthrough, 2);
+            Assert.All(walkthrough.frame9.GetComponents<CanvasGroup>(), g => Assert.True(g.blocksRaycasts));
         }
 
         [Fact]

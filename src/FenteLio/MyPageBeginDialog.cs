@@ -71,6 +71,16 @@ namespace FenteLio
             myPage = SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>();
             myPage.switchButton.GetComponent<Image>().color = Color.white;
             myPage.switchButton.GetComponent<Button>().enabled = true;
+            // A walkthrough closed halfway leaves no listener, callback or locked No behind.
+            myPage.footer.scrollButton.onClick.RemoveListener(OnScrollClick);
+            myPage.footer.ok.onClick.RemoveListener(OnOkClick);
+            SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<RearResultDialog>().btnYes.onClick.RemoveListener(OnBtnYesClick);
+            SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponent<Image>().color = Color.white;
+            SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnNo.enabled = true;
+            SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponentInChildren<Outline>(true).enabled = true;
+            SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnYes.onClick.RemoveListener(OnItemUseDialogBtnYesClick);
+            myPage.pot.onFlickBegin = myPage.pot.onFlickBeginComplete = myPage.pot.onPlayFlickEndBegin = myPage.pot.onFilckEndComplete = null;
+            SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<TouchResultDialog>().btnYes.onClick.RemoveListener(OnTouchResultYesClick);
         }
 
         /// <summary>

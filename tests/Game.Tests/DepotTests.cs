@@ -462,6 +462,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void F18_AVoiceMarkerToAMissingSubAnimationLetsThePlayingOneEnd()
+        {
+            var myPage = Start();
+            bool done = false;
+
+            var controller = PlayFlower3(myPage, () => done = true, Step(1, 1, "body_1", voice: "29^5"), Step(1, 2, "body_2"));
+
+            RunUntil(() => done, 120);
+            Assert.DoesNotContain("body_1", Bodies(controller, 120));
+        }
+
+        [Fact]
         public void F20_ALoopingPlayWithACallbackEndsAfterTheAnimationsLoopCount()
         {
             var myPage = Start();

@@ -602,10 +602,10 @@ namespace Game.Tests
             Assert.Empty(Sent("planter/rear"));
         }
 
-        // The home walkthrough, led on by the footer, the care result, the stamina item and a flick, closes after its
-        // last step; opened again, it stays on its step through a later flick.
+        // The home walkthrough, led on by the footer, the care result, the stamina item and one flick (a second one
+        // leaves it on its step), closes after its last step.
         [Fact]
-        public void TUT10_HomeWalkthroughClosesAfterItsLastStepAndALaterFlickLeavesItsStep()
+        public void TUT10_HomeWalkthroughTakesOneFlickAndClosesAfterItsLastStep()
         {
             Dialogs.Register<MyPageBeginDialog>("MyPageBeginDlg");
             Server.State["player_items"][9]["num"] = 1;
@@ -643,15 +643,11 @@ namespace Game.Tests
             RunUntil(() => Sent("player/recover").Any());
             StandIn.RunSeconds(1);
             FlickAndClose();
-            Assert.True(walkthrough.container_msg_panel.activeSelf);
-            Next(1);
-            Assert.Equal((false, 1), (walkthrough.gameObject.activeSelf, complete));
-
-            walkthrough.gameObject.SetActive(true);
-            Next(2);
             FlickAndClose();
-            Assert.True(walkthrough.frame.activeSelf);
-            Assert.False(walkthrough.frame1.activeSelf);
+            Assert.True(walkthrough.gameObject.activeSelf && walkthrough.container_msg_panel.activeSelf);
+            Next(1);
+
+            Assert.Equal((false, 1), (walkthrough.gameObject.activeSelf, complete));
         }
 
         [Fact]

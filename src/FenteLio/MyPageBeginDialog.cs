@@ -71,6 +71,16 @@ namespace FenteLio
             myPage = SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>();
             myPage.switchButton.GetComponent<Image>().color = Color.white;
             myPage.switchButton.GetComponent<Button>().enabled = true;
+            // A walkthrough closed halfway leaves no listener, callback or locked No behind.
+            myPage.footer.scrollButton.onClick.RemoveListener(OnScrollClick);
+            myPage.footer.ok.onClick.RemoveListener(OnOkClick);
+            SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<RearResultDialog>().btnYes.onClick.RemoveListener(OnBtnYesClick);
+            SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponent<Image>().color = Color.white;
+            SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnNo.enabled = true;
+            SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponentInChildren<Outline>(true).enabled = true;
+            SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnYes.onClick.RemoveListener(OnItemUseDialogBtnYesClick);
+            myPage.pot.onFlickBegin = myPage.pot.onFlickBeginComplete = myPage.pot.onPlayFlickEndBegin = myPage.pot.onFilckEndComplete = null;
+            SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<TouchResultDialog>().btnYes.onClick.RemoveListener(OnTouchResultYesClick);
         }
 
         /// <summary>
@@ -212,9 +222,8 @@ namespace FenteLio
                 case 18:
                     frame8.SetActive(false);
                     frame9.SetActive(true);
-                    // Each pot callback moves one step forward and then clears itself, except the
-                    // flick-end one, which keeps the callback and also hooks the touch result
-                    // dialog.
+                    // Each pot callback moves one step forward and then clears itself; the
+                    // flick-end one also hooks the touch result dialog.
                     SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFlickBegin = OnFlickBegin;
                     SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFlickBeginComplete = OnFlickBeginComplete;
                     SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onPlayFlickEndBegin = OnPlayFlickEndBegin;
@@ -238,6 +247,13 @@ namespace FenteLio
                     frame11.SetActive(false);
                     container_msg_panel.SetActive(true);
                     msg = "";
+                    break;
+                case 24:
+                    gameObject.SetActive(false);
+                    if (onComplete != null)
+                    {
+                        onComplete();
+                    }
                     break;
             }
             Debug.Log(mCurrentStep);
@@ -266,6 +282,7 @@ namespace FenteLio
             private void OnFilckEndComplete()
         {
             OnNext();
+            SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFilckEndComplete = null;
             SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<TouchResultDialog>().btnYes.onClick.AddListener(OnTouchResultYesClick);
         }
 

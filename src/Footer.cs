@@ -247,13 +247,13 @@ public class Footer : MonoBehaviour {
         // The direction comes from the server result: a drop plays the cooling animation,
         // otherwise warming.
         if (currentRearResult.target_from > currentRearResult.target_to) {
-            temperatureDialog.PlayTempDown(TemperatureCompleteHanlder);
+            temperatureDialog.PlayTempDown(TemperatureCompleteHandler);
         } else {
-            temperatureDialog.PlayTempUp(TemperatureCompleteHanlder);
+            temperatureDialog.PlayTempUp(TemperatureCompleteHandler);
         }
     }
 
-    private void TemperatureCompleteHanlder() {
+    private void TemperatureCompleteHandler() {
         ShowPopup(currentMode);
     }
 

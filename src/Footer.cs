@@ -101,9 +101,9 @@ public class Footer : MonoBehaviour {
         temperatureTextScrollSlider.SetValue(planterInfo.temperature);
         if (planterWater != null) waterTextScrollSlider.SetValue(planterWater.GetWater());
         // Input is blocked when target_type is 0, status is 1 or 2, or the heart has reached 100.
-        canvasGroup.blocksRaycasts = bool.Parse((!(planterInfo.target_type == 0 || planterInfo.status == 1 || planterInfo.status == 2 || planterInfo.heart >= 100)).ToString());
-        canvasGroup.interactable = bool.Parse((!(planterInfo.target_type == 0 || planterInfo.status == 1 || planterInfo.status == 2 || planterInfo.heart >= 100)).ToString());
-        SetInteractive(bool.Parse((!(planterInfo.target_type == 0 || planterInfo.status == 1 || planterInfo.status == 2 || planterInfo.heart >= 100)).ToString()));
+        canvasGroup.blocksRaycasts = !(planterInfo.target_type == 0 || planterInfo.status == 1 || planterInfo.status == 2 || planterInfo.heart >= 100);
+        canvasGroup.interactable = !(planterInfo.target_type == 0 || planterInfo.status == 1 || planterInfo.status == 2 || planterInfo.heart >= 100);
+        SetInteractive(!(planterInfo.target_type == 0 || planterInfo.status == 1 || planterInfo.status == 2 || planterInfo.heart >= 100));
         scrollButtonBg.color = scrollButton.interactable ? Color.white : (Color)new Color32(200, 200, 200, 255);
         // Overrides the interactable value set above: with any planter present it becomes true
         // regardless of status.

@@ -122,9 +122,9 @@ public class CarouselInformation : MonoBehaviour {
     /// Active favourite locks both sell and keep; inactive unlocks both, and callers reapply other
     /// locks after this.
     /// </summary>
-    void Favorite(bool clock)
+    void Favorite(bool active)
     {
-        if (clock)
+        if (active)
         {
             btn_favorite.transform.FindChild("btn_icon").GetComponent<Image>().sprite = sprite_favoriteactive;
             output.GetComponent<Image>().color = Color.grey;

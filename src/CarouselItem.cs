@@ -50,13 +50,13 @@ public class CarouselItem : MonoBehaviour {
             sleep.transform.localPosition = Vector3.zero;
             sleep.transform.localScale = Vector3.one;
 
-            Button tmp_btn = sleep.GetComponentInChildren<Button>(true);
-            if (tmp_btn != null)
+            Button sleepButton = sleep.GetComponentInChildren<Button>(true);
+            if (sleepButton != null)
             {
                 // Listeners are cleared first because this runs on every refresh and would
                 // otherwise stack handlers.
-                tmp_btn.onClick.RemoveAllListeners();
-                tmp_btn.onClick.AddListener(OnCharacterClick);
+                sleepButton.onClick.RemoveAllListeners();
+                sleepButton.onClick.AddListener(OnCharacterClick);
             }
                 
             // target_type 0 is an empty bed; positive values have a plant; negative values show as
@@ -132,33 +132,33 @@ public class CarouselItem : MonoBehaviour {
                 // Native size first, then scaled by 1.6 for types above 1; e.g. 200x300 becomes
                 // 320x480 with anchor y 240.
                 btn_character.GetComponent<Image>().SetNativeSize();
-                RectTransform tmp = btn_character.GetComponent<RectTransform>();
+                RectTransform characterRect = btn_character.GetComponent<RectTransform>();
                 if (_planterInfo.target_type > 1)
                 {
-                    tmp.sizeDelta = tmp.sizeDelta * 1.6f;
+                    characterRect.sizeDelta = characterRect.sizeDelta * 1.6f;
                 }
                 
-                tmp.anchoredPosition = new Vector2(0, tmp.sizeDelta.y / 2);
+                characterRect.anchoredPosition = new Vector2(0, characterRect.sizeDelta.y / 2);
                
                 // Overrides that follow replace the size-based position; a later match wins over
                 // an earlier one.
                 if(_planterInfo.target_type==3 && (CharacterStatus)_planterInfo.status == CharacterStatus.Sleep)
                 {
-                    tmp.anchoredPosition = new Vector2(0, 350);
+                    characterRect.anchoredPosition = new Vector2(0, 350);
                 }
                 if (_planterInfo.target_type == 3 && _planterInfo.target_id == 5 && _planterInfo.status !=(int)CharacterStatus.Sleep)
                 {
-                    tmp.anchoredPosition = new Vector2(0, 322);
+                    characterRect.anchoredPosition = new Vector2(0, 322);
                 }
                 if (_planterInfo.target_type == 3 && _planterInfo.target_id == 5 && _planterInfo.status == (int)CharacterStatus.Ill)
                 {
-                    tmp.anchoredPosition = new Vector2(0, 208.9f);
+                    characterRect.anchoredPosition = new Vector2(0, 208.9f);
                 }
 
                 RectTransform rect = img_ill.GetComponent<RectTransform>();
                 // The illness icon sits at the character's top-right corner, offset by half its
                 // own size.
-                rect.anchoredPosition = new Vector2(tmp.sizeDelta.x / 2, tmp.sizeDelta.y / 2) +
+                rect.anchoredPosition = new Vector2(characterRect.sizeDelta.x / 2, characterRect.sizeDelta.y / 2) +
                                                  new Vector2(rect.sizeDelta.x / 2, rect.sizeDelta.y / 2);  
             }
             else

@@ -20,13 +20,13 @@ public class AchievementChecker : MonoBehaviour {
             Init ();
         }
 
-        AddType2 ();
+        AddAchievementMessages ();
 
         // True while any cached message exists, not only ones added by this call.
         return LocalDataCacheManager.GetInstance().GetMessages().Count > 0;
     }
 
-    void AddType2() {
+    void AddAchievementMessages() {
         oldCount = newCount;
         newCount = GetCount ();
 

@@ -56,12 +56,12 @@ public class AdsPlayer : MonoBehaviour {
             };
             playerRecoverLogic.SendAPI();
         } else if (currentType == 2) {
-            SeedBedItemUse temp = new SeedBedItemUse();
-            temp.id = 0;//露天風呂
+            SeedBedItemUse itemUse = new SeedBedItemUse();
+            itemUse.id = 0;//露天風呂
             // Mode 2 is used for both reward requests sent after an ad.
-            temp.mode = 2;
+            itemUse.mode = 2;
             seedBedItemUseLogic = gameObject.AddComponent<SeedBedItemUseLogic>();
-            seedBedItemUseLogic.data = temp;
+            seedBedItemUseLogic.data = itemUse;
             seedBedItemUseLogic.complete = () => {
                 Destroy(seedBedItemUseLogic);
                 TimeUtil.SaveCurrentTime(2);

@@ -43,11 +43,11 @@ public class Ap : MonoBehaviour {
 
     //每回复1体力时间
     static int GetActualSeconds() {
-        return SECONDS * GetTotalSeconds();
+        return SECONDS * GetRecoveryMinutes();
     }
 
     //以分为单位的每次回复时间
-    static int GetTotalSeconds() {
+    static int GetRecoveryMinutes() {
 
         if (Model.GetInstance != null) {
             // Higher planter levels refill faster; unknown levels and a missing model fall back to
@@ -155,8 +155,8 @@ public class Ap : MonoBehaviour {
     }
 
     public void SetAp(int currentRecovery, bool isReduced) {
-        var maxf = greenList.Count;
-        for (int i = 0; i < maxf; i++) {
+        var count = greenList.Count;
+        for (int i = 0; i < count; i++) {
             if (isReduced) {
                 // Only the slot at the new count animates, the one just spent; e.g. going from 5
                 // to 4 animates slot 4.

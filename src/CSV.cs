@@ -79,7 +79,7 @@ public class CSVParser:MonoBehaviour{
 	}
 }
 
-[System.Serializable]
+[Serializable]
 public class ConventionCSVStructure
 {
 	[CsvColumn(CanBeNull = true)]

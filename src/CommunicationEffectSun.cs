@@ -18,7 +18,7 @@ public class CommunicationEffectSun : MonoBehaviour
     public GameObject img_star1;
     public float starDelay = 1.4f;
 
-    public UnityEngine.Events.UnityAction action;
+    public UnityAction action;
 
     public float defaultCircleRange = 256;
 
@@ -58,7 +58,7 @@ public class CommunicationEffectSun : MonoBehaviour
         {
             action();
         }
-        MyPage.GetInstance().PlaySEVoice(FenteLio.SESound.SE_023.ToString());
+        MyPage.GetInstance().PlaySEVoice(SESound.SE_023.ToString());
         Debug.Log("Done");
     }
 
@@ -66,7 +66,7 @@ public class CommunicationEffectSun : MonoBehaviour
     {
         // Resumes the clip from wherever DisableEffect froze it.
         mAnima["sun"].speed = 1;
-        MyPage.GetInstance().PlaySEVoice(FenteLio.SESound.SE_022.ToString());
+        MyPage.GetInstance().PlaySEVoice(SESound.SE_022.ToString());
     }
 
     public void DisableEffect()

@@ -298,8 +298,7 @@ public class JsonManager : SingleMonoBehaviour<JsonManager>
         // JsonUtility needs a top-level object whose fields match T, not a bare array, which is
         // why each table wraps its rows in a data field. Fields absent from the file keep their
         // defaults.
-        var obj = JsonUtility.FromJson<T>(jsonString);
-        return obj;
+        return JsonUtility.FromJson<T>(jsonString);
     }
 
 	/// <summary>

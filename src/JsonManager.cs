@@ -639,12 +639,12 @@ public class JsonManager : SingleMonoBehaviour<JsonManager>
     /// </summary>
     public static List<List<int>> GetIllustrationVoiceIds(string text)
     {
-        string[] jsons = text.Split('|');
+        string[] groups = text.Split('|');
         List<List<int>> ids = new List<List<int>>();
-        foreach (var json in jsons)
+        foreach (var group in groups)
         {
-            List<int> id = GetIds(json, '_');
-            ids.Add(id);
+            List<int> groupIds = GetIds(group, '_');
+            ids.Add(groupIds);
         }
         return ids;
     }
@@ -654,12 +654,12 @@ public class JsonManager : SingleMonoBehaviour<JsonManager>
     /// </summary>
     public static List<int> GetIds(string text, char splitChar)
     {
-        string[] jsons = text.Split(splitChar);
+        string[] parts = text.Split(splitChar);
         List<int> ids = new List<int>();
-        for (int j = 0; j < jsons.Length; j++)
+        for (int j = 0; j < parts.Length; j++)
         {
             int id;
-            if (int.TryParse(jsons[j], out id))
+            if (int.TryParse(parts[j], out id))
             {
                 ids.Add(id);
             }

@@ -41,11 +41,11 @@ public class LocalDataCacheManager : SingleMonoBehaviour<LocalDataCacheManager>
 	#region Tutorial
 	// Each returns whether the tutorial was already seen and records the visit, so only the first
 	// call returns false.
-	public bool TutorialNaedoko(bool b)
+	public bool TutorialNaedoko(bool record)
 	{
 		// Startup asks with false to pick its first page without using up the visit; the seed bed
 		// page asks with true.
-		return Tutorial(TUTORIAL_NAEDOKO, b);
+		return Tutorial(TUTORIAL_NAEDOKO, record);
 	}
 
 	public bool TutorialMypage()

@@ -156,7 +156,7 @@ public class LanguageJP {
     // ------------------------------   エラー用メッセージ END
     // ------------------------------   購入結果用メッセージ START
 
-    public const string PURCHASE_SUCCeSS_TITLE = "購入成功";
+    public const string PURCHASE_SUCCESS_TITLE = "購入成功";
     public const string PURCHASE_SUCCESS_CONTENT = "購入成功しました。";
     public const string PURCHASE_FAIL_TITLE = "購入失敗";
     public const string PURCHASE_FAIL_CONTENT = "購入失敗しました。";
@@ -356,7 +356,7 @@ public class LanguageJP {
 
     public const string TUTORIAL_PHASE1_TITLE11 = "";
     public const string TUTORIAL_PHASE1_MSG11 = "";
-    public const string TUTORIAL_PHAgSE1_TITLE12 = "";
+    public const string TUTORIAL_PHASE1_TITLE12 = "";
     public const string TUTORIAL_PHASE1_MSG12 = "";
     public const string TUTORIAL_PHASE1_TITLE13 = "";
     public const string TUTORIAL_PHASE1_MSG13 = "";

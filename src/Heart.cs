@@ -128,7 +128,7 @@ public class Heart : MonoBehaviour {
             return changedValue;
         }, x => {
             changedValue = x;
-        }, destinationValue, 1).SetEase(Ease.Linear).OnComplete(() => {
+        }, destinationValue, DURATION).SetEase(Ease.Linear).OnComplete(() => {
             isChanging = false;
 
             if(playHeartComplete != null) {

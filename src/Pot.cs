@@ -198,7 +198,7 @@ public class Pot : MonoBehaviour
 
             animationController.SetClickAction(OnCharacterClick);
             animationController.defaultFlickBeginComplete = DefaultFlickBeginComplete;
-            animationController.defaultFlickEndComplete = DefaultFlickEndCompelte;
+            animationController.defaultFlickEndComplete = DefaultFlickEndComplete;
             animationController.SetTouchDownAction(OnAnimationPointerDown);
             animationController.SetTouchUpAction(OnAnimationPointerUp);
 
@@ -1316,12 +1316,12 @@ public class Pot : MonoBehaviour
             if (planterInfo.target_type > 1)
             {
                 GetAnimationController().PlayFlickEnd(planterInfo.target_type, planterInfo.target_id, transform.parent,
-                    () => { DefaultFlickEndCompelte(); }, Anchored.Center, false, false, false);
+                    () => { DefaultFlickEndComplete(); }, Anchored.Center, false, false, false);
             }
             else
             {
                 GetAnimationController().PlayFlickEnd(planterInfo.target_type, planterInfo.target_id, container,
-                    () => { DefaultFlickEndCompelte(); }, Anchored.Bottom, false, false, false);
+                    () => { DefaultFlickEndComplete(); }, Anchored.Bottom, false, false, false);
             }
         }
         // The event time display is shown again even when no flick-end animation was played.
@@ -1436,7 +1436,7 @@ public class Pot : MonoBehaviour
         cg.blocksRaycasts = true;
     }
 
-    private void DefaultFlickEndCompelte()
+    private void DefaultFlickEndComplete()
     {
         // The coroutine is started by name, so the string must match the method name exactly.
         StartCoroutine("_DefaultFlickEndCompelte");

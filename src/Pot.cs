@@ -79,7 +79,7 @@ public class Pot : MonoBehaviour
     private bool mIsInPlace = false;
     private bool mIsInPlaceToIdle = false;
     private float mFlickLeaveTime = 0f;
-    private int mLookDirction = 1;
+    private int mLookDirection = 1;
     private float mLookMenuT = 0f;
     private bool mIsLookMenu = false;
     private Vector3 mPreMousePos;
@@ -666,9 +666,9 @@ public class Pot : MonoBehaviour
     {
         if (mIsLookMenu)
         {
-            mLookMenuT += Time.deltaTime * mLookDirction;
-            mAnimationCharaCanvasGroup.alpha = mLookMenuT / (mLookDirction / 2);
-            mChara.color = new Color(1f, 1f, 1f, (mLookMenuT - mLookDirction / 2) / (mLookDirction / 2));
+            mLookMenuT += Time.deltaTime * mLookDirection;
+            mAnimationCharaCanvasGroup.alpha = mLookMenuT / (mLookDirection / 2);
+            mChara.color = new Color(1f, 1f, 1f, (mLookMenuT - mLookDirection / 2) / (mLookDirection / 2));
 
             if (mLookMenuT <= 0 || mLookMenuT >= mLookDuration)
             {
@@ -681,14 +681,14 @@ public class Pot : MonoBehaviour
     private void ToggleLookMenu()
     {
         mIsLookMenu = true;
-        mLookDirction = 1;
+        mLookDirection = 1;
     }
 
     //メニューを見るを閉じる
     private void ToggleUnLookMenu()
     {
         mIsLookMenu = true;
-        mLookDirction = -1;
+        mLookDirection = -1;
     }
 
     private void ResetIdleTime()
@@ -1448,8 +1448,8 @@ public class Pot : MonoBehaviour
         //  recovery全て０の場合
         if (Ap.currentRecovery <= 0)
         {
-            ItemUseDialog dailog = MyPage.GetInstance().ShowDialog<ItemUseDialog>();
-            dailog.ShowPlayRecover(() =>
+            ItemUseDialog dialog = MyPage.GetInstance().ShowDialog<ItemUseDialog>();
+            dialog.ShowPlayRecover(() =>
             {
                 MyPage.GetInstance().GetPage<common.mypage.mypage.MyPage>().UpdateData();
             });

@@ -43,7 +43,7 @@ public class NoticeAchievementPlayer : MonoBehaviour {
 
     void CreateItem()
     {
-        NoticeAchievementItem item = (NoticeAchievementItem)Instantiate(noticeAchievementItem);
+        NoticeAchievementItem item = Instantiate(noticeAchievementItem);
         item.transform.SetParent(container);
         item.transform.localScale = Vector3.one;
         item.transform.localPosition = Vector3.zero;

@@ -134,7 +134,7 @@ public class Pot : MonoBehaviour
         if (powerEffect == null)
         {
             powerEffect = GameInitialization.GetInstance().powerPrefab;
-            var tmp = (GameObject)GameObject.Instantiate(powerEffect);
+            var tmp = GameObject.Instantiate(powerEffect);
             tmp.transform.SetParent(powerContainer);
             tmp.transform.localPosition = Vector3.zero;
             tmp.transform.localScale = Vector3.one * 0.75f;
@@ -735,7 +735,7 @@ public class Pot : MonoBehaviour
         // with a Button, so taps reach OnCharacterClick.
         if (container.transform.FindChild("chara") == null)
         {
-            GameObject chara = (GameObject)GameObject.Instantiate(img_shadow.gameObject);
+            GameObject chara = GameObject.Instantiate(img_shadow.gameObject);
             chara.name = "chara";
 
             var button = chara.AddComponent<Button>();

@@ -134,11 +134,11 @@ public class Pot : MonoBehaviour
         if (powerEffect == null)
         {
             powerEffect = GameInitialization.GetInstance().powerPrefab;
-            var tmp = GameObject.Instantiate(powerEffect);
-            tmp.transform.SetParent(powerContainer);
-            tmp.transform.localPosition = Vector3.zero;
-            tmp.transform.localScale = Vector3.one * 0.75f;
-            powerEffect = tmp;
+            var power = GameObject.Instantiate(powerEffect);
+            power.transform.SetParent(powerContainer);
+            power.transform.localPosition = Vector3.zero;
+            power.transform.localScale = Vector3.one * 0.75f;
+            powerEffect = power;
         }
     }
 

@@ -31,7 +31,7 @@ public static class TimeUtil
 	public static int SecondsAfterNow(DateTime dateTime)
 	{
 		// Positive for future times, negative for past ones.
-		return DateTime2Seconds(dateTime) - DateTime2Seconds(System.DateTime.Now);
+		return DateTime2Seconds(dateTime) - DateTime2Seconds(DateTime.Now);
 	}
 
 	/// <summary>
@@ -42,11 +42,11 @@ public static class TimeUtil
 	public static int GetNextHoursSeconds(int hours)
 	{
         if(isUseHour){
-        	DateTime nextHourDateTime = System.DateTime.Now.AddHours(hours);
+        	DateTime nextHourDateTime = DateTime.Now.AddHours(hours);
         	return SecondsAfterNow(new DateTime(nextHourDateTime.Year, nextHourDateTime.Month, nextHourDateTime.Day, nextHourDateTime.Hour, 0, 0));
 
         }else{
-            DateTime nextMinuteDateTime = System.DateTime.Now.AddMinutes(hours);
+            DateTime nextMinuteDateTime = DateTime.Now.AddMinutes(hours);
         	return SecondsAfterNow(new DateTime(nextMinuteDateTime.Year, nextMinuteDateTime.Month, nextMinuteDateTime.Day, nextMinuteDateTime.Hour, nextMinuteDateTime.Minute, 0));
         }
 	}
@@ -57,7 +57,7 @@ public static class TimeUtil
 	public static int GetCurrentLocalTimeStamp()
 	{
 		DateTime dtStart = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));		
-		DateTime now = System.DateTime.Now;
+		DateTime now = DateTime.Now;
 		
 		return (int)(now - dtStart).TotalSeconds;
 	}
@@ -125,7 +125,7 @@ public static class TimeUtil
 	public static DateTime SecondsAddToDateTime(int seconds)
 	{
 		// 现在时刻
-		DateTime now = System.DateTime.Now;
+		DateTime now = DateTime.Now;
 		now = now.AddSeconds(seconds);
 		return now;
 	}
@@ -144,7 +144,7 @@ public static class TimeUtil
         }else{
             minuteSeconds = minute * 5;
         }
-        int span = (int)(System.DateTime.Now - dateTime).TotalSeconds;
+        int span = (int)(DateTime.Now - dateTime).TotalSeconds;
         if (span > 0 && span < minuteSeconds)
         {
             return true;
@@ -223,7 +223,7 @@ public static class TimeUtil
 	public static bool IsNewHour()
 	{
 		// True on the first call after the hour (or minute) began, however far apart the calls are.
-		DateTime now = System.DateTime.Now;
+		DateTime now = DateTime.Now;
 		DateTime last = mLastHourCheck;
 		mLastHourCheck = now;
 

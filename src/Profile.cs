@@ -170,8 +170,7 @@ public class Profile : BasePage
     /// </summary>
     private int GetTypeNum(int type)
     {
-        var num = Model.GetInstance.UPDATE_INFO.player_memorials.Where(result => result.target_type == type).Count();
-        return num;
+        return Model.GetInstance.UPDATE_INFO.player_memorials.Where(result => result.target_type == type).Count();
     }
 
     void Start () {

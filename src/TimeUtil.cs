@@ -95,8 +95,7 @@ public static class TimeUtil
 		int deltaTime     = GetTimeDifference();
 		// The offset is local minus server. Local 1000 and server 940 give 60, and a later local
 		// 1100 maps to server 1040.
-		int totalSeconds = localTime - deltaTime;
-		return totalSeconds;
+		return localTime - deltaTime;
 	}
 	
 	/// <summary>

@@ -30,7 +30,7 @@ public class Profile : BasePage
 
     public InputField input_migration;
 
-    private FenteLio.MigrationLogic mMigrationLogic;
+    private MigrationLogic mMigrationLogic;
     private IssueMigrationLogic mIssueMigrationLogic;   //引継ぎID発行通信
     /// <summary>
     /// Rebuilds every display on each enable.

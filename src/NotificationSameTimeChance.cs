@@ -41,20 +41,20 @@ public static class NotificationSameTimeChance
 	/// 检查是否存在
 	/// </summary>
 	/// <param name="planterInfoList"></param>
-	/// <param name="notificationPlantData"></param>
+	/// <param name="notificationChanceData"></param>
 	/// <returns></returns>
-	private static List<NotificationPlantData> CheckChance(List<PlanterInfo> planterInfoList, NotificationChanceData notificationPlantData)
+	private static List<NotificationPlantData> CheckChance(List<PlanterInfo> planterInfoList, NotificationChanceData notificationChanceData)
 	{
 		//条件副本
 		List<int> temp = new List<int>();
 
 		// The copy is needed because CheckPlanterInfo pops from the list it gets, which would
 		// otherwise empty the entry's own Chance list.
-		temp.AddRange(notificationPlantData.Chance);
+		temp.AddRange(notificationChanceData.Chance);
 
 		List<NotificationPlantData> npdList = new List<NotificationPlantData>();
 
-		NotificationPlantData npd = CheckItem(planterInfoList, temp, notificationPlantData.ID);
+		NotificationPlantData npd = CheckItem(planterInfoList, temp, notificationChanceData.ID);
 
 		if (npd != null)
 		{

@@ -40,7 +40,7 @@ public class TimeBase : MonoBehaviour
         angleUnit = 30f;
         CurrentRear = playerInfo.rear_num % piece;
         if (CurrentRear == 0) {
-            CurrentRear = 12;
+            CurrentRear = piece;
         }
         return (360 - Mathf.Abs(- angleUnit * CurrentRear));
     }

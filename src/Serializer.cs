@@ -7,7 +7,7 @@ public class Serializer
 	/// <summary>
 	/// Every save, load and delete uses this single fixed file.
 	/// </summary>
-	public static string NotificationData = Application.persistentDataPath + "/notificationData";
+	public static string NotificationDataPath = Application.persistentDataPath + "/notificationData";
 
 	/// <summary>
 	/// 指定したパスにシリアライズデータを保存
@@ -15,7 +15,7 @@ public class Serializer
 	public static void Serialize(object obj)
 	{
 		// FileMode.Create truncates an existing file, so each save replaces the previous data.
-		var stream = new FileStream(NotificationData, FileMode.Create);
+		var stream = new FileStream(NotificationDataPath, FileMode.Create);
 		var binaryFormatter = new BinaryFormatter();
 		
 		try
@@ -40,9 +40,9 @@ public class Serializer
 	public static object Deserialize()
 	{
 		// Returns null when nothing has been saved yet, or after Dispose.
-		if (FileManager.Exists(NotificationData))
+		if (FileManager.Exists(NotificationDataPath))
 		{
-			var stream = new FileStream(NotificationData, FileMode.Open);
+			var stream = new FileStream(NotificationDataPath, FileMode.Open);
 
 			try
 			{
@@ -70,6 +70,6 @@ public class Serializer
 	/// </summary>
 	public static void Dispose()
 	{
-		FileManager.DeleteFile(NotificationData);
+		FileManager.DeleteFile(NotificationDataPath);
 	}
 }

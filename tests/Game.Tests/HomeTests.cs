@@ -37,7 +37,7 @@ namespace Game.Tests
             TimeBase.CurrentRear = -1;
             Ap.currentRecovery = 0;
             Sleep.isWakingUp = Sleep.isFirstSleep = NotificationChecker.isCountDown = false;
-            Serializer.NotificationData = Application.persistentDataPath + "/notificationData";
+            Serializer.NotificationDataPath = Application.persistentDataPath + "/notificationData";
             Dialogs.RegisterAll();
             MyPageRoot.Home();
             myPage = (start ?? MyPageRoot.Start)();
@@ -796,7 +796,7 @@ namespace Game.Tests
         [Fact]
         public void HOME29_SavedEventCountsDownAndATapPlaysIt()
         {
-            Serializer.NotificationData = Application.persistentDataPath + "/notificationData";
+            Serializer.NotificationDataPath = Application.persistentDataPath + "/notificationData";
             Serializer.Serialize(new List<NotificationData>
             {
                 new NotificationPlantData(new List<int> { 3 }) { ID = 51, TriggerTime = DateTime.Now.AddMinutes(-1) },

@@ -110,7 +110,7 @@ namespace Game.Tests
         [Fact]
         public void BOOT13_ScheduledEventListIsSavedAndReadBack()
         {
-            Serializer.NotificationData = Path.Combine(Persistent, "notificationData");
+            Serializer.NotificationDataPath = Path.Combine(Persistent, "notificationData");
             Server.State["parameters"]["event_ccnet_pro"] = 100;
             Server.State["parameters"]["event_douji_pro"] = 100;
             SignIn();

@@ -17,7 +17,7 @@ namespace Game.Tests
         /// <summary>Signed in with master data and every event roll at 100; the saved event list in this test's folder.</summary>
         private void PushReady()
         {
-            Serializer.NotificationData = Path.Combine(Persistent, "notificationData");
+            Serializer.NotificationDataPath = Path.Combine(Persistent, "notificationData");
             Server.State["parameters"]["event_ccnet_pro"] = 100;
             Server.State["parameters"]["event_douji_pro"] = 100;
             MyPageRoot.SignIn();

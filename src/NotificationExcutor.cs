@@ -14,7 +14,7 @@ public class NotificationExcutor
 
 		// An energy reminder is only scheduled when recovery is below 7, firing when energy is
 		// full.
-		if (Ap.currentRecovery < 7) {
+		if (Ap.currentRecovery < Ap.MAX_RECOVERY) {
 			SetAp (Ap.GetApRemainSeconds ());
 		}
 

@@ -1512,7 +1512,7 @@ public class Pot : MonoBehaviour
     {
         // An ad is offered only when recovery points are below 7. Afterwards, the points are
         // refreshed from the server.
-        if (Ap.currentRecovery < 7)
+        if (Ap.currentRecovery < Ap.MAX_RECOVERY)
         {
             adsChecker.Check(1, AdsPlayCompleteHandler);
         }

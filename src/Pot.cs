@@ -79,7 +79,7 @@ public class Pot : MonoBehaviour
     private bool mIsInPlace = false;
     private bool mIsInPlaceToIdle = false;
     private float mFlickLeaveTime = 0f;
-    private int mLookDirction = 1;
+    private int mLookDirection = 1;
     private float mLookMenuT = 0f;
     private bool mIsLookMenu = false;
     private Vector3 mPreMousePos;
@@ -134,11 +134,11 @@ public class Pot : MonoBehaviour
         if (powerEffect == null)
         {
             powerEffect = GameInitialization.GetInstance().powerPrefab;
-            var tmp = (GameObject)GameObject.Instantiate(powerEffect);
-            tmp.transform.SetParent(powerContainer);
-            tmp.transform.localPosition = Vector3.zero;
-            tmp.transform.localScale = Vector3.one * 0.75f;
-            powerEffect = tmp;
+            var power = GameObject.Instantiate(powerEffect);
+            power.transform.SetParent(powerContainer);
+            power.transform.localPosition = Vector3.zero;
+            power.transform.localScale = Vector3.one * 0.75f;
+            powerEffect = power;
         }
     }
 
@@ -198,7 +198,7 @@ public class Pot : MonoBehaviour
 
             animationController.SetClickAction(OnCharacterClick);
             animationController.defaultFlickBeginComplete = DefaultFlickBeginComplete;
-            animationController.defaultFlickEndComplete = DefaultFlickEndCompelte;
+            animationController.defaultFlickEndComplete = DefaultFlickEndComplete;
             animationController.SetTouchDownAction(OnAnimationPointerDown);
             animationController.SetTouchUpAction(OnAnimationPointerUp);
 
@@ -666,9 +666,9 @@ public class Pot : MonoBehaviour
     {
         if (mIsLookMenu)
         {
-            mLookMenuT += Time.deltaTime * mLookDirction;
-            mAnimationCharaCanvasGroup.alpha = mLookMenuT / (mLookDirction / 2);
-            mChara.color = new Color(1f, 1f, 1f, (mLookMenuT - mLookDirction / 2) / (mLookDirction / 2));
+            mLookMenuT += Time.deltaTime * mLookDirection;
+            mAnimationCharaCanvasGroup.alpha = mLookMenuT / (mLookDirection / 2);
+            mChara.color = new Color(1f, 1f, 1f, (mLookMenuT - mLookDirection / 2) / (mLookDirection / 2));
 
             if (mLookMenuT <= 0 || mLookMenuT >= mLookDuration)
             {
@@ -681,14 +681,14 @@ public class Pot : MonoBehaviour
     private void ToggleLookMenu()
     {
         mIsLookMenu = true;
-        mLookDirction = 1;
+        mLookDirection = 1;
     }
 
     //メニューを見るを閉じる
     private void ToggleUnLookMenu()
     {
         mIsLookMenu = true;
-        mLookDirction = -1;
+        mLookDirection = -1;
     }
 
     private void ResetIdleTime()
@@ -735,7 +735,7 @@ public class Pot : MonoBehaviour
         // with a Button, so taps reach OnCharacterClick.
         if (container.transform.FindChild("chara") == null)
         {
-            GameObject chara = (GameObject)GameObject.Instantiate(img_shadow.gameObject);
+            GameObject chara = GameObject.Instantiate(img_shadow.gameObject);
             chara.name = "chara";
 
             var button = chara.AddComponent<Button>();
@@ -1316,12 +1316,12 @@ public class Pot : MonoBehaviour
             if (planterInfo.target_type > 1)
             {
                 GetAnimationController().PlayFlickEnd(planterInfo.target_type, planterInfo.target_id, transform.parent,
-                    () => { DefaultFlickEndCompelte(); }, Anchored.Center, false, false, false);
+                    () => { DefaultFlickEndComplete(); }, Anchored.Center, false, false, false);
             }
             else
             {
                 GetAnimationController().PlayFlickEnd(planterInfo.target_type, planterInfo.target_id, container,
-                    () => { DefaultFlickEndCompelte(); }, Anchored.Bottom, false, false, false);
+                    () => { DefaultFlickEndComplete(); }, Anchored.Bottom, false, false, false);
             }
         }
         // The event time display is shown again even when no flick-end animation was played.
@@ -1436,7 +1436,7 @@ public class Pot : MonoBehaviour
         cg.blocksRaycasts = true;
     }
 
-    private void DefaultFlickEndCompelte()
+    private void DefaultFlickEndComplete()
     {
         // The coroutine is started by name, so the string must match the method name exactly.
         StartCoroutine("_DefaultFlickEndCompelte");
@@ -1448,8 +1448,8 @@ public class Pot : MonoBehaviour
         //  recovery全て０の場合
         if (Ap.currentRecovery <= 0)
         {
-            ItemUseDialog dailog = MyPage.GetInstance().ShowDialog<ItemUseDialog>();
-            dailog.ShowPlayRecover(() =>
+            ItemUseDialog dialog = MyPage.GetInstance().ShowDialog<ItemUseDialog>();
+            dialog.ShowPlayRecover(() =>
             {
                 MyPage.GetInstance().GetPage<common.mypage.mypage.MyPage>().UpdateData();
             });
@@ -1512,7 +1512,7 @@ public class Pot : MonoBehaviour
     {
         // An ad is offered only when recovery points are below 7. Afterwards, the points are
         // refreshed from the server.
-        if (Ap.currentRecovery < 7)
+        if (Ap.currentRecovery < Ap.MAX_RECOVERY)
         {
             adsChecker.Check(1, AdsPlayCompleteHandler);
         }

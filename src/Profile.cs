@@ -30,7 +30,7 @@ public class Profile : BasePage
 
     public InputField input_migration;
 
-    private FenteLio.MigrationLogic mMigrationLogic;
+    private MigrationLogic mMigrationLogic;
     private IssueMigrationLogic mIssueMigrationLogic;   //引継ぎID発行通信
     /// <summary>
     /// Rebuilds every display on each enable.
@@ -170,8 +170,7 @@ public class Profile : BasePage
     /// </summary>
     private int GetTypeNum(int type)
     {
-        var num = Model.GetInstance.UPDATE_INFO.player_memorials.Where(result => result.target_type == type).Count();
-        return num;
+        return Model.GetInstance.UPDATE_INFO.player_memorials.Where(result => result.target_type == type).Count();
     }
 
     void Start () {

@@ -348,7 +348,7 @@ namespace FenteLio
 			Play( target_type, target_id, 7, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 
-		public void PlayCommunicationHearbtn_item_uset4( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayCommunicationHeart4( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
 			Play( target_type, target_id, 8, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}

@@ -162,14 +162,14 @@ namespace FenteLio
 		}
 
 
-		public void PlayKoHai( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayKoHai( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 9, 1, parent, complete, anchared, hasShadow, hasRaycast, isLoop);
+			Play( target_type, target_id, 9, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop);
 		}
 
-		public void PlayIdle( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayIdle( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 1, 1, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 1, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 
 		/// <summary>
@@ -180,81 +180,81 @@ namespace FenteLio
 			return mAnimId == 1 && mSubAnimId == 1;
 		}
 
-		public void PlayWatering( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayWatering( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
 			Debug.Log( "PlayWatering" );
-			Play( target_type, target_id, 2, 1, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 2, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 
-		public void PlaySayHello( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlaySayHello( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 3, 1, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 3, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 
-		public void PlayFlickBegin( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayFlickBegin( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 4, 1, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 4, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
-		public void PlayFlickIdle( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayFlickIdle( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
 			Debug.Log( "PlayFlickIdle" );
-			Play( target_type, target_id, 4, 2, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 4, 2, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 		public bool IsPlayFlickIdle()
 		{
 			return mAnimId == 4 && mSubAnimId == 2;
 		}
-		public void PlayFlickTouch( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayFlickTouch( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
 			Debug.Log( "PlayFlickTouch" );
-			Play( target_type, target_id, 4, 3, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 4, 3, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 		public bool IsPlayFlickTouch()
 		{
 			return mAnimId == 4 && mSubAnimId == 3;
 		}
 
-		public void PlayFlickTouchContinue( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayFlickTouchContinue( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
 			Debug.Log( "PlayFlickTouchContinue" );
-			Play( target_type, target_id, 4, 4, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 4, 4, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 		public bool IsPlayFlickTouchContinue()
 		{
 			return mAnimId == 4 && mSubAnimId == 4;
 		}
-		public void PlayFlickEnd( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayFlickEnd( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 4, 5, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 4, 5, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 		public bool IsPlayFlickEnd()
 		{
 			return mAnimId == 4 && mSubAnimId == 5;
 		}
 
-		public void PlayCommunicationHeart1( int target_type, int target_id, Transform parent, UnityAction complete = null, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayCommunicationHeart1( int target_type, int target_id, Transform parent, UnityAction complete = null, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 5, 1, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 5, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 
 		/// <summary>
 		/// These ignore isLoop and always play once.
 		/// </summary>
-		public void PlayCommunicationHeartFull1( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayCommunicationHeartFull1( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 5, 4, parent, complete, anchared, hasShadow, hasRaycast, false );
+			Play( target_type, target_id, 5, 4, parent, complete, anchored, hasShadow, hasRaycast, false );
 		}
-		public void PlayCommunicationHeartFull2( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayCommunicationHeartFull2( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 5, 5, parent, complete, anchared, hasShadow, hasRaycast, false );
+			Play( target_type, target_id, 5, 5, parent, complete, anchored, hasShadow, hasRaycast, false );
 		}
-		public void PlayCommunicationHeartFull2_1( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayCommunicationHeartFull2_1( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 5, 6, parent, complete, anchared, hasShadow, hasRaycast, false );
+			Play( target_type, target_id, 5, 6, parent, complete, anchored, hasShadow, hasRaycast, false );
 		}
-		public void PlayCommunicationHeartFull3( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayCommunicationHeartFull3( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 6, 7, parent, complete, anchared, hasShadow, hasRaycast, false );
+			Play( target_type, target_id, 6, 7, parent, complete, anchored, hasShadow, hasRaycast, false );
 		}
 		public void PlayCommunicationHeartFull3_1( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
@@ -1096,7 +1096,7 @@ namespace FenteLio
 		/// <summary>
 		/// Returns the controller's transform, or null if the sub-animation does not exist.
 		/// </summary>
-		public Transform Play( int type, int id, int animId, int subAnimId, Transform parent, UnityAction action, Anchored anchored = Anchored.Center, bool hasShaow = true, bool hasRayTarget = false, bool isLoop = true )
+		public Transform Play( int type, int id, int animId, int subAnimId, Transform parent, UnityAction action, Anchored anchored = Anchored.Center, bool hasShadow = true, bool hasRayTarget = false, bool isLoop = true )
 		{
 			// Resetting these makes voices play again and discards any per-loop switch queued by
 			// the previous animation.
@@ -1111,7 +1111,7 @@ namespace FenteLio
 			Debug.Log( "type:" + type + ";id:" + id + ";animId:" + animId + ";subAnimId:" + subAnimId );
 			if( LoadData( type, id, animId, subAnimId, isLoop ) )
 			{
-				return Play( parent, action, anchored, hasShaow, hasRayTarget );
+				return Play( parent, action, anchored, hasShadow, hasRayTarget );
 			}
 			if( action != null )
 			{

@@ -671,16 +671,16 @@ namespace FenteLio
 					{
 						string[] tempStringIds = stringIds[j].Split( '_' );
 						List<VoiceActionData> voices = new List<VoiceActionData>();
-						int some;
+						int parsed;
 						foreach( var tempStringId in tempStringIds )
 						{
 							VoiceActionData voiceActionData;
 							if( tempStringId.IndexOf( '^' ) == -1 )
 							{
-								if( int.TryParse ( tempStringId, out some ) )
+								if( int.TryParse ( tempStringId, out parsed ) )
 								{
 									voiceActionData = new VoiceActionData();
-									voiceActionData.id = some;
+									voiceActionData.id = parsed;
 									voices.Add( voiceActionData );
 								}
 							}
@@ -688,13 +688,13 @@ namespace FenteLio
 							{
 
 								string[] tempIds = tempStringId.Split( '^' );
-								if( int.TryParse ( tempIds[0], out some ) )
+								if( int.TryParse ( tempIds[0], out parsed ) )
 								{
 									voiceActionData = new VoiceActionData();
-									voiceActionData.id = some;
-									if( int.TryParse( tempIds[1], out some ) )
+									voiceActionData.id = parsed;
+									if( int.TryParse( tempIds[1], out parsed ) )
 									{
-										voiceActionData.target_anim_id = some;
+										voiceActionData.target_anim_id = parsed;
 										voiceActionData.action = _PlayAnimation<int>;
 									}
 									voices.Add( voiceActionData );
@@ -1273,10 +1273,10 @@ namespace FenteLio
 		/// </summary>
 		public static List< List< AnimationDetailJson.AnimationDetailData > > GetOrderedDetails( List< AnimationDetailJson.AnimationDetailData > details )
 		{
-			List< List< AnimationDetailJson.AnimationDetailData > > dicOrderedTemp = new List< List< AnimationDetailJson.AnimationDetailData > >();
+			List< List< AnimationDetailJson.AnimationDetailData > > orderedDetails = new List< List< AnimationDetailJson.AnimationDetailData > >();
 			details.Sort();
-			dicOrderedTemp = new List< List< AnimationDetailJson.AnimationDetailData > >();
-			Dictionary< int, List< AnimationDetailJson.AnimationDetailData > > orderedDetailsTemp = new Dictionary< int, List< AnimationDetailJson.AnimationDetailData > >();
+			orderedDetails = new List< List< AnimationDetailJson.AnimationDetailData > >();
+			Dictionary< int, List< AnimationDetailJson.AnimationDetailData > > detailsByOrder = new Dictionary< int, List< AnimationDetailJson.AnimationDetailData > >();
 			foreach( var detail in details )
 			{
 				if( detail.loop == "0" )
@@ -1288,14 +1288,14 @@ namespace FenteLio
 						detail.loop_count = 9999999;
 					}
 				}
-				if( !orderedDetailsTemp.ContainsKey( detail.order_id ) )
+				if( !detailsByOrder.ContainsKey( detail.order_id ) )
 				{
-					orderedDetailsTemp.Add( detail.order_id, new List< AnimationDetailJson.AnimationDetailData >() );
+					detailsByOrder.Add( detail.order_id, new List< AnimationDetailJson.AnimationDetailData >() );
 				}
-				orderedDetailsTemp[detail.order_id].Add( detail );
+				detailsByOrder[detail.order_id].Add( detail );
 			}
-			dicOrderedTemp.AddRange( orderedDetailsTemp.Values );
-			return dicOrderedTemp;
+			orderedDetails.AddRange( detailsByOrder.Values );
+			return orderedDetails;
 		}
 	}
 }

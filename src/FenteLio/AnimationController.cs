@@ -1275,7 +1275,6 @@ namespace FenteLio
 		{
 			List< List< AnimationDetailJson.AnimationDetailData > > orderedDetails = new List< List< AnimationDetailJson.AnimationDetailData > >();
 			details.Sort();
-			orderedDetails = new List< List< AnimationDetailJson.AnimationDetailData > >();
 			Dictionary< int, List< AnimationDetailJson.AnimationDetailData > > detailsByOrder = new Dictionary< int, List< AnimationDetailJson.AnimationDetailData > >();
 			foreach( var detail in details )
 			{

@@ -506,7 +506,7 @@ namespace FenteLio
 			List<AnimationDetailJson.AnimationDetailData> details = data_animation_character.orderedDetails[mCurrentIndex];
 			for( int i = 0; i < details.Count; ++i )
 			{
-				if( details[i].@loop == "0" )
+				if( details[i].loop == "0" )
 				{
 					if( !mIsSubLoopBegin )
 					{
@@ -522,7 +522,7 @@ namespace FenteLio
 					}
 					break;
 				}
-				else if( details[i].@loop == "1" )
+				else if( details[i].loop == "1" )
 				{
 					if( mIsSubLoopBegin )
 					{

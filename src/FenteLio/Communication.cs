@@ -527,19 +527,19 @@ namespace FenteLio
                 switch (mPreCount)
                 {
                     case 1:
-                        OnHearCompelete1();
+                        OnHeartComplete1();
                         break;
                     case 2:
-                        OnHearCompelete2();
+                        OnHeartComplete2();
                         break;
                     case 3:
-                        OnHearCompelete3();
+                        OnHeartComplete3();
                         break;
                     case 4:
-                        OnHearCompelete4();
+                        OnHeartComplete4();
                         break;
                     case 5:
-                        OnHearCompelete5();
+                        OnHeartComplete5();
                         break;
                 }
             }
@@ -559,7 +559,7 @@ namespace FenteLio
             {
                 hearts[count].value = (float)mod / mScorePerHeart;
             }
-            // ScoreFull runs after OnHearCompelete5, which has already ended the run and started
+            // ScoreFull runs after OnHeartComplete5, which has already ended the run and started
             // the closing performance. This call only clears the flowers and plays the full-hearts
             // animation.
             if (score >= mScoreLimit)
@@ -749,7 +749,7 @@ namespace FenteLio
         /// mIsPlayingHeartFull stays true until the heart-full animation's completion callback
         /// returns the character to the idle loop. This pauses the eye animations in the meantime.
         /// </summary>
-        private void OnHearCompelete1()
+        private void OnHeartComplete1()
         {
             SingleMonoBehaviour<MyPage>.GetInstance().PlaySEVoice(SESound.SE_026.ToString());
             SingleMonoBehaviour<MyPage>.GetInstance().LoadAnimations(InitMyPageCharacterDatas());
@@ -760,10 +760,10 @@ namespace FenteLio
                 mIsPlayingHeartFull = false;
             });
             Resources.UnloadUnusedAssets();
-            NormalHearCompete();
+            NormalHeartComplete();
         }
 
-        private void OnHearCompelete2()
+        private void OnHeartComplete2()
         {
             SingleMonoBehaviour<MyPage>.GetInstance().PlaySEVoice(SESound.SE_026.ToString());
             SingleMonoBehaviour<MyPage>.GetInstance().LoadAnimations(InitMyPageCharacterDatas());
@@ -790,10 +790,10 @@ namespace FenteLio
             }
 
             Resources.UnloadUnusedAssets();
-            NormalHearCompete();
+            NormalHeartComplete();
         }
 
-        private void OnHearCompelete3()
+        private void OnHeartComplete3()
         {
             SingleMonoBehaviour<MyPage>.GetInstance().PlaySEVoice(SESound.SE_026.ToString());
             SingleMonoBehaviour<MyPage>.GetInstance().LoadAnimations(InitMyPageCharacterDatas());
@@ -825,10 +825,10 @@ namespace FenteLio
             }
 
             Resources.UnloadUnusedAssets();
-            NormalHearCompete();
+            NormalHeartComplete();
         }
 
-        private void OnHearCompelete4()
+        private void OnHeartComplete4()
         {
             SingleMonoBehaviour<MyPage>.GetInstance().PlaySEVoice(SESound.SE_026.ToString());
             SingleMonoBehaviour<MyPage>.GetInstance().LoadAnimations(InitMyPageCharacterDatas());
@@ -868,14 +868,14 @@ namespace FenteLio
             }
 
             Resources.UnloadUnusedAssets();
-            NormalHearCompete();
+            NormalHeartComplete();
         }
 
         /// <summary>
         /// The fifth heart ends the run right away through OnEnd. The chosen performance then leads
         /// to the result through _EndPerform or _DelayEndPerform.
         /// </summary>
-        private void OnHearCompelete5()
+        private void OnHeartComplete5()
         {
             SingleMonoBehaviour<MyPage>.GetInstance().PlaySEVoice(SESound.SE_028.ToString());
             SingleMonoBehaviour<MyPage>.GetInstance().LoadAnimations(InitMyPageCharacterDatas());
@@ -949,7 +949,7 @@ namespace FenteLio
         /// <summary>
         /// Each of hearts one to four adds five seconds to the clock.
         /// </summary>
-        private void NormalHearCompete()
+        private void NormalHeartComplete()
         {
             time_remain = time_remain + 5;
             if (txt_time != null) txt_time.text = time_remain.ToString();

@@ -40,7 +40,7 @@ namespace FenteLio
         public GameObject[] container_cutins;
         public Image[] img_cutins;
 
-        private List<CommunicationEffect> mActivedFlowers;
+        private List<CommunicationEffect> mActiveFlowers;
 
         private Dictionary<int, List<VoiceJson.VoiceData>> mVoiceDic;
         private PlanterInfo mPlanterInfo;
@@ -66,7 +66,7 @@ namespace FenteLio
             btn_item_use.onClick.AddListener(OnItemUseClick);
             mReferenceResolution = SingleMonoBehaviour<MyPage>.GetInstance().myPageCanvasScaler.referenceResolution;
             mCamera = SingleMonoBehaviour<MyPage>.GetInstance().myPageCamera;
-            mActivedFlowers = new List<CommunicationEffect>();
+            mActiveFlowers = new List<CommunicationEffect>();
 
             activePoints.AddRange(spawnPoints);
             mVoiceDic = new Dictionary<int, List<VoiceJson.VoiceData>>();
@@ -83,14 +83,14 @@ namespace FenteLio
             memorialSaveDatas = new List<MemorialSaveData>();
             SingleMonoBehaviour<MyPage>.GetInstance().PlayBGMVoice(BGMSound.BGM_003.ToString());
             // Flowers left over from a previous run are destroyed before the list is cleared.
-            foreach (var flower in mActivedFlowers)
+            foreach (var flower in mActiveFlowers)
             {
                 if(flower != null) Destroy(flower.gameObject);
             }
             EnableButton(btn_pause);
             hoverItem.SetActive(false);
             hoverItem.GetComponent<CommunicationEffectSun>().action = OnSunPress;
-            mActivedFlowers.Clear();
+            mActiveFlowers.Clear();
             img_back.sprite = sprite_backs[UnityEngine.Random.Range(0, sprite_backs.Count)];
             // The 60 is always overwritten, because Random.Range(0, 3) returns only 0, 1 or 2.
             // Each run lasts 20, 30 or 40 seconds.
@@ -356,21 +356,21 @@ namespace FenteLio
             {
                 Vector3 hitPoint = GetPointerPos();
                 Vector2 hit = ScreenPosToCanvasPos(hitPoint);
-                for (int j = 0; j < mActivedFlowers.Count; j++)
+                for (int j = 0; j < mActiveFlowers.Count; j++)
                 {
-                    var flower = mActivedFlowers[j];
+                    var flower = mActiveFlowers[j];
                     // Destroyed flowers compare equal to null. They are pruned here, and j is
                     // stepped back so the next entry is not skipped.
                     if (flower == null)
                     {
-                        mActivedFlowers.RemoveAt(j);
+                        mActiveFlowers.RemoveAt(j);
                         j--;
                         continue;
                     }
 
                     // Flowers hidden by a pause are skipped.
                     if (!flower.gameObject.activeInHierarchy) continue;
-                    if (Vector2.Distance(hit, ScreenPosToCanvasPos(mCamera.WorldToScreenPoint(flower.transform.position))) <= flower.range && mActivedFlowers[j].hitable)
+                    if (Vector2.Distance(hit, ScreenPosToCanvasPos(mCamera.WorldToScreenPoint(flower.transform.position))) <= flower.range && mActiveFlowers[j].hitable)
                     {
                         if (SingleMonoBehaviour<MyPage>.GetInstance().voice_se.ContainsKey(SESound.SE_022.ToString()))
                         {
@@ -382,11 +382,11 @@ namespace FenteLio
                         }
                         // A younger flower scores more: growTime 0 to 1 scores 5, 1 to 2 scores 2,
                         // and anything older scores 1.
-                        if (mActivedFlowers[j].growTime > 0 && mActivedFlowers[j].growTime <= 1)
+                        if (mActiveFlowers[j].growTime > 0 && mActiveFlowers[j].growTime <= 1)
                         {
                             AddScore(5);
                         }
-                        else if (mActivedFlowers[j].growTime > 1 && mActivedFlowers[j].growTime <= 2)
+                        else if (mActiveFlowers[j].growTime > 1 && mActiveFlowers[j].growTime <= 2)
                         {
                             AddScore(2);
                         }
@@ -408,7 +408,7 @@ namespace FenteLio
                             }
                         }
 
-                        mActivedFlowers[j].Hide();
+                        mActiveFlowers[j].Hide();
                     }
                 }
             }
@@ -479,7 +479,7 @@ namespace FenteLio
                 newFlower.transform.localPosition = new Vector3(newFlower.transform.localPosition.x, newFlower.transform.localPosition.y, 0);
                 newFlower.SetActive(true);
                 CommunicationEffect par = newFlower.GetComponent<CommunicationEffect>();
-                mActivedFlowers.Add(par);
+                mActiveFlowers.Add(par);
                 par.rectTrans = this.GetComponent<RectTransform>();
                 par.Show();
             }
@@ -576,10 +576,10 @@ namespace FenteLio
         /// </summary>
         private void ScoreFull()
         {
-            for (int i = 0; i < mActivedFlowers.Count; i++)
+            for (int i = 0; i < mActiveFlowers.Count; i++)
             {
-                if (mActivedFlowers[i] != null)
-                    Destroy(mActivedFlowers[i].gameObject);
+                if (mActiveFlowers[i] != null)
+                    Destroy(mActiveFlowers[i].gameObject);
             }
             heartAnimation.Play("communication_hearts");
             foreach (var tmpHeart in hearts)
@@ -613,7 +613,7 @@ namespace FenteLio
         /// </summary>
         private void OnEnd()
         {
-            foreach (var flower in mActivedFlowers)
+            foreach (var flower in mActiveFlowers)
             {
                 if (flower != null)
                     Destroy(flower.gameObject);
@@ -718,7 +718,7 @@ namespace FenteLio
         {
             mIsPlaying = false;
             mPausedEffects = new List<CommunicationEffect>();
-            foreach (var flower in mActivedFlowers)
+            foreach (var flower in mActiveFlowers)
             {
                 if (flower != null && flower.gameObject.activeInHierarchy)
                 {

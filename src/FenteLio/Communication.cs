@@ -134,9 +134,9 @@ namespace FenteLio
             }
 
             RefreshBtnItem();
-            foreach (var tmpHeart in hearts)
+            foreach (var heart in hearts)
             {
-                tmpHeart.transform.localScale = Vector3.one * 0.8f;
+                heart.transform.localScale = Vector3.one * 0.8f;
             }
             // Memorials pending from earlier are dropped, so the result shows only what this run
             // earned.
@@ -478,10 +478,10 @@ namespace FenteLio
                 // Z is forced to 0 after parenting so the flower sits on the canvas plane.
                 newFlower.transform.localPosition = new Vector3(newFlower.transform.localPosition.x, newFlower.transform.localPosition.y, 0);
                 newFlower.SetActive(true);
-                CommunicationEffect par = newFlower.GetComponent<CommunicationEffect>();
-                mActiveFlowers.Add(par);
-                par.rectTrans = this.GetComponent<RectTransform>();
-                par.Show();
+                CommunicationEffect effect = newFlower.GetComponent<CommunicationEffect>();
+                mActiveFlowers.Add(effect);
+                effect.rectTrans = this.GetComponent<RectTransform>();
+                effect.Show();
             }
         }
 
@@ -582,9 +582,9 @@ namespace FenteLio
                     Destroy(mActiveFlowers[i].gameObject);
             }
             heartAnimation.Play("communication_hearts");
-            foreach (var tmpHeart in hearts)
+            foreach (var heart in hearts)
             {
-                tmpHeart.transform.localScale = Vector3.one * 1.1f;
+                heart.transform.localScale = Vector3.one * 1.1f;
             }
             mIsPlaying = false;
         }

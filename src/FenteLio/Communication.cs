@@ -430,8 +430,7 @@ namespace FenteLio
         {
             float x = (pos.x - 0) * (mReferenceResolution.x / Screen.width);
             float y = (pos.y - Screen.height / 2f) * (mReferenceResolution.y / Screen.height);
-            Vector2 res = new Vector2(x, y);
-            return res;
+            return new Vector2(x, y);
         }
 
         private void Spawn()

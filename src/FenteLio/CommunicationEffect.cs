@@ -136,7 +136,7 @@ namespace FenteLio
                 yield return null;
             }
             // A flower left untapped is removed without rings or stars.
-            DestoryThis();
+            DestroyThis();
         }
 
         public void Hide()
@@ -167,10 +167,10 @@ namespace FenteLio
             Invoke(nameof(ShowRing), ringDelay);
             Invoke(nameof(ShowRing1), ringDelay1);
             Invoke(nameof(ShowStar), starDelay);
-            Invoke(nameof(DestoryThis), disableDelay);
+            Invoke(nameof(DestroyThis), disableDelay);
         }
 
-        void DestoryThis()
+        void DestroyThis()
         {
             // The spot is returned so a new flower can use it. The page path skips duplicates.
             if (MyPage.GetInstance().GetPage<Communication>() == null)

@@ -65,18 +65,18 @@ namespace FenteLio
             // the first sprite.
             if (Communication.currentPlanterId > 0 && sprites.Count >= Communication.currentPlanterId)
             {
-                currentSpirteRotate = sprites[Communication.currentPlanterId - 1]; ;
+                currentSpirteRotate = sprites[Communication.currentPlanterId - 1];
             }
             else
             {
                 currentSpirteRotate = sprites[0];
             }
-            img_flower.GetComponent<UnityEngine.UI.Image>().sprite = currentSpirteRotate.sprite;
+            img_flower.GetComponent<Image>().sprite = currentSpirteRotate.sprite;
             img_flower.localEulerAngles = Vector3.zero;
             // Native size is applied before doubling, so a re-enable doubles the sprite's own size
             // instead of compounding. A 128x128 sprite ends at 256x256.
-            img_flower.GetComponent<UnityEngine.UI.Image>().SetNativeSize();
-            img_flower.GetComponent<UnityEngine.UI.Image>().GetComponent<RectTransform>().sizeDelta *= 2;
+            img_flower.GetComponent<Image>().SetNativeSize();
+            img_flower.GetComponent<Image>().GetComponent<RectTransform>().sizeDelta *= 2;
         }
 
         /// <summary>

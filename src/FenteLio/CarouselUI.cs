@@ -33,7 +33,7 @@ namespace FenteLio
 
         public GameObject sleepPrefab;
         int mIndex;
-        Transform mFrantCarousel;
+        Transform mFrontCarousel;
         protected override void Awake()
         {
             base.Awake();
@@ -62,7 +62,7 @@ namespace FenteLio
             mOrderCarousels.AddRange(carousels);
             // Positions are read from the scene once, so the scene layout defines the four resting
             // spots.
-            mFrantCarousel = carousels[0];
+            mFrontCarousel = carousels[0];
         }
         void OnEnable()
         {
@@ -86,7 +86,7 @@ namespace FenteLio
                 carousels[i].localScale = mCarouselscales[(i + mIndex) % 4];
                 if ((i +mIndex)%4 ==0)
                 {
-                    mFrantCarousel = carousels[i];
+                    mFrontCarousel = carousels[i];
                 }
             }
 
@@ -148,12 +148,12 @@ namespace FenteLio
 
         public PlanterInfo GetCurrentPlanter()
         {
-            return mFrantCarousel.GetComponent<CarouselItem>().planterInfo;
+            return mFrontCarousel.GetComponent<CarouselItem>().planterInfo;
         }
 
         public int GetCurrentPlanterIndex()
         {
-            return carousels.IndexOf(mFrantCarousel);
+            return carousels.IndexOf(mFrontCarousel);
         }
 
         void Move(int index, int direct)
@@ -168,14 +168,14 @@ namespace FenteLio
                 carousels[i].GetComponent<Tween.TweenCurvePosition>().to = mCarouselposes[(i + index) % 4];
                 if ((i + index)%4 == 0)
                 {
-                    mFrantCarousel = carousels[i];
+                    mFrontCarousel = carousels[i];
                     // Only the slot arriving at the front gets a completion callback; others are
                     // cleared so a stale callback cannot fire.
                     carousels[i].GetComponent<Tween.TweenCurvePosition>().onTweenDone = () =>
                     {
                         EnableBtns();
                         ShowPanel();
-                        CarouselItem carouselItem = mFrantCarousel.GetComponent<CarouselItem>();
+                        CarouselItem carouselItem = mFrontCarousel.GetComponent<CarouselItem>();
                         if (carouselItem.planterInfo != null)
                         {
                             if (carouselItem.planterInfo.target_type > 0 && carouselItem.planterInfo.status == 1)
@@ -227,9 +227,9 @@ namespace FenteLio
         void ShowPanel()
         {
             carouselInformation.Hide();
-            if (mFrantCarousel != null)
+            if (mFrontCarousel != null)
             {
-                CarouselItem item = mFrantCarousel.GetComponent<CarouselItem>();
+                CarouselItem item = mFrontCarousel.GetComponent<CarouselItem>();
                 if (item.planterInfo != null && item.planterInfo.target_type > 0)
                 {
                     int index = GetCurrentPlanterIndex();

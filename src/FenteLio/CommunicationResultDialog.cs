@@ -44,10 +44,10 @@ namespace FenteLio
 		}
 
 		/// <summary>
-		/// sorePerHeart must not be zero, since it is used as a divisor. action becomes the Yes
+		/// scorePerHeart must not be zero, since it is used as a divisor. action becomes the Yes
 		/// handler.
 		/// </summary>
-		public void ShowDialog (string title, string content, List<MemorialSaveData> itemDatas, int score, int sorePerHeart,UnityAction action)
+		public void ShowDialog (string title, string content, List<MemorialSaveData> itemDatas, int score, int scorePerHeart,UnityAction action)
 		{
 			txtTitle.text = title;
 			txtMsg.text = content;
@@ -75,8 +75,8 @@ namespace FenteLio
 			}
 			// Example: score 250 with 100 per heart gives two full hearts and a third at 0.5.
 			// Hearts beyond hearts.Count are dropped.
-			int tailHearts=score%sorePerHeart;
-			int checkHearts = score / sorePerHeart;
+			int tailHearts=score%scorePerHeart;
+			int checkHearts = score / scorePerHeart;
 			for (int i = 0; i < checkHearts; i++) {
 				if (hearts.Count <= i) {
 					break;
@@ -84,7 +84,7 @@ namespace FenteLio
 				hearts [i].value = 1;
 			}
 			if (tailHearts > 0 && hearts.Count > checkHearts) {
-				hearts [checkHearts].value = ((float)tailHearts) / sorePerHeart;
+				hearts [checkHearts].value = ((float)tailHearts) / scorePerHeart;
 			}
 
 			foreach (var item in items) {

@@ -133,8 +133,8 @@ namespace FenteLio
 				/// </summary>
 				private List<AchievementJson.AchievementData> GetAchievementList (List<AchievementDaily> list, AchievementJson.AchievementData[] datas)
 				{
-						var daily = new List<AchievementJson.AchievementData> ();
-						var today = new List<AchievementJson.AchievementData> ();
+						var claimable = new List<AchievementJson.AchievementData> ();
+						var claimed = new List<AchievementJson.AchievementData> ();
 						var unReceived = new List<AchievementJson.AchievementData> ();
 						var dataList = new List<AchievementJson.AchievementData> ();
 
@@ -143,16 +143,16 @@ namespace FenteLio
 								// Entries with any other status fall into the middle group along
 								// with missing ones.
 								if (data != null && data.status == 0) {
-										daily.Add (achievementData);
+										claimable.Add (achievementData);
 								} else if (data != null && data.status == 1) {
-										today.Add (achievementData);
+										claimed.Add (achievementData);
 								} else {
 										unReceived.Add (achievementData);
 								}
 						}
-						dataList.AddRange (daily);
+						dataList.AddRange (claimable);
 						dataList.AddRange (unReceived);
-						dataList.AddRange (today);
+						dataList.AddRange (claimed);
 
 						return dataList;
 				}

@@ -112,7 +112,7 @@ namespace FenteLio
 				/// type is 1 for daily and 2 for overall; it comes back as the mode when the item
 				/// is claimed.
 				/// </summary>
-				private void InitItem (int type, AchievementJson.AchievementData data, FenteLio.AchievementDaily achievementDaily, int lastTime)
+				private void InitItem (int type, AchievementJson.AchievementData data, AchievementDaily achievementDaily, int lastTime)
 				{
 						var item = GameObject.Instantiate<AchievementItem> (this.instantiator, Vector3.zero, Quaternion.identity);
 						item.transform.SetParent (this.container);

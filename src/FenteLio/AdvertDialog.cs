@@ -12,7 +12,7 @@ namespace FenteLio
 		public Text txt_msg2;
 		int leftTime;
 
-		public void ShowMypageTopAdvert(UnityEngine.Events.UnityAction action = null)
+		public void ShowMypageTopAdvert(UnityAction action = null)
 		{
 			this.txtTitle.text = "ココ";
 			this.txtMsg.text = "動画を視聴するとココが消費している栄養をすべて回復してくれます。";
@@ -28,7 +28,7 @@ namespace FenteLio
 			this.actionYes = action;
 		}
 
-		public void ShowNaedokoAdvert(UnityEngine.Events.UnityAction action = null)
+		public void ShowNaedokoAdvert(UnityAction action = null)
 		{
 			this.txtTitle.text = "ココ湯シャワー";
 			this.txtMsg.text = "動画を視聴すると苗床にいる全ての種球の孵化までにかかる時間を短縮することができます。";

@@ -83,7 +83,7 @@ namespace FenteLio
 						for (int i = 0; i < items.Count; i++) {
 								items [i].SetActive (false);
 						}
-						List<FriendData> friends = FenteLio.Model.GetInstance.UPDATE_INFO.friend_list;
+						List<FriendData> friends = Model.GetInstance.UPDATE_INFO.friend_list;
 						int nextIndex = 0;
 						// Swaps followed players to the front in place, reordering the model's
 						// list itself; for [a, B, c, D] with capitals followed this gives [B, D,
@@ -166,7 +166,7 @@ namespace FenteLio
 						if (type > 0) {
 								icon.gameObject.SetActive (true);
 								iconBack.enabled = false;
-								icon.sprite = FenteLio.MyPage.GetInstance ().GetHeadIcon ((HeadSpriteType)type, id);
+								icon.sprite = MyPage.GetInstance ().GetHeadIcon ((HeadSpriteType)type, id);
 								// Every type except 3 is drawn greyed out.
 								if (type != 3) {
 										iconBack.color = Color.gray;
@@ -185,7 +185,7 @@ namespace FenteLio
 				private void SetTotalCount ()
 				{
 						int followCount = 0;
-						List<FriendData> friends = FenteLio.Model.GetInstance.UPDATE_INFO.friend_list;
+						List<FriendData> friends = Model.GetInstance.UPDATE_INFO.friend_list;
 						for (int i = 0; i < friends.Count; i++) {
 								if (friends [i].is_follow == 1) {
 										followCount += 1;

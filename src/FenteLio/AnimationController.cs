@@ -436,10 +436,10 @@ namespace FenteLio
 			abName = string.Empty;
 			switch( type )
 			{
-				case 2:
+				case (int)TargetType.Seeding:
 					abName = "seeding_" + id + "_" + animId;
 					break;
-				case 3:
+				case (int)TargetType.Flower:
 					abName = "flower_" + id + "_" + animId;
 					break;
 			}

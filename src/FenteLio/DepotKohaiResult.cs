@@ -84,7 +84,7 @@ namespace FenteLio
 		//===============================================================================
 		private void SetItem( Transform parent , SaleMemorialInfo itemInfo )
 		{
-			GameObject gObj = (GameObject)Instantiate( itemPrefab );
+			GameObject gObj = Instantiate( itemPrefab );
 
 			Text txtName = gObj.transform.FindChild( "item/txt_name" ).GetComponent<Text>();
 			Text txtDesc = gObj.transform.FindChild( "item/txt_desc" ).GetComponent<Text>();

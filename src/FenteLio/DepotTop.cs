@@ -122,7 +122,7 @@ namespace FenteLio
 		{
 			if( animationController == null )
 			{
-				GameObject gObj = (GameObject)Instantiate( SingleMonoBehaviour<MyPage>.GetInstance().characterPrefab );
+				GameObject gObj = Instantiate( SingleMonoBehaviour<MyPage>.GetInstance().characterPrefab );
 				gObj.transform.SetParent( container );
 				gObj.transform.localScale = Vector3.one;
 				animationController = gObj.GetComponent<AnimationController>();
@@ -484,7 +484,7 @@ namespace FenteLio
 		//===============================================================================
 		private void SetItem( Transform parent , int id , int num , bool isActive , string itemName = "item")
 		{
-			GameObject gObj = (GameObject)Instantiate( item_prefab );
+			GameObject gObj = Instantiate( item_prefab );
 
 			gObj.transform.FindChild("active/txt_id").GetComponent<Text>().text = id.ToString();
 			gObj.transform.FindChild("active").GetComponent<Button>().onClick.AddListener(OnItemClick);

@@ -143,7 +143,7 @@ namespace FenteLio
 			var intro = new AnimationRequestData();
 			// Builds one request of target type 3 that holds only animation id 9 for the given
 			// target.
-			intro.target_type = 3;
+			intro.target_type = (int)TargetType.Flower;
 			intro.target_id = target_id;
 			intro.animation_ids = new List<int>();
 			intro.animation_ids.Add( 9 );
@@ -564,7 +564,7 @@ namespace FenteLio
 			DepotData data = datas[id];
 			// Target type 3 is passed. The sale request carries the depot record id, not the
 			// flower id.
-			dialog.SetPlant( 3 , data.target_id, () => {
+			dialog.SetPlant( (int)TargetType.Flower , data.target_id, () => {
 
 				mDepotSaleLogic.data = new DepotSaleData();
 				mDepotSaleLogic.data.id = data.id;
@@ -594,7 +594,7 @@ namespace FenteLio
 		private void OnToPlanterClick()
 		{
 			var dialog = SingleMonoBehaviour<MyPage>.GetInstance().ShowDialog<PlantMoveToDepotDialog>();
-			dialog.ToPlanter(3 , GetId( mPreSellGo ), () => {
+			dialog.ToPlanter((int)TargetType.Flower , GetId( mPreSellGo ), () => {
 
 				mDepotToPlanterLogic.data = new DepotToPlanterData();
 				// The selection is read again when the dialog confirms, so it uses whatever is

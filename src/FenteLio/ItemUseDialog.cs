@@ -83,7 +83,7 @@ namespace FenteLio
                         case 7:
                             hasChecked = SingleMonoBehaviour<LocalDataCacheManager>.GetInstance().IsDialogChecked(DialogCheckedType.ItemUsePlanterRecoverHear);
                             break;
-                        case 8:
+                        case (int)ItemType.TimeUp:
                             hasChecked = SingleMonoBehaviour<LocalDataCacheManager>.GetInstance().IsDialogChecked(DialogCheckedType.ItemUseCommunicationItem);
                             break;
                         case 10:
@@ -146,7 +146,7 @@ namespace FenteLio
                 GetComponent<PlanterCommunicationItemLogic>().planterCommunicationItem.id = Model.GetInstance.UPDATE_INFO.planter_list[Model.GetInstance.UPDATE_INFO.player_info.CurrentPlantID].id;
                 GetComponent<PlanterCommunicationItemLogic>().SendAPI();
             }; 
-            ShowItem(8);
+            ShowItem((int)ItemType.TimeUp);
         }
 
         public void ShowPlanterRecoverHear(UnityAction action = null)
@@ -200,7 +200,7 @@ namespace FenteLio
                         case 7:
                             SingleMonoBehaviour<LocalDataCacheManager>.GetInstance().AddDialogChecked(DialogCheckedType.ItemUsePlanterRecoverHear);
                             break;
-                        case 8:
+                        case (int)ItemType.TimeUp:
                             SingleMonoBehaviour<LocalDataCacheManager>.GetInstance().AddDialogChecked(DialogCheckedType.ItemUseCommunicationItem);
                             break;
                         case 10:

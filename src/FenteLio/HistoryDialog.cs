@@ -35,11 +35,11 @@ namespace FenteLio
 			txtMsg.text = "育成が行われていません。";
 			List<PlanterHistoryData> histories = Model.GetInstance.UPDATE_INFO.planter_history_list;
 			// CurrentPlantID is used as a list index, not a planter id.
-			PlanterInfo playerData = Model.GetInstance.UPDATE_INFO.planter_list [Model.GetInstance.UPDATE_INFO.player_info.CurrentPlantID];
+			PlanterInfo planterInfo = Model.GetInstance.UPDATE_INFO.planter_list [Model.GetInstance.UPDATE_INFO.player_info.CurrentPlantID];
 			List<PlanterHistoryData> planterHistories = new List<PlanterHistoryData> ();
 
 			foreach (var item in histories) {
-				if (item.pl_id == playerData.id) {
+				if (item.pl_id == planterInfo.id) {
 					planterHistories.Add (item);
 				}
 			}
@@ -108,10 +108,10 @@ namespace FenteLio
 		public Sprite GetHistoryIcon(){
 			List<PlanterHistoryData> histories = Model.GetInstance.UPDATE_INFO.planter_history_list;
 			List<PlanterHistoryData> planterHistories = new List<PlanterHistoryData> ();
-			PlanterInfo playerData = Model.GetInstance.UPDATE_INFO.planter_list [Model.GetInstance.UPDATE_INFO.player_info.CurrentPlantID];
+			PlanterInfo planterInfo = Model.GetInstance.UPDATE_INFO.planter_list [Model.GetInstance.UPDATE_INFO.player_info.CurrentPlantID];
 
 			foreach (var item in histories) {
-				if (item.pl_id == playerData.id) {
+				if (item.pl_id == planterInfo.id) {
 					planterHistories.Add (item);
 				}
 			}

@@ -112,7 +112,7 @@ namespace FenteLio
 				/// type is 1 for daily and 2 for overall; it comes back as the mode when the item
 				/// is claimed.
 				/// </summary>
-				private void InitItem (int type, AchievementJson.AchievementData data, FenteLio.AchievementDaily achievementDaily, int lastTime)
+				private void InitItem (int type, AchievementJson.AchievementData data, AchievementDaily achievementDaily, int lastTime)
 				{
 						var item = GameObject.Instantiate<AchievementItem> (this.instantiator, Vector3.zero, Quaternion.identity);
 						item.transform.SetParent (this.container);
@@ -133,8 +133,8 @@ namespace FenteLio
 				/// </summary>
 				private List<AchievementJson.AchievementData> GetAchievementList (List<AchievementDaily> list, AchievementJson.AchievementData[] datas)
 				{
-						var daily = new List<AchievementJson.AchievementData> ();
-						var today = new List<AchievementJson.AchievementData> ();
+						var claimable = new List<AchievementJson.AchievementData> ();
+						var claimed = new List<AchievementJson.AchievementData> ();
 						var unReceived = new List<AchievementJson.AchievementData> ();
 						var dataList = new List<AchievementJson.AchievementData> ();
 
@@ -143,16 +143,16 @@ namespace FenteLio
 								// Entries with any other status fall into the middle group along
 								// with missing ones.
 								if (data != null && data.status == 0) {
-										daily.Add (achievementData);
+										claimable.Add (achievementData);
 								} else if (data != null && data.status == 1) {
-										today.Add (achievementData);
+										claimed.Add (achievementData);
 								} else {
 										unReceived.Add (achievementData);
 								}
 						}
-						dataList.AddRange (daily);
+						dataList.AddRange (claimable);
 						dataList.AddRange (unReceived);
-						dataList.AddRange (today);
+						dataList.AddRange (claimed);
 
 						return dataList;
 				}

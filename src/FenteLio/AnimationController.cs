@@ -162,14 +162,14 @@ namespace FenteLio
 		}
 
 
-		public void PlayKoHai( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayKoHai( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 9, 1, parent, complete, anchared, hasShadow, hasRaycast, isLoop);
+			Play( target_type, target_id, 9, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop);
 		}
 
-		public void PlayIdle( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayIdle( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 1, 1, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 1, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 
 		/// <summary>
@@ -180,81 +180,81 @@ namespace FenteLio
 			return mAnimId == 1 && mSubAnimId == 1;
 		}
 
-		public void PlayWatering( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayWatering( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
 			Debug.Log( "PlayWatering" );
-			Play( target_type, target_id, 2, 1, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 2, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 
-		public void PlaySayHello( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlaySayHello( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 3, 1, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 3, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 
-		public void PlayFlickBegin( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayFlickBegin( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 4, 1, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 4, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
-		public void PlayFlickIdle( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayFlickIdle( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
 			Debug.Log( "PlayFlickIdle" );
-			Play( target_type, target_id, 4, 2, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 4, 2, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 		public bool IsPlayFlickIdle()
 		{
 			return mAnimId == 4 && mSubAnimId == 2;
 		}
-		public void PlayFlickTouch( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayFlickTouch( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
 			Debug.Log( "PlayFlickTouch" );
-			Play( target_type, target_id, 4, 3, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 4, 3, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 		public bool IsPlayFlickTouch()
 		{
 			return mAnimId == 4 && mSubAnimId == 3;
 		}
 
-		public void PlayFlickTouchContinue( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayFlickTouchContinue( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
 			Debug.Log( "PlayFlickTouchContinue" );
-			Play( target_type, target_id, 4, 4, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 4, 4, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 		public bool IsPlayFlickTouchContinue()
 		{
 			return mAnimId == 4 && mSubAnimId == 4;
 		}
-		public void PlayFlickEnd( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayFlickEnd( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 4, 5, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 4, 5, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 		public bool IsPlayFlickEnd()
 		{
 			return mAnimId == 4 && mSubAnimId == 5;
 		}
 
-		public void PlayCommunicationHeart1( int target_type, int target_id, Transform parent, UnityAction complete = null, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayCommunicationHeart1( int target_type, int target_id, Transform parent, UnityAction complete = null, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 5, 1, parent, complete, anchared, hasShadow, hasRaycast, isLoop );
+			Play( target_type, target_id, 5, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 
 		/// <summary>
 		/// These ignore isLoop and always play once.
 		/// </summary>
-		public void PlayCommunicationHeartFull1( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayCommunicationHeartFull1( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 5, 4, parent, complete, anchared, hasShadow, hasRaycast, false );
+			Play( target_type, target_id, 5, 4, parent, complete, anchored, hasShadow, hasRaycast, false );
 		}
-		public void PlayCommunicationHeartFull2( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayCommunicationHeartFull2( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 5, 5, parent, complete, anchared, hasShadow, hasRaycast, false );
+			Play( target_type, target_id, 5, 5, parent, complete, anchored, hasShadow, hasRaycast, false );
 		}
-		public void PlayCommunicationHeartFull2_1( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayCommunicationHeartFull2_1( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 5, 6, parent, complete, anchared, hasShadow, hasRaycast, false );
+			Play( target_type, target_id, 5, 6, parent, complete, anchored, hasShadow, hasRaycast, false );
 		}
-		public void PlayCommunicationHeartFull3( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchared = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayCommunicationHeartFull3( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
-			Play( target_type, target_id, 6, 7, parent, complete, anchared, hasShadow, hasRaycast, false );
+			Play( target_type, target_id, 6, 7, parent, complete, anchored, hasShadow, hasRaycast, false );
 		}
 		public void PlayCommunicationHeartFull3_1( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
@@ -348,7 +348,7 @@ namespace FenteLio
 			Play( target_type, target_id, 7, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
 
-		public void PlayCommunicationHearbtn_item_uset4( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
+		public void PlayCommunicationHeart4( int target_type, int target_id, Transform parent, UnityAction complete, Anchored anchored = Anchored.Bottom, bool hasShadow = false, bool hasRaycast = false, bool isLoop = true )
 		{
 			Play( target_type, target_id, 8, 1, parent, complete, anchored, hasShadow, hasRaycast, isLoop );
 		}
@@ -436,10 +436,10 @@ namespace FenteLio
 			abName = string.Empty;
 			switch( type )
 			{
-				case 2:
+				case (int)TargetType.Seeding:
 					abName = "seeding_" + id + "_" + animId;
 					break;
-				case 3:
+				case (int)TargetType.Flower:
 					abName = "flower_" + id + "_" + animId;
 					break;
 			}
@@ -506,7 +506,7 @@ namespace FenteLio
 			List<AnimationDetailJson.AnimationDetailData> details = data_animation_character.orderedDetails[mCurrentIndex];
 			for( int i = 0; i < details.Count; ++i )
 			{
-				if( details[i].@loop == "0" )
+				if( details[i].loop == "0" )
 				{
 					if( !mIsSubLoopBegin )
 					{
@@ -522,7 +522,7 @@ namespace FenteLio
 					}
 					break;
 				}
-				else if( details[i].@loop == "1" )
+				else if( details[i].loop == "1" )
 				{
 					if( mIsSubLoopBegin )
 					{
@@ -671,16 +671,16 @@ namespace FenteLio
 					{
 						string[] tempStringIds = stringIds[j].Split( '_' );
 						List<VoiceActionData> voices = new List<VoiceActionData>();
-						int some;
+						int parsed;
 						foreach( var tempStringId in tempStringIds )
 						{
 							VoiceActionData voiceActionData;
 							if( tempStringId.IndexOf( '^' ) == -1 )
 							{
-								if( int.TryParse ( tempStringId, out some ) )
+								if( int.TryParse ( tempStringId, out parsed ) )
 								{
 									voiceActionData = new VoiceActionData();
-									voiceActionData.id = some;
+									voiceActionData.id = parsed;
 									voices.Add( voiceActionData );
 								}
 							}
@@ -688,13 +688,13 @@ namespace FenteLio
 							{
 
 								string[] tempIds = tempStringId.Split( '^' );
-								if( int.TryParse ( tempIds[0], out some ) )
+								if( int.TryParse ( tempIds[0], out parsed ) )
 								{
 									voiceActionData = new VoiceActionData();
-									voiceActionData.id = some;
-									if( int.TryParse( tempIds[1], out some ) )
+									voiceActionData.id = parsed;
+									if( int.TryParse( tempIds[1], out parsed ) )
 									{
-										voiceActionData.target_anim_id = some;
+										voiceActionData.target_anim_id = parsed;
 										voiceActionData.action = _PlayAnimation<int>;
 									}
 									voices.Add( voiceActionData );
@@ -1096,7 +1096,7 @@ namespace FenteLio
 		/// <summary>
 		/// Returns the controller's transform, or null if the sub-animation does not exist.
 		/// </summary>
-		public Transform Play( int type, int id, int animId, int subAnimId, Transform parent, UnityAction action, Anchored anchored = Anchored.Center, bool hasShaow = true, bool hasRayTarget = false, bool isLoop = true )
+		public Transform Play( int type, int id, int animId, int subAnimId, Transform parent, UnityAction action, Anchored anchored = Anchored.Center, bool hasShadow = true, bool hasRayTarget = false, bool isLoop = true )
 		{
 			// Resetting these makes voices play again and discards any per-loop switch queued by
 			// the previous animation.
@@ -1111,7 +1111,7 @@ namespace FenteLio
 			Debug.Log( "type:" + type + ";id:" + id + ";animId:" + animId + ";subAnimId:" + subAnimId );
 			if( LoadData( type, id, animId, subAnimId, isLoop ) )
 			{
-				return Play( parent, action, anchored, hasShaow, hasRayTarget );
+				return Play( parent, action, anchored, hasShadow, hasRayTarget );
 			}
 			if( action != null )
 			{
@@ -1273,10 +1273,9 @@ namespace FenteLio
 		/// </summary>
 		public static List< List< AnimationDetailJson.AnimationDetailData > > GetOrderedDetails( List< AnimationDetailJson.AnimationDetailData > details )
 		{
-			List< List< AnimationDetailJson.AnimationDetailData > > dicOrderedTemp = new List< List< AnimationDetailJson.AnimationDetailData > >();
+			List< List< AnimationDetailJson.AnimationDetailData > > orderedDetails = new List< List< AnimationDetailJson.AnimationDetailData > >();
 			details.Sort();
-			dicOrderedTemp = new List< List< AnimationDetailJson.AnimationDetailData > >();
-			Dictionary< int, List< AnimationDetailJson.AnimationDetailData > > orderedDetailsTemp = new Dictionary< int, List< AnimationDetailJson.AnimationDetailData > >();
+			Dictionary< int, List< AnimationDetailJson.AnimationDetailData > > detailsByOrder = new Dictionary< int, List< AnimationDetailJson.AnimationDetailData > >();
 			foreach( var detail in details )
 			{
 				if( detail.loop == "0" )
@@ -1288,14 +1287,14 @@ namespace FenteLio
 						detail.loop_count = 9999999;
 					}
 				}
-				if( !orderedDetailsTemp.ContainsKey( detail.order_id ) )
+				if( !detailsByOrder.ContainsKey( detail.order_id ) )
 				{
-					orderedDetailsTemp.Add( detail.order_id, new List< AnimationDetailJson.AnimationDetailData >() );
+					detailsByOrder.Add( detail.order_id, new List< AnimationDetailJson.AnimationDetailData >() );
 				}
-				orderedDetailsTemp[detail.order_id].Add( detail );
+				detailsByOrder[detail.order_id].Add( detail );
 			}
-			dicOrderedTemp.AddRange( orderedDetailsTemp.Values );
-			return dicOrderedTemp;
+			orderedDetails.AddRange( detailsByOrder.Values );
+			return orderedDetails;
 		}
 	}
 }

@@ -40,7 +40,7 @@ namespace FenteLio
         public GameObject[] container_cutins;
         public Image[] img_cutins;
 
-        private List<CommunicationEffect> mActivedFlowers;
+        private List<CommunicationEffect> mActiveFlowers;
 
         private Dictionary<int, List<VoiceJson.VoiceData>> mVoiceDic;
         private PlanterInfo mPlanterInfo;
@@ -66,7 +66,7 @@ namespace FenteLio
             btn_item_use.onClick.AddListener(OnItemUseClick);
             mReferenceResolution = SingleMonoBehaviour<MyPage>.GetInstance().myPageCanvasScaler.referenceResolution;
             mCamera = SingleMonoBehaviour<MyPage>.GetInstance().myPageCamera;
-            mActivedFlowers = new List<CommunicationEffect>();
+            mActiveFlowers = new List<CommunicationEffect>();
 
             activePoints.AddRange(spawnPoints);
             mVoiceDic = new Dictionary<int, List<VoiceJson.VoiceData>>();
@@ -83,14 +83,14 @@ namespace FenteLio
             memorialSaveDatas = new List<MemorialSaveData>();
             SingleMonoBehaviour<MyPage>.GetInstance().PlayBGMVoice(BGMSound.BGM_003.ToString());
             // Flowers left over from a previous run are destroyed before the list is cleared.
-            foreach (var flower in mActivedFlowers)
+            foreach (var flower in mActiveFlowers)
             {
                 if(flower != null) Destroy(flower.gameObject);
             }
             EnableButton(btn_pause);
             hoverItem.SetActive(false);
             hoverItem.GetComponent<CommunicationEffectSun>().action = OnSunPress;
-            mActivedFlowers.Clear();
+            mActiveFlowers.Clear();
             img_back.sprite = sprite_backs[UnityEngine.Random.Range(0, sprite_backs.Count)];
             // The 60 is always overwritten, because Random.Range(0, 3) returns only 0, 1 or 2.
             // Each run lasts 20, 30 or 40 seconds.
@@ -134,9 +134,9 @@ namespace FenteLio
             }
 
             RefreshBtnItem();
-            foreach (var tmpHeart in hearts)
+            foreach (var heart in hearts)
             {
-                tmpHeart.transform.localScale = Vector3.one * 0.8f;
+                heart.transform.localScale = Vector3.one * 0.8f;
             }
             // Memorials pending from earlier are dropped, so the result shows only what this run
             // earned.
@@ -356,21 +356,21 @@ namespace FenteLio
             {
                 Vector3 hitPoint = GetPointerPos();
                 Vector2 hit = ScreenPosToCanvasPos(hitPoint);
-                for (int j = 0; j < mActivedFlowers.Count; j++)
+                for (int j = 0; j < mActiveFlowers.Count; j++)
                 {
-                    var flower = mActivedFlowers[j];
+                    var flower = mActiveFlowers[j];
                     // Destroyed flowers compare equal to null. They are pruned here, and j is
                     // stepped back so the next entry is not skipped.
                     if (flower == null)
                     {
-                        mActivedFlowers.RemoveAt(j);
+                        mActiveFlowers.RemoveAt(j);
                         j--;
                         continue;
                     }
 
                     // Flowers hidden by a pause are skipped.
                     if (!flower.gameObject.activeInHierarchy) continue;
-                    if (Vector2.Distance(hit, ScreenPosToCanvasPos(mCamera.WorldToScreenPoint(flower.transform.position))) <= flower.range && mActivedFlowers[j].hitable)
+                    if (Vector2.Distance(hit, ScreenPosToCanvasPos(mCamera.WorldToScreenPoint(flower.transform.position))) <= flower.range && mActiveFlowers[j].hitable)
                     {
                         if (SingleMonoBehaviour<MyPage>.GetInstance().voice_se.ContainsKey(SESound.SE_022.ToString()))
                         {
@@ -382,11 +382,11 @@ namespace FenteLio
                         }
                         // A younger flower scores more: growTime 0 to 1 scores 5, 1 to 2 scores 2,
                         // and anything older scores 1.
-                        if (mActivedFlowers[j].growTime > 0 && mActivedFlowers[j].growTime <= 1)
+                        if (mActiveFlowers[j].growTime > 0 && mActiveFlowers[j].growTime <= 1)
                         {
                             AddScore(5);
                         }
-                        else if (mActivedFlowers[j].growTime > 1 && mActivedFlowers[j].growTime <= 2)
+                        else if (mActiveFlowers[j].growTime > 1 && mActiveFlowers[j].growTime <= 2)
                         {
                             AddScore(2);
                         }
@@ -408,7 +408,7 @@ namespace FenteLio
                             }
                         }
 
-                        mActivedFlowers[j].Hide();
+                        mActiveFlowers[j].Hide();
                     }
                 }
             }
@@ -430,8 +430,7 @@ namespace FenteLio
         {
             float x = (pos.x - 0) * (mReferenceResolution.x / Screen.width);
             float y = (pos.y - Screen.height / 2f) * (mReferenceResolution.y / Screen.height);
-            Vector2 res = new Vector2(x, y);
-            return res;
+            return new Vector2(x, y);
         }
 
         private void Spawn()
@@ -478,10 +477,10 @@ namespace FenteLio
                 // Z is forced to 0 after parenting so the flower sits on the canvas plane.
                 newFlower.transform.localPosition = new Vector3(newFlower.transform.localPosition.x, newFlower.transform.localPosition.y, 0);
                 newFlower.SetActive(true);
-                CommunicationEffect par = newFlower.GetComponent<CommunicationEffect>();
-                mActivedFlowers.Add(par);
-                par.rectTrans = this.GetComponent<RectTransform>();
-                par.Show();
+                CommunicationEffect effect = newFlower.GetComponent<CommunicationEffect>();
+                mActiveFlowers.Add(effect);
+                effect.rectTrans = this.GetComponent<RectTransform>();
+                effect.Show();
             }
         }
 
@@ -527,19 +526,19 @@ namespace FenteLio
                 switch (mPreCount)
                 {
                     case 1:
-                        OnHearCompelete1();
+                        OnHeartComplete1();
                         break;
                     case 2:
-                        OnHearCompelete2();
+                        OnHeartComplete2();
                         break;
                     case 3:
-                        OnHearCompelete3();
+                        OnHeartComplete3();
                         break;
                     case 4:
-                        OnHearCompelete4();
+                        OnHeartComplete4();
                         break;
                     case 5:
-                        OnHearCompelete5();
+                        OnHeartComplete5();
                         break;
                 }
             }
@@ -559,7 +558,7 @@ namespace FenteLio
             {
                 hearts[count].value = (float)mod / mScorePerHeart;
             }
-            // ScoreFull runs after OnHearCompelete5, which has already ended the run and started
+            // ScoreFull runs after OnHeartComplete5, which has already ended the run and started
             // the closing performance. This call only clears the flowers and plays the full-hearts
             // animation.
             if (score >= mScoreLimit)
@@ -576,15 +575,15 @@ namespace FenteLio
         /// </summary>
         private void ScoreFull()
         {
-            for (int i = 0; i < mActivedFlowers.Count; i++)
+            for (int i = 0; i < mActiveFlowers.Count; i++)
             {
-                if (mActivedFlowers[i] != null)
-                    Destroy(mActivedFlowers[i].gameObject);
+                if (mActiveFlowers[i] != null)
+                    Destroy(mActiveFlowers[i].gameObject);
             }
             heartAnimation.Play("communication_hearts");
-            foreach (var tmpHeart in hearts)
+            foreach (var heart in hearts)
             {
-                tmpHeart.transform.localScale = Vector3.one * 1.1f;
+                heart.transform.localScale = Vector3.one * 1.1f;
             }
             mIsPlaying = false;
         }
@@ -613,7 +612,7 @@ namespace FenteLio
         /// </summary>
         private void OnEnd()
         {
-            foreach (var flower in mActivedFlowers)
+            foreach (var flower in mActiveFlowers)
             {
                 if (flower != null)
                     Destroy(flower.gameObject);
@@ -718,7 +717,7 @@ namespace FenteLio
         {
             mIsPlaying = false;
             mPausedEffects = new List<CommunicationEffect>();
-            foreach (var flower in mActivedFlowers)
+            foreach (var flower in mActiveFlowers)
             {
                 if (flower != null && flower.gameObject.activeInHierarchy)
                 {
@@ -749,7 +748,7 @@ namespace FenteLio
         /// mIsPlayingHeartFull stays true until the heart-full animation's completion callback
         /// returns the character to the idle loop. This pauses the eye animations in the meantime.
         /// </summary>
-        private void OnHearCompelete1()
+        private void OnHeartComplete1()
         {
             SingleMonoBehaviour<MyPage>.GetInstance().PlaySEVoice(SESound.SE_026.ToString());
             SingleMonoBehaviour<MyPage>.GetInstance().LoadAnimations(InitMyPageCharacterDatas());
@@ -760,10 +759,10 @@ namespace FenteLio
                 mIsPlayingHeartFull = false;
             });
             Resources.UnloadUnusedAssets();
-            NormalHearCompete();
+            NormalHeartComplete();
         }
 
-        private void OnHearCompelete2()
+        private void OnHeartComplete2()
         {
             SingleMonoBehaviour<MyPage>.GetInstance().PlaySEVoice(SESound.SE_026.ToString());
             SingleMonoBehaviour<MyPage>.GetInstance().LoadAnimations(InitMyPageCharacterDatas());
@@ -790,10 +789,10 @@ namespace FenteLio
             }
 
             Resources.UnloadUnusedAssets();
-            NormalHearCompete();
+            NormalHeartComplete();
         }
 
-        private void OnHearCompelete3()
+        private void OnHeartComplete3()
         {
             SingleMonoBehaviour<MyPage>.GetInstance().PlaySEVoice(SESound.SE_026.ToString());
             SingleMonoBehaviour<MyPage>.GetInstance().LoadAnimations(InitMyPageCharacterDatas());
@@ -825,10 +824,10 @@ namespace FenteLio
             }
 
             Resources.UnloadUnusedAssets();
-            NormalHearCompete();
+            NormalHeartComplete();
         }
 
-        private void OnHearCompelete4()
+        private void OnHeartComplete4()
         {
             SingleMonoBehaviour<MyPage>.GetInstance().PlaySEVoice(SESound.SE_026.ToString());
             SingleMonoBehaviour<MyPage>.GetInstance().LoadAnimations(InitMyPageCharacterDatas());
@@ -868,14 +867,14 @@ namespace FenteLio
             }
 
             Resources.UnloadUnusedAssets();
-            NormalHearCompete();
+            NormalHeartComplete();
         }
 
         /// <summary>
         /// The fifth heart ends the run right away through OnEnd. The chosen performance then leads
         /// to the result through _EndPerform or _DelayEndPerform.
         /// </summary>
-        private void OnHearCompelete5()
+        private void OnHeartComplete5()
         {
             SingleMonoBehaviour<MyPage>.GetInstance().PlaySEVoice(SESound.SE_028.ToString());
             SingleMonoBehaviour<MyPage>.GetInstance().LoadAnimations(InitMyPageCharacterDatas());
@@ -949,7 +948,7 @@ namespace FenteLio
         /// <summary>
         /// Each of hearts one to four adds five seconds to the clock.
         /// </summary>
-        private void NormalHearCompete()
+        private void NormalHeartComplete()
         {
             time_remain = time_remain + 5;
             if (txt_time != null) txt_time.text = time_remain.ToString();

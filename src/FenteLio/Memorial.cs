@@ -79,7 +79,6 @@ namespace FenteLio
             for (int i = 0; i < SingleMonoBehaviour<JsonManager>.GetInstance().seedingJson.data.Count; i++)
             {
                 bool showAll = false;
-                var tempSDJ = SingleMonoBehaviour<JsonManager>.GetInstance().seedingJson.data[i];
                 if (SingleMonoBehaviour<JsonManager>.GetInstance().seedingJson.data[i].get_at > 0)
                 {
                     showAll = true;

@@ -227,7 +227,7 @@ namespace FenteLio
                     SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFlickBegin = OnFlickBegin;
                     SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFlickBeginComplete = OnFlickBeginComplete;
                     SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onPlayFlickEndBegin = OnPlayFlickEndBegin;
-                    SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFilckEndComplete = OnFilckEndComplete;
+                    SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFilckEndComplete = OnFlickEndComplete;
                     break;
                 case 19:
                     
@@ -279,7 +279,7 @@ namespace FenteLio
             frame6.SetActive(true);
         }
 
-            private void OnFilckEndComplete()
+            private void OnFlickEndComplete()
         {
             OnNext();
             SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFilckEndComplete = null;

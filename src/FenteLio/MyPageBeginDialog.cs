@@ -99,7 +99,7 @@ namespace FenteLio
         }
 
 
-        System.Collections.IEnumerator _Move(GameObject frameObj) {
+        IEnumerator _Move(GameObject frameObj) {
             container_msg_panel.SetActive(false);
             if (frameObj != null)
             {
@@ -260,7 +260,7 @@ namespace FenteLio
             txtMsg.text = msg;
         }
 
-        System.Collections.IEnumerator _DelayShow(GameObject go,float delay)
+        IEnumerator _DelayShow(GameObject go,float delay)
         {
             yield return new WaitForSeconds(delay);
             go.SetActive(true);
@@ -269,7 +269,7 @@ namespace FenteLio
         /// <summary>
         /// Waits until the result dialog is active in the hierarchy before showing frame6.
         /// </summary>
-        System.Collections.IEnumerator _CheckRearResultDialog()
+        IEnumerator _CheckRearResultDialog()
         {
             GameObject dialog = SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<RearResultDialog>().gameObject;
             while (!dialog.activeInHierarchy)

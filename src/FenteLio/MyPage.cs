@@ -76,7 +76,7 @@ namespace FenteLio
 		//任意でイラストを見た際に送信するmemorial
 		public List<MemorialSaveData> preSendMemorialDatas = new List<MemorialSaveData>();
 
-		private int mMutiPlanterIllustrationId;
+		private int mMultiPlanterIllustrationId;
 
 		protected override void Awake()
 		{
@@ -1683,10 +1683,10 @@ namespace FenteLio
 			PlanterEvent data = new PlanterEvent ();
 			data.m_illust_id = illuId;
 			data.friend_flower_id = friendId;
-			mMutiPlanterIllustrationId = illuId;
+			mMultiPlanterIllustrationId = illuId;
 			mPlanterEventLogic.planterEvent = data;
 			// The illustration is shown only after the planter event call completes.
-			mPlanterEventLogic.complete = ShowMutiPlanterIllustration;
+			mPlanterEventLogic.complete = ShowMultiPlanterIllustration;
 			mPlanterEventLogic.SendAPI ();
 		}
 
@@ -1696,8 +1696,8 @@ namespace FenteLio
 				return;
 			if(Input.GetKeyDown(KeyCode.A))
 			{
-				mMutiPlanterIllustrationId = 205;
-				ShowMutiPlanterIllustration();
+				mMultiPlanterIllustrationId = 205;
+				ShowMultiPlanterIllustration();
 			}
 			if(Input.GetKeyDown(KeyCode.S))
 			{
@@ -1722,13 +1722,13 @@ namespace FenteLio
 			mTutorialLogic.SendAPI();
 		}
 
-		private void ShowMutiPlanterIllustration()
+		private void ShowMultiPlanterIllustration()
 		{
 			GetPage<common.mypage.mypage.MyPage>().noticeEnable = false;
 
 			IllustrationJson.IllustrationData illustrationData = null;
 
-			SingleMonoBehaviour<JsonManager>.GetInstance().illustrationDic.TryGetValue(mMutiPlanterIllustrationId,out illustrationData);
+			SingleMonoBehaviour<JsonManager>.GetInstance().illustrationDic.TryGetValue(mMultiPlanterIllustrationId,out illustrationData);
 
 			if(illustrationData != null)
 			{

@@ -383,29 +383,29 @@ namespace FenteLio
             Transform tfBottom = this.AddALayer("UILayer_Bottom", container, true);
             m_uiLayers.Add(UILayerType.Bottom, tfBottom);
             
-            Transform tf0 = this.AddALayer("UILayer_MapSceneAbout", container, false);
-			m_uiLayers.Add(UILayerType.MapSceneAbout, tf0);
+            Transform tfMapSceneAbout = this.AddALayer("UILayer_MapSceneAbout", container, false);
+			m_uiLayers.Add(UILayerType.MapSceneAbout, tfMapSceneAbout);
 			
-			Transform tf1 = this.AddALayer("UILayer_Fixed", container, false);
-			m_uiLayers.Add(UILayerType.Fixed, tf1);
+			Transform tfFixed = this.AddALayer("UILayer_Fixed", container, false);
+			m_uiLayers.Add(UILayerType.Fixed, tfFixed);
 
-			Transform tf2 = this.AddALayer("UILayer_Common",container);
-			m_uiLayers.Add(UILayerType.Common, tf2);
+			Transform tfCommon = this.AddALayer("UILayer_Common",container);
+			m_uiLayers.Add(UILayerType.Common, tfCommon);
 
-			Transform tf3 = this.AddALayer("UILayer_Movie",container);
-			m_uiLayers.Add(UILayerType.Movie, tf3);
+			Transform tfMovie = this.AddALayer("UILayer_Movie",container);
+			m_uiLayers.Add(UILayerType.Movie, tfMovie);
 
 			Transform tfFontCommon = this.AddALayer("UILayer_FontCommon", container);
 			m_uiLayers.Add(UILayerType.FontCommon, tfFontCommon);
 
-			Transform tf5 = this.AddALayer("UIEffectLayer", container, false);
-			m_uiLayers.Add(UILayerType.UIEffect, tf5);
+			Transform tfUIEffect = this.AddALayer("UIEffectLayer", container, false);
+			m_uiLayers.Add(UILayerType.UIEffect, tfUIEffect);
 
-			Transform tf6 = this.AddALayer("UILayer_Top", container);
-			m_uiLayers.Add(UILayerType.Top, tf6);
+			Transform tfTop = this.AddALayer("UILayer_Top", container);
+			m_uiLayers.Add(UILayerType.Top, tfTop);
 
-			Transform tf7 = this.AddALayer("UILayer_Mask", mask);
-			m_uiLayers.Add(UILayerType.Mask, tf7);
+			Transform tfMask = this.AddALayer("UILayer_Mask", mask);
+			m_uiLayers.Add(UILayerType.Mask, tfMask);
 		}
 
 		private Transform AddALayer(string name,Transform parent,bool mouseEventable = true)

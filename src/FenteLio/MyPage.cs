@@ -1773,7 +1773,7 @@ namespace FenteLio
 			// The prefab asset is deactivated before cloning, so the clone starts inactive. Its
 			// Awake does not run until isActive or a later SetActive turns it on.
 			go.SetActive(false);
-			GameObject instance = Instantiate(go) as GameObject;
+			GameObject instance = Instantiate(go);
 			RectTransform rt = instance.GetComponent<RectTransform>();
 			instance.transform.SetParent(parent);
 			instance.transform.localPosition = Vector3.zero;

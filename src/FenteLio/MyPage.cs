@@ -666,7 +666,7 @@ namespace FenteLio
 			// Runs on every call, even when the name was never loaded. Each call costs an asset
 			// sweep and a full GC.
 			Resources.UnloadUnusedAssets();
-			System.GC.Collect();
+			GC.Collect();
 		}
 			
 		public Sprite GetIllustration(int id)

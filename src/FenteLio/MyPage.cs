@@ -743,7 +743,7 @@ namespace FenteLio
 				if(illustrationData.is_memorial == 1)
 				{
 					MemorialSaveData memorialSaveData = new MemorialSaveData();
-					memorialSaveData.mode = 2;
+					memorialSaveData.mode = (int)MemorialType.Illustration;
 					memorialSaveData.m_id = illustrationData.id;
 					preSendMemorialDatas.Add(memorialSaveData);
 				}
@@ -1330,7 +1330,7 @@ namespace FenteLio
 					if(IsNewMemorial(illustrationData))
 					{
 						MemorialSaveData memorialSaveData = new MemorialSaveData();
-						memorialSaveData.mode = 2;
+						memorialSaveData.mode = (int)MemorialType.Illustration;
 						memorialSaveData.m_id = illustrationData.id;
 						foreach(var v in preSendMemorialDatas)
 						{
@@ -1423,7 +1423,7 @@ namespace FenteLio
 					if(IsNewMemorial(animationData))
 					{
 						MemorialSaveData memorialSaveData = new MemorialSaveData();
-						memorialSaveData.mode = 3;
+						memorialSaveData.mode = (int)MemorialType.Animation;
 						memorialSaveData.m_id = animationData.id;
 						foreach(var v in preSendMemorialDatas)
 						{
@@ -1447,7 +1447,7 @@ namespace FenteLio
 					if(IsNewMemorial(voiceData))
 					{
 						MemorialSaveData memorialSaveData = new MemorialSaveData();
-						memorialSaveData.mode = 1;
+						memorialSaveData.mode = (int)MemorialType.Voice;
 						memorialSaveData.m_id = voiceData.id;
 						foreach(var v in preSendMemorialDatas)
 						{
@@ -1485,17 +1485,17 @@ namespace FenteLio
 				// queued again.
 				switch(v.mode)
 				{
-					case 1:
+					case (int)MemorialType.Voice:
 						Model.GetInstance.UPDATE_INFO.player_voice_list.Add(data);
 						// The id must exist in the matching dictionary of JsonManager, or the
 						// indexer throws KeyNotFoundException.
 						SingleMonoBehaviour<JsonManager>.GetInstance().voiceDic[data.id].get_at = data.get_at;
 						break;
-					case 2:
+					case (int)MemorialType.Illustration:
 						Model.GetInstance.UPDATE_INFO.player_illust_list.Add(data);
 						SingleMonoBehaviour<JsonManager>.GetInstance().illustrationDic[data.id].get_at = data.get_at;
 						break;
-					case 3:
+					case (int)MemorialType.Animation:
 						Model.GetInstance.UPDATE_INFO.player_animation_list.Add(data);
 						SingleMonoBehaviour<JsonManager>.GetInstance().animationDic[data.id].get_at = data.get_at;
 						break;
@@ -1534,7 +1534,7 @@ namespace FenteLio
 			{
 				switch(preSendMemorialDatas[i].mode)
 				{
-					case 1:
+					case (int)MemorialType.Voice:
 						if(preVoiceSaveDatas.Contains(preSendMemorialDatas[i].m_id))
 						{
 							// Removing shifts later entries down by one, so the index steps back
@@ -1544,14 +1544,14 @@ namespace FenteLio
 							i -= 1;
 						}
 						break;
-					case 2:
+					case (int)MemorialType.Illustration:
 						if(preIllustrationSaveDatas.Contains(preSendMemorialDatas[i].m_id))
 						{
 							preSendMemorialDatas.RemoveAt(i);
 							i -= 1;
 						}
 						break;
-					case 3:
+					case (int)MemorialType.Animation:
 						if(preAnimationSaveDatas.Contains(preSendMemorialDatas[i].m_id))
 						{
 							preSendMemorialDatas.RemoveAt(i);

@@ -236,9 +236,9 @@ namespace FenteLio
                 case 9:
                     frame6.SetActive(true);
                     frame5.SetActive(false);
-                    // Removed in OnConfrimClick, which also sets steps[1] = 1 and moves on after
+                    // Removed in OnConfirmClick, which also sets steps[1] = 1 and moves on after
                     // 0.5 s.
-                    naedoko.btn_confirm.onClick.AddListener(OnConfrimClick);
+                    naedoko.btn_confirm.onClick.AddListener(OnConfirmClick);
                     break;
                 case 10:
                     frame6.SetActive(false);
@@ -444,7 +444,7 @@ namespace FenteLio
             Naedoko naedoko = MyPage.GetInstance().GetPage<Naedoko>();
             naedoko.ccnektls[0].onClick.RemoveListener(OnCCNEKTLClick);
             frame5.GetComponentInChildren<Button>(true).onClick.RemoveAllListeners();
-            naedoko.btn_confirm.onClick.RemoveListener(OnConfrimClick);
+            naedoko.btn_confirm.onClick.RemoveListener(OnConfirmClick);
             naedoko.items[0].img_cormicon.GetComponent<Button>().onClick.RemoveListener(OnCormClick);
             naedoko.GetComponentInChildren<MenuButton>(true).GetComponent<Button>().onClick.RemoveListener(OnMenuClick);
             naedoko.GetComponentInChildren<Menu>(true).GetComponentsInChildren<Button>(true)[0].onClick.RemoveListener(OnMenuButtonClick);
@@ -483,11 +483,11 @@ namespace FenteLio
             OnNext();
         }
 
-        void OnConfrimClick()
+        void OnConfirmClick()
         {
             Naedoko naedoko = MyPage.GetInstance().GetPage<Naedoko>();
 
-            naedoko.btn_confirm.onClick.RemoveListener(OnConfrimClick);
+            naedoko.btn_confirm.onClick.RemoveListener(OnConfirmClick);
             StartCoroutine(_DelayNext(0.5f));
             Novice.GetInstance().steps[1] = 1;
 

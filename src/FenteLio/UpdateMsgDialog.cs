@@ -36,7 +36,7 @@ namespace FenteLio
 				Debug.Log("messages.Count:" + messages.Count);
 				for (int i = 0; i < messages.Count; i++)
 				{
-					GreateItem(messages[i].text);
+					CreateItem(messages[i].text);
 				}
 				RectTransform rt = grid.GetComponent<RectTransform>();
 				grid.childAlignment = TextAnchor.MiddleCenter;
@@ -62,7 +62,7 @@ namespace FenteLio
 
 			}
 		}
-		private void GreateItem(string text)
+		private void CreateItem(string text)
 		{
 			var item = GameObject.Instantiate(itemPrefab);
 			// SetParent keeps the world position by default, so local position and scale are reset

@@ -49,13 +49,13 @@ namespace FenteLio
 		{
 			// Shows the balance before and after, e.g. 120 held with buyNum 30 shows 120 and 150.
 			// Nothing is charged here; the action runs on yes.
-			int curretly = Model.GetInstance.UPDATE_INFO.player.sol;
+			int current = Model.GetInstance.UPDATE_INFO.player.sol;
 
-			int after = curretly + buyNum;
+			int after = current + buyNum;
 
 			txt_sol_title.text = title;
 			txt_sol_desc.text = msg;
-			txt_has_pre.text = curretly + string.Empty;
+			txt_has_pre.text = current + string.Empty;
 			txt_has_current.text = after + string.Empty;
 
 			actionYes = action;

@@ -67,10 +67,10 @@ namespace FenteLio
 			txt_percent_from.text = Mathf.Min(percent_from, 100) + "%";
 			txt_percent_to.text = Mathf.Min(percent_to, 100) + "%";
 
-			Sprite sprite_1 = null;
-			if (MyPage.GetInstance().sprite_commons.TryGetValue("icon_skinship", out sprite_1))
+			Sprite skinshipSprite = null;
+			if (MyPage.GetInstance().sprite_commons.TryGetValue("icon_skinship", out skinshipSprite))
 			{
-				img_result.sprite = sprite_1;
+				img_result.sprite = skinshipSprite;
 			}
 
 			// result_type must be at least 1 and within sprite_results, or this throws.

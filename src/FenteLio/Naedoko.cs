@@ -783,7 +783,7 @@ namespace FenteLio
         {
             SingleMonoBehaviour<MyPage>.GetInstance().PlaySEVoice(SESound.SE_002.ToString());
             var seedbeds = Model.GetInstance.UPDATE_INFO.seedbed_list;
-            bool flag = false;
+            bool hasGrowingBulb = false;
             for (int i = 0; i < seedbeds.Count; i++)
             {
                 if (seedbeds[i].bed > 0)
@@ -791,12 +791,12 @@ namespace FenteLio
                     var time = GetTimeRemain(seedbeds[i]);
                     if (time > 0)
                     {
-                        flag = true;
+                        hasGrowingBulb = true;
                     }
                 }
             }
             // An ad for rain is offered only while at least one bulb is still growing.
-            if (flag)
+            if (hasGrowingBulb)
             {
                 adsChecker.Check(2, AdsPlayCompleteHandler);
             }
@@ -838,8 +838,8 @@ namespace FenteLio
                     if (mSelectSeeds.Count == 1)
                     {
                         var index = items.IndexOf(mSelectSeeds[0]);
-                        var seedbeds = Model.GetInstance.UPDATE_INFO.seedbed_list[index];
-                        dialog.SetPlant(1, seedbeds.bed_seed, () => {
+                        var seedBedInfo = Model.GetInstance.UPDATE_INFO.seedbed_list[index];
+                        dialog.SetPlant(1, seedBedInfo.bed_seed, () => {
                             SeedBedSell seedBedSell = new SeedBedSell();
                             seedBedSell.ids = ids;
                             mSeedBedSellLogic.seedBedSell = seedBedSell;

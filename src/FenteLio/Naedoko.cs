@@ -697,8 +697,7 @@ namespace FenteLio
         {
             // Bed times are server timestamps. Comparing against server time rather than the local
             // clock keeps the countdown the same on every device.
-            var time = seedBedInfo.time - TimeUtil.GetCurrentServerTimeStamp();
-            return time;
+            return seedBedInfo.time - TimeUtil.GetCurrentServerTimeStamp();
         }
 
         void OnSeedClick(NaedokoItem item)
@@ -732,7 +731,7 @@ namespace FenteLio
                         // than last where SetParent leaves it.
                         btn_sell.transform.SetParent(mMaskedObjects[btn_sell.transform]);
                         btn_sell.GetComponent<RectTransform>().SetSiblingIndex(0);
-                        mMaskedObjects.Remove(btn_sell.transform.transform);
+                        mMaskedObjects.Remove(btn_sell.transform);
                     }
                 }
             }

@@ -68,7 +68,7 @@ namespace FenteLio
             // renaming either child leaves it null and AddListener then throws.
             if (btn_notOpen == null)
             {
-                btn_notOpen = base.transform.FindChild("btn_notOpen/btn_notopen").GetComponent<Button>();
+                btn_notOpen = transform.FindChild("btn_notOpen/btn_notopen").GetComponent<Button>();
             }
 
             // Tapping a locked pot opens the shop page and jumps to its tab index 2.
@@ -76,8 +76,8 @@ namespace FenteLio
                 SingleMonoBehaviour<MyPage>.GetInstance().ShowPage<Shop>(false).Goto(2);
             });
 
-            mAnimation = base.GetComponent<Animation>();
-            mCloud = base.transform.FindChild("cloud");
+            mAnimation = GetComponent<Animation>();
+            mCloud = transform.FindChild("cloud");
 
             img_seed.GetComponent<RectTransform>().sizeDelta = new Vector2(166, 166);
             img_seed.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -200);

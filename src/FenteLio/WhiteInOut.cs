@@ -33,7 +33,7 @@ namespace FenteLio
         public VerticalLayoutGroup grid;
         public List<Text> txt_group;
 
-        private UnityEngine.Events.UnityAction mOnShowText = null;
+        private UnityAction mOnShowText = null;
         private List<SerifData> mSerifDatas = null;
 
         void Awake()
@@ -45,8 +45,8 @@ namespace FenteLio
         /// <summary>
         /// 白フェードイン→UnityAction
         /// </summary>
-        public void Play(UnityEngine.Events.UnityAction onWhiteOut, UnityEngine.Events.UnityAction onWhiteIn,
-                        UnityEngine.Events.UnityAction onShowText = null, List<SerifData> serifDatas = null,
+        public void Play(UnityAction onWhiteOut, UnityAction onWhiteIn,
+                        UnityAction onShowText = null, List<SerifData> serifDatas = null,
                         float outDuration = 0.3f, float inDuration = 0.3f, float holdDuration = 0.2f)
         {
             mSerifDatas = serifDatas;
@@ -118,7 +118,7 @@ namespace FenteLio
             StartCoroutine(_Play(onWhiteOut, onWhiteIn));
         }
 
-        IEnumerator _Play(UnityEngine.Events.UnityAction onWhiteOut, UnityEngine.Events.UnityAction onWhiteIn)
+        IEnumerator _Play(UnityAction onWhiteOut, UnityAction onWhiteIn)
         {
             mTween.curve = curve_whiteout;
             mTween.duration = duration_whiteout;

@@ -25,31 +25,31 @@ namespace FenteLio
 
 			// Item ids 1 to 5 fill items[0] to items[4], so items needs at least five entries. A
 			// missing id leaves that row's title as set in the scene.
-			Dictionary<int, ItemJson.ItemData> items =  JsonManager.GetInstance ().GetDictionary<ItemJson.ItemData> (JsonManager.GetInstance ().itemJson.data);
+			Dictionary<int, ItemJson.ItemData> itemDic =  JsonManager.GetInstance ().GetDictionary<ItemJson.ItemData> (JsonManager.GetInstance ().itemJson.data);
 
 			ItemJson.ItemData data;
 
-			if(items.TryGetValue (1, out data))
+			if(itemDic.TryGetValue (1, out data))
 			{
 				SetItem(this.items[0], data);
 			}
 
-			if(items.TryGetValue (2, out data))
+			if(itemDic.TryGetValue (2, out data))
 			{
 				SetItem(this.items[1], data);
 			}
 
-			if(items.TryGetValue (3, out data))
+			if(itemDic.TryGetValue (3, out data))
 			{
 				SetItem(this.items[2], data);
 			}
 
-			if(items.TryGetValue (4, out data))
+			if(itemDic.TryGetValue (4, out data))
 			{
 				SetItem(this.items[3], data);
 			}
 
-			if(items.TryGetValue (5, out data))
+			if(itemDic.TryGetValue (5, out data))
 			{
 				SetItem(this.items[4], data);
 			}

@@ -76,7 +76,7 @@ namespace FenteLio
 		//任意でイラストを見た際に送信するmemorial
 		public List<MemorialSaveData> preSendMemorialDatas = new List<MemorialSaveData>();
 
-		private int mMutiPlanterIllustrationId;
+		private int mMultiPlanterIllustrationId;
 
 		protected override void Awake()
 		{
@@ -383,29 +383,29 @@ namespace FenteLio
             Transform tfBottom = this.AddALayer("UILayer_Bottom", container, true);
             m_uiLayers.Add(UILayerType.Bottom, tfBottom);
             
-            Transform tf0 = this.AddALayer("UILayer_MapSceneAbout", container, false);
-			m_uiLayers.Add(UILayerType.MapSceneAbout, tf0);
+            Transform tfMapSceneAbout = this.AddALayer("UILayer_MapSceneAbout", container, false);
+			m_uiLayers.Add(UILayerType.MapSceneAbout, tfMapSceneAbout);
 			
-			Transform tf1 = this.AddALayer("UILayer_Fixed", container, false);
-			m_uiLayers.Add(UILayerType.Fixed, tf1);
+			Transform tfFixed = this.AddALayer("UILayer_Fixed", container, false);
+			m_uiLayers.Add(UILayerType.Fixed, tfFixed);
 
-			Transform tf2 = this.AddALayer("UILayer_Common",container);
-			m_uiLayers.Add(UILayerType.Common, tf2);
+			Transform tfCommon = this.AddALayer("UILayer_Common",container);
+			m_uiLayers.Add(UILayerType.Common, tfCommon);
 
-			Transform tf3 = this.AddALayer("UILayer_Movie",container);
-			m_uiLayers.Add(UILayerType.Movie, tf3);
+			Transform tfMovie = this.AddALayer("UILayer_Movie",container);
+			m_uiLayers.Add(UILayerType.Movie, tfMovie);
 
 			Transform tfFontCommon = this.AddALayer("UILayer_FontCommon", container);
 			m_uiLayers.Add(UILayerType.FontCommon, tfFontCommon);
 
-			Transform tf5 = this.AddALayer("UIEffectLayer", container, false);
-			m_uiLayers.Add(UILayerType.UIEffect, tf5);
+			Transform tfUIEffect = this.AddALayer("UIEffectLayer", container, false);
+			m_uiLayers.Add(UILayerType.UIEffect, tfUIEffect);
 
-			Transform tf6 = this.AddALayer("UILayer_Top", container);
-			m_uiLayers.Add(UILayerType.Top, tf6);
+			Transform tfTop = this.AddALayer("UILayer_Top", container);
+			m_uiLayers.Add(UILayerType.Top, tfTop);
 
-			Transform tf7 = this.AddALayer("UILayer_Mask", mask);
-			m_uiLayers.Add(UILayerType.Mask, tf7);
+			Transform tfMask = this.AddALayer("UILayer_Mask", mask);
+			m_uiLayers.Add(UILayerType.Mask, tfMask);
 		}
 
 		private Transform AddALayer(string name,Transform parent,bool mouseEventable = true)
@@ -666,7 +666,7 @@ namespace FenteLio
 			// Runs on every call, even when the name was never loaded. Each call costs an asset
 			// sweep and a full GC.
 			Resources.UnloadUnusedAssets();
-			System.GC.Collect();
+			GC.Collect();
 		}
 			
 		public Sprite GetIllustration(int id)
@@ -743,7 +743,7 @@ namespace FenteLio
 				if(illustrationData.is_memorial == 1)
 				{
 					MemorialSaveData memorialSaveData = new MemorialSaveData();
-					memorialSaveData.mode = 2;
+					memorialSaveData.mode = (int)MemorialType.Illustration;
 					memorialSaveData.m_id = illustrationData.id;
 					preSendMemorialDatas.Add(memorialSaveData);
 				}
@@ -1330,7 +1330,7 @@ namespace FenteLio
 					if(IsNewMemorial(illustrationData))
 					{
 						MemorialSaveData memorialSaveData = new MemorialSaveData();
-						memorialSaveData.mode = 2;
+						memorialSaveData.mode = (int)MemorialType.Illustration;
 						memorialSaveData.m_id = illustrationData.id;
 						foreach(var v in preSendMemorialDatas)
 						{
@@ -1423,7 +1423,7 @@ namespace FenteLio
 					if(IsNewMemorial(animationData))
 					{
 						MemorialSaveData memorialSaveData = new MemorialSaveData();
-						memorialSaveData.mode = 3;
+						memorialSaveData.mode = (int)MemorialType.Animation;
 						memorialSaveData.m_id = animationData.id;
 						foreach(var v in preSendMemorialDatas)
 						{
@@ -1447,7 +1447,7 @@ namespace FenteLio
 					if(IsNewMemorial(voiceData))
 					{
 						MemorialSaveData memorialSaveData = new MemorialSaveData();
-						memorialSaveData.mode = 1;
+						memorialSaveData.mode = (int)MemorialType.Voice;
 						memorialSaveData.m_id = voiceData.id;
 						foreach(var v in preSendMemorialDatas)
 						{
@@ -1485,17 +1485,17 @@ namespace FenteLio
 				// queued again.
 				switch(v.mode)
 				{
-					case 1:
+					case (int)MemorialType.Voice:
 						Model.GetInstance.UPDATE_INFO.player_voice_list.Add(data);
 						// The id must exist in the matching dictionary of JsonManager, or the
 						// indexer throws KeyNotFoundException.
 						SingleMonoBehaviour<JsonManager>.GetInstance().voiceDic[data.id].get_at = data.get_at;
 						break;
-					case 2:
+					case (int)MemorialType.Illustration:
 						Model.GetInstance.UPDATE_INFO.player_illust_list.Add(data);
 						SingleMonoBehaviour<JsonManager>.GetInstance().illustrationDic[data.id].get_at = data.get_at;
 						break;
-					case 3:
+					case (int)MemorialType.Animation:
 						Model.GetInstance.UPDATE_INFO.player_animation_list.Add(data);
 						SingleMonoBehaviour<JsonManager>.GetInstance().animationDic[data.id].get_at = data.get_at;
 						break;
@@ -1534,7 +1534,7 @@ namespace FenteLio
 			{
 				switch(preSendMemorialDatas[i].mode)
 				{
-					case 1:
+					case (int)MemorialType.Voice:
 						if(preVoiceSaveDatas.Contains(preSendMemorialDatas[i].m_id))
 						{
 							// Removing shifts later entries down by one, so the index steps back
@@ -1544,14 +1544,14 @@ namespace FenteLio
 							i -= 1;
 						}
 						break;
-					case 2:
+					case (int)MemorialType.Illustration:
 						if(preIllustrationSaveDatas.Contains(preSendMemorialDatas[i].m_id))
 						{
 							preSendMemorialDatas.RemoveAt(i);
 							i -= 1;
 						}
 						break;
-					case 3:
+					case (int)MemorialType.Animation:
 						if(preAnimationSaveDatas.Contains(preSendMemorialDatas[i].m_id))
 						{
 							preSendMemorialDatas.RemoveAt(i);
@@ -1683,10 +1683,10 @@ namespace FenteLio
 			PlanterEvent data = new PlanterEvent ();
 			data.m_illust_id = illuId;
 			data.friend_flower_id = friendId;
-			mMutiPlanterIllustrationId = illuId;
+			mMultiPlanterIllustrationId = illuId;
 			mPlanterEventLogic.planterEvent = data;
 			// The illustration is shown only after the planter event call completes.
-			mPlanterEventLogic.complete = ShowMutiPlanterIllustration;
+			mPlanterEventLogic.complete = ShowMultiPlanterIllustration;
 			mPlanterEventLogic.SendAPI ();
 		}
 
@@ -1696,8 +1696,8 @@ namespace FenteLio
 				return;
 			if(Input.GetKeyDown(KeyCode.A))
 			{
-				mMutiPlanterIllustrationId = 205;
-				ShowMutiPlanterIllustration();
+				mMultiPlanterIllustrationId = 205;
+				ShowMultiPlanterIllustration();
 			}
 			if(Input.GetKeyDown(KeyCode.S))
 			{
@@ -1722,13 +1722,13 @@ namespace FenteLio
 			mTutorialLogic.SendAPI();
 		}
 
-		private void ShowMutiPlanterIllustration()
+		private void ShowMultiPlanterIllustration()
 		{
 			GetPage<common.mypage.mypage.MyPage>().noticeEnable = false;
 
 			IllustrationJson.IllustrationData illustrationData = null;
 
-			SingleMonoBehaviour<JsonManager>.GetInstance().illustrationDic.TryGetValue(mMutiPlanterIllustrationId,out illustrationData);
+			SingleMonoBehaviour<JsonManager>.GetInstance().illustrationDic.TryGetValue(mMultiPlanterIllustrationId,out illustrationData);
 
 			if(illustrationData != null)
 			{
@@ -1773,7 +1773,7 @@ namespace FenteLio
 			// The prefab asset is deactivated before cloning, so the clone starts inactive. Its
 			// Awake does not run until isActive or a later SetActive turns it on.
 			go.SetActive(false);
-			GameObject instance = Instantiate(go) as GameObject;
+			GameObject instance = Instantiate(go);
 			RectTransform rt = instance.GetComponent<RectTransform>();
 			instance.transform.SetParent(parent);
 			instance.transform.localPosition = Vector3.zero;

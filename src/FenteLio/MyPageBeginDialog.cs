@@ -99,7 +99,7 @@ namespace FenteLio
         }
 
 
-        System.Collections.IEnumerator _Move(GameObject frameObj) {
+        IEnumerator _Move(GameObject frameObj) {
             container_msg_panel.SetActive(false);
             if (frameObj != null)
             {
@@ -227,7 +227,7 @@ namespace FenteLio
                     SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFlickBegin = OnFlickBegin;
                     SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFlickBeginComplete = OnFlickBeginComplete;
                     SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onPlayFlickEndBegin = OnPlayFlickEndBegin;
-                    SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFilckEndComplete = OnFilckEndComplete;
+                    SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFilckEndComplete = OnFlickEndComplete;
                     break;
                 case 19:
                     
@@ -260,7 +260,7 @@ namespace FenteLio
             txtMsg.text = msg;
         }
 
-        System.Collections.IEnumerator _DelayShow(GameObject go,float delay)
+        IEnumerator _DelayShow(GameObject go,float delay)
         {
             yield return new WaitForSeconds(delay);
             go.SetActive(true);
@@ -269,7 +269,7 @@ namespace FenteLio
         /// <summary>
         /// Waits until the result dialog is active in the hierarchy before showing frame6.
         /// </summary>
-        System.Collections.IEnumerator _CheckRearResultDialog()
+        IEnumerator _CheckRearResultDialog()
         {
             GameObject dialog = SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<RearResultDialog>().gameObject;
             while (!dialog.activeInHierarchy)
@@ -279,7 +279,7 @@ namespace FenteLio
             frame6.SetActive(true);
         }
 
-            private void OnFilckEndComplete()
+            private void OnFlickEndComplete()
         {
             OnNext();
             SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFilckEndComplete = null;

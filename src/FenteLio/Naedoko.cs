@@ -697,8 +697,7 @@ namespace FenteLio
         {
             // Bed times are server timestamps. Comparing against server time rather than the local
             // clock keeps the countdown the same on every device.
-            var time = seedBedInfo.time - TimeUtil.GetCurrentServerTimeStamp();
-            return time;
+            return seedBedInfo.time - TimeUtil.GetCurrentServerTimeStamp();
         }
 
         void OnSeedClick(NaedokoItem item)
@@ -732,7 +731,7 @@ namespace FenteLio
                         // than last where SetParent leaves it.
                         btn_sell.transform.SetParent(mMaskedObjects[btn_sell.transform]);
                         btn_sell.GetComponent<RectTransform>().SetSiblingIndex(0);
-                        mMaskedObjects.Remove(btn_sell.transform.transform);
+                        mMaskedObjects.Remove(btn_sell.transform);
                     }
                 }
             }
@@ -783,7 +782,7 @@ namespace FenteLio
         {
             SingleMonoBehaviour<MyPage>.GetInstance().PlaySEVoice(SESound.SE_002.ToString());
             var seedbeds = Model.GetInstance.UPDATE_INFO.seedbed_list;
-            bool flag = false;
+            bool hasGrowingBulb = false;
             for (int i = 0; i < seedbeds.Count; i++)
             {
                 if (seedbeds[i].bed > 0)
@@ -791,12 +790,12 @@ namespace FenteLio
                     var time = GetTimeRemain(seedbeds[i]);
                     if (time > 0)
                     {
-                        flag = true;
+                        hasGrowingBulb = true;
                     }
                 }
             }
             // An ad for rain is offered only while at least one bulb is still growing.
-            if (flag)
+            if (hasGrowingBulb)
             {
                 adsChecker.Check(2, AdsPlayCompleteHandler);
             }
@@ -838,8 +837,8 @@ namespace FenteLio
                     if (mSelectSeeds.Count == 1)
                     {
                         var index = items.IndexOf(mSelectSeeds[0]);
-                        var seedbeds = Model.GetInstance.UPDATE_INFO.seedbed_list[index];
-                        dialog.SetPlant(1, seedbeds.bed_seed, () => {
+                        var seedBedInfo = Model.GetInstance.UPDATE_INFO.seedbed_list[index];
+                        dialog.SetPlant(1, seedBedInfo.bed_seed, () => {
                             SeedBedSell seedBedSell = new SeedBedSell();
                             seedBedSell.ids = ids;
                             mSeedBedSellLogic.seedBedSell = seedBedSell;

@@ -1,6 +1,6 @@
 using System.Text;
 using UnityEngine;
-using Debug = FenteLio.GameConstant;
+using Debug = UnityEngine.Debug;
 using UnityEngine.Events;
 
 namespace FenteLio

@@ -1,6 +1,6 @@
 using System.Text;
 using UnityEngine;
-using Debug = FenteLio.GameConstant;
+using Debug = UnityEngine.Debug;
 
 namespace FenteLio
 {
@@ -11,9 +11,8 @@ namespace FenteLio
 
         protected override void SetAPI()
         {
-            // UnityEngine.Debug is spelled out because Debug is aliased to GameConstant here; this
-            // logs on every send.
-            UnityEngine.Debug.Log(data.friend_id + "||" + data.mode);
+            // Logs on every send.
+            Debug.Log(data.friend_id + "||" + data.mode);
             byteArray = Encoding.UTF8.GetBytes(JsonUtility.ToJson(data));
             apiPath = "friend/follow";
         }

@@ -1,6 +1,6 @@
 using System.Text;
 using UnityEngine;
-using Debug = FenteLio.GameConstant;
+using Debug = UnityEngine.Debug;
 
 namespace FenteLio
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using Debug = FenteLio.GameConstant;
+using Debug = UnityEngine.Debug;
 
 namespace FenteLio
 {
@@ -19,7 +19,7 @@ namespace FenteLio
             byteArray = Encoding.UTF8.GetBytes(JsonUtility.ToJson(saveData));
 
             // Reads data.Count, so data must be non-null by the time SetAPI runs.
-            UnityEngine.Debug.Log(data.Count  +"||"+ JsonUtility.ToJson(saveData));
+            Debug.Log(data.Count  +"||"+ JsonUtility.ToJson(saveData));
             apiPath = "memorial/save";
         }
     }

@@ -1,7 +1,7 @@
 using FenteLio;
 using System.Text;
 using UnityEngine;
-using Debug = FenteLio.GameConstant;
+using Debug = UnityEngine.Debug;
 
 namespace FenteLio
 {

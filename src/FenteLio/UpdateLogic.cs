@@ -1,5 +1,5 @@
 using UnityEngine;
-using Debug = FenteLio.GameConstant;
+using Debug = UnityEngine.Debug;
 
 namespace FenteLio
 {

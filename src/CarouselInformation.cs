@@ -165,7 +165,7 @@ public class CarouselInformation : MonoBehaviour {
                 SaleResultDialog tSaleResult = MyPage.GetInstance().ShowDialog<SaleResultDialog>();
                 tSaleResult.ShowDialog(Model.GetInstance.API_INFO.player_basicwater, 0);
                 
-                MyPage.GetInstance().GetPage<CarouselUI>().IniteData();
+                MyPage.GetInstance().GetPage<CarouselUI>().InitData();
                 MyPage.GetInstance().GetPage<common.mypage.mypage.MyPage>().UpdateData();
 
             };
@@ -188,7 +188,7 @@ public class CarouselInformation : MonoBehaviour {
             mPlanterToDepotLogic.data.id = planter.id;
             mPlanterToDepotLogic.complete = () =>
             {
-                MyPage.GetInstance().GetPage<CarouselUI>().IniteData();
+                MyPage.GetInstance().GetPage<CarouselUI>().InitData();
                 MyPage.GetInstance().GetPage<common.mypage.mypage.MyPage>().UpdateData();
 
             };

@@ -65,7 +65,7 @@ public class LanguageJP {
     #endregion
 
     // 移行確認のダイアログメッセージ
-    public const string NAME_PLANTERMOVETPDEPOT = "保管庫";
+    public const string NAME_PLANTERMOVETODEPOT = "保管庫";
     /// <summary>
     /// The color tag is Unity rich text, so a Text with rich text turned off shows the tag
     /// literally.

@@ -146,7 +146,7 @@ public class LocalDataCacheManager : SingleMonoBehaviour<LocalDataCacheManager>
 	/// <summary>
 	/// Reads the viewed memorials again from PlayerPrefs.
 	/// </summary>
-	public void InitLocalMemorails()
+	public void InitLocalMemorials()
 	{
 		mLocalMemorials.Clear();
 	}

@@ -11,11 +11,11 @@ public class NotificationPlayer
         if (notificationData.Type == 1)
         {
             // Friend events pass the friend's flower id. Simultaneous-growth events pass 0.
-            SingleMonoBehaviour<MyPage>.GetInstance().PlayMutiPlanterIllustration(notificationData.ID, (notificationData as NotificationFriendData).FriendFlowerID);
+            SingleMonoBehaviour<MyPage>.GetInstance().PlayMultiPlanterIllustration(notificationData.ID, (notificationData as NotificationFriendData).FriendFlowerID);
         }
         else if (notificationData.Type == 2)
         {
-            SingleMonoBehaviour<MyPage>.GetInstance().PlayMutiPlanterIllustration(notificationData.ID, 0);
+            SingleMonoBehaviour<MyPage>.GetInstance().PlayMultiPlanterIllustration(notificationData.ID, 0);
         }
     }
 }

@@ -94,7 +94,7 @@ public class Pot : MonoBehaviour
     float mMinClickInterval = .5f;
 
     public UnityAction onFlickBeginComplete;
-    public UnityAction onFilckEndComplete;
+    public UnityAction onFlickEndComplete;
     /// <summary>
     /// Current state. Anything may assign it, including tween and animation callbacks. The matching
     /// entry action runs on the next UpdateStatus, or at once when ResetPlanter calls
@@ -1405,9 +1405,9 @@ public class Pot : MonoBehaviour
         mStatus = CharacterStatus.Idle;
         // The dialog shows the rear result stored by the request sent in Flick.
         var result = Model.GetInstance.API_INFO.rear_result;
-        if (onFilckEndComplete != null)
+        if (onFlickEndComplete != null)
         {
-            onFilckEndComplete();
+            onFlickEndComplete();
         }
         
         var dialog = MyPage.GetInstance().ShowDialog<TouchResultDialog>();

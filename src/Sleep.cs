@@ -72,7 +72,7 @@ public class Sleep : MonoBehaviour
     {
 
         InjectDialog dialog = MyPage.GetInstance().ShowDialog<InjectDialog>();
-        dialog.InJect(InjectCompleteHandler);
+        dialog.Inject(InjectCompleteHandler);
     }
 
     private void InjectCompleteHandler()

@@ -1261,7 +1261,7 @@ namespace FenteLio
 			mIsPlaying = true;
 		}
 
-		public bool IsPlanying()
+		public bool IsPlaying()
 		{
 			return mIsPlaying;
 		}

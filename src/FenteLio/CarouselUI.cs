@@ -70,13 +70,13 @@ namespace FenteLio
             // Maps the stored plant id to a rotation; e.g. id 1 gives mIndex 3, and (1 + 3) % 4 is
             // 0, so slot 1 is in front.
             mIndex = 4 - index;
-            IniteData();
+            InitData();
 
             PlanterInfo info = GetCurrentPlanter();
             MyPage.GetInstance().LoadCharacter(info.target_type, info.target_id);
         }
 
-        public void IniteData()
+        public void InitData()
         {
             Debug.Log(mIndex);
             for (int i = 0; i < carousels.Count; i++)

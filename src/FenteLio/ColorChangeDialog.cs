@@ -76,7 +76,7 @@ namespace FenteLio
 			// Assigned after SendAPI, so it only runs if the request completes later rather than
 			// inside SendAPI.
 			planterColorLogic.complete = () => {
-				SingleMonoBehaviour<MyPage>.GetInstance ().GetPage<CarouselUI> ().IniteData ();
+				SingleMonoBehaviour<MyPage>.GetInstance ().GetPage<CarouselUI> ().InitData ();
                 SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().UpdateData();
 			};
 		}

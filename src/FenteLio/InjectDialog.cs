@@ -62,7 +62,7 @@ namespace FenteLio
         /// inject request completes. Example: sol 120 and injection_v 50 show 120 held and 70 left;
         /// sol 30 shows the shortfall panel with 30 held and 50 needed.
         /// </summary>
-        public void InJect(UnityAction action)
+        public void Inject(UnityAction action)
         {
             completeAction = action;
             int num = Model.GetInstance.UPDATE_INFO.player.sol - Model.GetInstance.UPDATE_INFO.parameters.injection_v;

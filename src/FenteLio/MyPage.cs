@@ -203,7 +203,7 @@ namespace FenteLio
 			// before _Load gets here.
 			mPages = new Dictionary<Type, BasePage>();
 			DebugTime ();
-			SingleMonoBehaviour<LocalDataCacheManager>.GetInstance().InitLocalMemorails();
+			SingleMonoBehaviour<LocalDataCacheManager>.GetInstance().InitLocalMemorials();
 			yield return null;
 			DebugTime ();
 			SingleMonoBehaviour<ShopInitializer>.GetInstance().InitProduct();
@@ -1678,7 +1678,7 @@ namespace FenteLio
 			return sprite;
 		}
 
-		public void PlayMutiPlanterIllustration(int illuId,int friendId)
+		public void PlayMultiPlanterIllustration(int illuId,int friendId)
 		{
 			PlanterEvent data = new PlanterEvent ();
 			data.m_illust_id = illuId;

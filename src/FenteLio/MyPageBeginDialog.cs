@@ -79,7 +79,7 @@ namespace FenteLio
             SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnNo.enabled = true;
             SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnNo.GetComponentInChildren<Outline>(true).enabled = true;
             SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<ItemUseDialog>().btnYes.onClick.RemoveListener(OnItemUseDialogBtnYesClick);
-            myPage.pot.onFlickBegin = myPage.pot.onFlickBeginComplete = myPage.pot.onPlayFlickEndBegin = myPage.pot.onFilckEndComplete = null;
+            myPage.pot.onFlickBegin = myPage.pot.onFlickBeginComplete = myPage.pot.onPlayFlickEndBegin = myPage.pot.onFlickEndComplete = null;
             SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<TouchResultDialog>().btnYes.onClick.RemoveListener(OnTouchResultYesClick);
         }
 
@@ -227,7 +227,7 @@ namespace FenteLio
                     SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFlickBegin = OnFlickBegin;
                     SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFlickBeginComplete = OnFlickBeginComplete;
                     SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onPlayFlickEndBegin = OnPlayFlickEndBegin;
-                    SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFilckEndComplete = OnFlickEndComplete;
+                    SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFlickEndComplete = OnFlickEndComplete;
                     break;
                 case 19:
                     
@@ -282,7 +282,7 @@ namespace FenteLio
             private void OnFlickEndComplete()
         {
             OnNext();
-            SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFilckEndComplete = null;
+            SingleMonoBehaviour<MyPage>.GetInstance().GetPage<common.mypage.mypage.MyPage>().pot.onFlickEndComplete = null;
             SingleMonoBehaviour<MyPage>.GetInstance().GetDialog<TouchResultDialog>().btnYes.onClick.AddListener(OnTouchResultYesClick);
         }
 

@@ -850,7 +850,7 @@ namespace FenteLio
                                 ResetData();
                                 if ( SingleMonoBehaviour<MyPage>.GetInstance().GetPage<CarouselUI>().gameObject.activeInHierarchy)
                                 {
-                                    SingleMonoBehaviour<MyPage>.GetInstance().GetPage<CarouselUI>().IniteData();
+                                    SingleMonoBehaviour<MyPage>.GetInstance().GetPage<CarouselUI>().InitData();
                                 }
                                 
                                 SingleMonoBehaviour<MyPage>.GetInstance().PlaySEVoice(SESound.SE_006.ToString());
@@ -874,7 +874,7 @@ namespace FenteLio
                                 ResetData();
                                 if (SingleMonoBehaviour<MyPage>.GetInstance().GetPage<CarouselUI>().gameObject.activeInHierarchy)
                                 {
-                                    SingleMonoBehaviour<MyPage>.GetInstance().GetPage<CarouselUI>().IniteData();
+                                    SingleMonoBehaviour<MyPage>.GetInstance().GetPage<CarouselUI>().InitData();
                                 }
                             };
                             mSeedBedSellLogic.SendAPI();

@@ -504,7 +504,7 @@ namespace Game.Tests
             controller.PlayCommunicationHeart5(3, 3, myPage.container, () => done = true);
 
             RunUntil(() => done, 200);
-            Assert.False(controller.IsPlanying());
+            Assert.False(controller.IsPlaying());
         }
     }
 }

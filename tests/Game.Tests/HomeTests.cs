@@ -179,7 +179,7 @@ namespace Game.Tests
             Open(current);
 
             Assert.Equal(animated, home.pot.animationController.gameObject.activeSelf);
-            Assert.Equal(animated, home.pot.animationController.IsPlanying());
+            Assert.Equal(animated, home.pot.animationController.IsPlaying());
             Assert.Equal(!animated, Chara.gameObject.activeSelf);
             if (voice != null) Assert.Contains(StandIn.Logs, l => l.Contains(voice));
             if (!animated)
@@ -294,7 +294,7 @@ namespace Game.Tests
             bool watered = false;
             home.pot.PlayWater(() => watered = true);
             RunUntil(() => watered, 1000);
-            Assert.True(home.pot.animationController.IsPlanying());
+            Assert.True(home.pot.animationController.IsPlaying());
         }
 
         [Fact]

@@ -70,7 +70,7 @@ public class LanguageJP {
     /// The color tag is Unity rich text, so a Text with rich text turned off shows the tag
     /// literally.
     /// </summary>
-    public const string NAME_PLANTERMOVETPDEPOT_DESC = "オナハを保管庫に移します。\n<color=#FF5E5E>メンタル評価、ハート値はリセットされます。</color>\nよろしいですか？";
+    public const string NAME_PLANTERMOVETODEPOT_DESC = "オナハを保管庫に移します。\n<color=#FF5E5E>メンタル評価、ハート値はリセットされます。</color>\nよろしいですか？";
     public const string NAME_DEPOTTOPLANTER = "プランターにうつす";
     public const string NAME_DEPOTTOPLANTER_DESC = "オハナをプランターにうつします\nよろしいですか？";
 
